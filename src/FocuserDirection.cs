@@ -1,0 +1,8 @@
+/// <summary>
+/// Direction a focuser moves; Inward is zero, Outward one.
+/// </summary>
+public enum FocuserDirection
+{
+    Inward,
+    Outward
+}

@@ -1,0 +1,10 @@
+namespace Ixsalin.Core
+{
+    /// <summary>
+    /// Makes calculation processors.
+    /// </summary>
+    public interface ICalculationProcessorFactory
+    {
+        ICalculationProcessor Create();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Ixsalin.Core
+{
+    /// <summary>
+    /// Command that returns a result from Process.
+    /// </summary>
+    public interface ICommandThreadCommand<T>
+        where T : class
+    {
+        T Process();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ixsalin.Core
+{
+    /// <summary>
+    /// Command run on a command thread.
+    /// </summary>
+    public interface ICommandThreadCommand
+    {
+        void Process();
+    }
+}

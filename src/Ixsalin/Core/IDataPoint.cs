@@ -1,0 +1,11 @@
+namespace Ixsalin.Core
+{
+    /// <summary>
+    /// One point of a data set.
+    /// </summary>
+    public interface IDataPoint
+    {
+        double X { get; }
+        double Y { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ixsalin.Core
+{
+    /// <summary>
+    /// Sends a whole message.
+    /// </summary>
+    public interface IIxsalinMessageSender
+    {
+        void Send(IIxsalinMessage message);
+    }
+}

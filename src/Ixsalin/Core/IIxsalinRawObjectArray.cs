@@ -1,0 +1,11 @@
+namespace Ixsalin.Core
+{
+    /// <summary>
+    /// Titled array of raw objects.
+    /// </summary>
+    public interface IIxsalinRawObjectArray
+    {
+        string Title { get; }
+        PublicArray<IIxsalinRawObject, IxsalinRawObject> Value { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ixsalin.Core
+{
+    /// <summary>
+    /// Listener that can be shut down.
+    /// </summary>
+    public interface IListenerItem
+    {
+        void Shutdown();
+    }
+}

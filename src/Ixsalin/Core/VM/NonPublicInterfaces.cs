@@ -1,0 +1,31 @@
+using System.Reflection.Emit;
+using Ixsalin.Core;
+using Ixsalin.Core.SGP;
+using Ixsalin.Core.DORVILIA;
+using Ixsalin.Image.Adv;
+using Ixsalin.Core.Setting;
+using System.Xml.Serialization;
+using System.Collections.Concurrent;
+using Ixsalin.Core.FW;
+using Ixsalin.Core.VM;
+
+namespace Ixsalin.Core.VM
+{
+	/// <summary>
+	/// Window that exposes a toggle to show or hide itself.
+	/// </summary>
+	public interface IIxsalinWindow
+	{
+		ISmartToggle ShowHideToggle { get; }
+	}
+
+	/// <summary>
+	/// Owns a settings editor; Shutdown ends its work.
+	/// </summary>
+	public interface SettingsVM
+	{
+		Ixsalin.Core.Control.SettingsEditor SettingsEditor { get; }
+
+		void Shutdown();
+	}
+}

@@ -1,0 +1,9 @@
+namespace Ixsalin.Image
+{
+  /// <summary>
+  /// DORVILIACameraColumnRepair implementation.
+  /// </summary>
+  public class DORVILIACameraColumnRepair
+  {
+  }
+}

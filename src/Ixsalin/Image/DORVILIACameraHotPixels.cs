@@ -1,0 +1,9 @@
+namespace Ixsalin.Image
+{
+  /// <summary>
+  /// DORVILIACameraHotPixels implementation.
+  /// </summary>
+  public class DORVILIACameraHotPixels
+  {
+  }
+}

@@ -1,0 +1,95 @@
+using System.Diagnostics;
+using Ixsalin.Core;
+
+
+namespace Ixsalin.Image
+{
+    /// <summary>
+    /// Holds three channel stacks. Mono uses only the first; colour uses one stack each for red,
+    /// green and blue.
+    /// </summary>
+    public class ImagePixelListStack
+    {
+        private PixelListStack stack1;
+        private PixelListStack stack2;
+        private PixelListStack stack3;
+        private IImageDetails currentDetails;
+        private IImageDetails prevDetails;
+
+        public ImagePixelListStack(
+          IPixelListCombiner combiner,
+          IIxsalinMemoryMappedFileFactory memoryMappedFileFactory = null)
+        {
+            this.stack1 = new PixelListStack(combiner, memoryMappedFileFactory);
+            this.stack2 = new PixelListStack(combiner, memoryMappedFileFactory);
+            this.stack3 = new PixelListStack(combiner, memoryMappedFileFactory);
+            this.currentDetails = (IImageDetails)null;
+            this.prevDetails = (IImageDetails)null;
+        }
+
+        public void Reset()
+        {
+            this.stack1.Reset();
+            this.stack2.Reset();
+            this.stack3.Reset();
+        }
+
+        /// <summary>
+        /// Does nothing until a second frame has been added, because the previous frame's size is
+        /// needed to restore the pixels.
+        /// </summary>
+        public void RemoveImage()
+        {
+            if (this.prevDetails == null)
+                return;
+            int num = this.prevDetails.NmrPixel();
+            this.stack1.RemoveImage(num);
+            this.stack2.RemoveImage(num);
+            this.stack3.RemoveImage(num);
+        }
+
+        public IMonoImage UpdateMono(
+          IMonoImage image,
+          IImageAlignParameters alignParameters,
+          IImageCombinerParameters combineParameters)
+        {
+            // The previous details are taken before the update, so CreatePrev returns null right
+            // after the first frame.
+            this.prevDetails = this.currentDetails;
+            this.currentDetails = image.Details;
+            return (IMonoImage)new MonoImage(image.Details, this.stack1.Update(image.Pixels, alignParameters, combineParameters), (IHotPixelRemoverMono)null);
+        }
+
+        public IMonoImage CreatePrevMono()
+        {
+            return this.prevDetails == null ? (IMonoImage)null : (IMonoImage)new MonoImage(this.prevDetails, this.stack1.CreatePrev(this.prevDetails.Width, this.prevDetails.Height), (IHotPixelRemoverMono)null);
+        }
+
+        public IColourImage UpdateColour(
+          IColourImage image,
+          IImageAlignParameters alignParameters,
+          IImageCombinerParameters combineParameters)
+        {
+            Stopwatch stopwatch = Stopwatch.StartNew();
+            this.prevDetails = this.currentDetails;
+            this.currentDetails = image.Details;
+            long elapsedMilliseconds = stopwatch.ElapsedMilliseconds;
+            stopwatch.Restart();
+            IPixelList pixels1 = this.stack1.Update(image.RedPixels, alignParameters, combineParameters);
+            long num1 = stopwatch.ElapsedMilliseconds;
+            stopwatch.Restart();
+            IPixelList pixels2 = this.stack2.Update(image.GreenPixels, alignParameters, combineParameters);
+            long num2 = stopwatch.ElapsedMilliseconds;
+            stopwatch.Restart();
+            IPixelList pixels3 = this.stack3.Update(image.BluePixels, alignParameters, combineParameters);
+            long num3 = stopwatch.ElapsedMilliseconds;
+            stopwatch.Restart();
+            return (IColourImage)new ColourImage(image.Details, pixels1, pixels2, pixels3);
+        }
+
+        public IColourImage CreatePrevColour()
+        {
+            return this.prevDetails == null ? (IColourImage)null : (IColourImage)new ColourImage(this.prevDetails, this.stack1.CreatePrev(this.prevDetails.Width, this.prevDetails.Height), this.stack2.CreatePrev(this.prevDetails.Width, this.prevDetails.Height), this.stack3.CreatePrev(this.prevDetails.Width, this.prevDetails.Height));
+        }
+    }
+}

@@ -1,0 +1,147 @@
+using System.Diagnostics;
+using Ixsalin.Core;
+
+
+namespace Ixsalin.Image
+{
+    /// <summary>
+    /// Per-channel running stack. The float accumulator holds the combined values, output holds
+    /// them as 16-bit pixels, and prevOutput keeps output as it was before the last update, so one
+    /// undo is possible.
+    /// </summary>
+    public class PixelListStack
+    {
+        private IIxsalinMemoryMappedFile stack;
+        private IPixelListEditor output;
+        private IPixelListEditor prevOutput;
+        private bool isFirst;
+        private IPixelListCombiner imageCombiner;
+
+        public PixelListStack(
+          IPixelListCombiner imageCombiner,
+          IIxsalinMemoryMappedFileFactory memoryMappedFileFactory = null)
+        {
+            this.imageCombiner = imageCombiner;
+            // A memory-mapped file factory is required; Create is called on it before the null
+            // check below.
+            this.stack = memoryMappedFileFactory.Create("PixelListStack-Stack");
+            if (memoryMappedFileFactory == null)
+            {
+                this.output = (IPixelListEditor)new PixelList();
+                this.prevOutput = (IPixelListEditor)new PixelList();
+            }
+            else
+            {
+                this.output = (IPixelListEditor)new MemoryMappedPixelList(memoryMappedFileFactory, "PixelListStack-Output");
+                this.prevOutput = (IPixelListEditor)new MemoryMappedPixelList(memoryMappedFileFactory, "PixelListStack-PrevOutput");
+            }
+            this.isFirst = true;
+        }
+
+        /// <summary>
+        /// This only marks the next Update as the first; the old buffers are overwritten then.
+        /// </summary>
+        public void Reset() => this.isFirst = true;
+
+        /// <summary>
+        /// Rebuilds the float accumulator from the saved 16-bit copy, so after an undo the
+        /// accumulator holds rounded values and not the original floats.
+        /// </summary>
+        public void RemoveImage(int nPixel)
+        {
+            using (IFloatPointer pointer = this.stack.CreateFloatPointer())
+            {
+                using (IUShortPointer pixelPointer = this.prevOutput.CreatePixelPointer())
+                {
+                    unsafe
+                    {
+                        float* pixels1 = pointer.Pointer;
+                        ushort* pixels2 = pixelPointer.Pointer;
+                        for (int index = 0; index < nPixel; ++index)
+                            pixels1[index] = (float)pixels2[index];
+                    }
+                }
+            }
+            this.output.CopyFrom(this.prevOutput);
+        }
+
+        public unsafe IPixelList Update(
+          IPixelList pixels,
+          IImageAlignParameters alignParameters,
+          IImageCombinerParameters combineParameters)
+        {
+            Stopwatch stopwatch = Stopwatch.StartNew();
+            int nmrPixel = pixels.NmrPixel;
+            // Resizing on every call lets a new frame size start a stack. The float buffer takes 4
+            // bytes per pixel, for example 1920x1080 needs 8,294,400 bytes.
+            this.SetSize(pixels.Width, pixels.Height);
+            long elapsedMilliseconds = stopwatch.ElapsedMilliseconds;
+            stopwatch.Restart();
+            // output is saved before it is overwritten, and this saved copy is what RemoveImage
+            // restores.
+            this.prevOutput.CopyFrom(this.output);
+            long num1 = stopwatch.ElapsedMilliseconds;
+            stopwatch.Restart();
+            using (IFloatPointer pointer = this.stack.CreateFloatPointer())
+            {
+                using (IUShortPointer pixelPointer = this.output.CreatePixelPointer())
+                {
+                    long num2 = stopwatch.ElapsedMilliseconds;
+                    stopwatch.Restart();
+                    float* pixels1 = pointer.Pointer;
+                    ushort* numPtr = pixelPointer.Pointer;
+                    long num3 = stopwatch.ElapsedMilliseconds;
+                    stopwatch.Restart();
+                    if (this.isFirst)
+                    {
+                        using (IUShortPointer pixelPointer1 = pixels.CreatePixelPointer())
+                        {
+                            long num4 = stopwatch.ElapsedMilliseconds;
+                            stopwatch.Restart();
+                            ushort* pixels2 = pixelPointer1.Pointer;
+                            // The first frame is copied as-is into both output and the
+                            // accumulator, with no combining.
+                            IxsalinFastFuncWrapper.IxsalinFastPixelCopy(pixels2, numPtr, nmrPixel);
+                            long num5 = stopwatch.ElapsedMilliseconds;
+                            stopwatch.Restart();
+                            IxsalinFastFuncWrapper.IxsalinFastPixelToFloat(pixels2, pixels1, nmrPixel);
+                            this.isFirst = false;
+                            long num6 = stopwatch.ElapsedMilliseconds;
+                            stopwatch.Restart();
+                        }
+                    }
+                    else
+                    {
+                        using (IUShortPointer pixelPointer2 = pixels.CreatePixelPointer())
+                        {
+                            long num7 = stopwatch.ElapsedMilliseconds;
+                            stopwatch.Restart();
+                            // The combiner merges the frame into the float accumulator in place,
+                            // using the stats of the current output and the align parameters.
+                            this.imageCombiner.Combine(pointer, pixelPointer2, this.output.Stats, alignParameters, combineParameters);
+                            long num8 = stopwatch.ElapsedMilliseconds;
+                            stopwatch.Restart();
+                            IxsalinFastFuncWrapper.IxsalinFastFloatToPixel(pixels1, numPtr, nmrPixel, false);
+                            long num9 = stopwatch.ElapsedMilliseconds;
+                            stopwatch.Restart();
+                        }
+                    }
+                }
+            }
+            return this.output;
+        }
+
+        private void SetSize(int width, int height)
+        {
+            int num = width * height;
+            this.stack.SetSize(num * 4);
+            this.output.SetPixels(width, height);
+            this.prevOutput.SetPixels(width, height);
+        }
+
+        /// <summary>
+        /// Returns the current output list and not prevOutput; the width and height are ignored.
+        /// </summary>
+        public IPixelList CreatePrev(int width, int height) => this.output;
+    }
+}

@@ -1,0 +1,3 @@
+namespace Ixsalin.IxsalinXamarin.Mac {
+    public delegate void TouchActionEventHandler(object sender, TouchActionEventArgs args);
+}
