@@ -8,7 +8,7 @@ namespace Ixsalin.Image
     /// Stands in for a camera when no device is attached. Connect always fails and all actions do
     /// nothing.
     /// </summary>
-    public class EmptyCamera : CameraBase
+    public class EmptyCamera : CameraBase, IManagableCamera, IAvailableCamera
     {        
         public const String EmptyCamName = "None";
         public const String EmptyCamSerial = "None";

@@ -3,6 +3,12 @@ using Ixsalin.Core;
 
 namespace Ixsalin.Image
 {
+    public interface ICamera
+    {
+        string SerialNumber { get; }
+        ICameraDetails Details { get; }
+    }
+
     public static class ICameraExtender
     {
         /// <summary>

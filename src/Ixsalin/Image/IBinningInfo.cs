@@ -1,0 +1,9 @@
+namespace Ixsalin.Image
+{
+    public interface IBinningInfo
+    {
+        BinningMode Mode { get; }
+        int XBin { get; }
+        int YBin { get; }
+    }
+}

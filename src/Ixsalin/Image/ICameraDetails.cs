@@ -1,0 +1,8 @@
+namespace Ixsalin.Image
+{
+    public interface ICameraDetails
+    {
+        int NmrPixelsX { get; }
+        int NmrPixelsY { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using Ixsalin.Core;
+
+namespace Ixsalin.Image
+{
+    public interface ICameraList
+    {
+        IAvailableCamera None { get; }
+        IAvailableCamera DemoCam { get; }
+        IArray<IAvailableCamera> AvailableCameras { get; }
+    }
+}

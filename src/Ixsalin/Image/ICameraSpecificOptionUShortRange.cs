@@ -1,0 +1,10 @@
+using Ixsalin.Core;
+
+namespace Ixsalin.Image
+{
+    public interface ICameraSpecificOptionUShortRange
+    {
+        ISmartHandler<bool> HasOption { get; }
+        ISmartRangeInt Value { get; }
+    }
+}

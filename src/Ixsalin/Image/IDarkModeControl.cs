@@ -1,0 +1,10 @@
+using Ixsalin.Core;
+
+namespace Ixsalin.Image
+{
+    public interface IDarkModeControl
+    {
+        ISmartHandler<bool> CanControl { get; }
+        ISetableSmartHandler<bool> DarkMode { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Ixsalin.Image
+{
+    public interface IExposureParams
+    {
+        TimeSpan ExposureTime { get; }
+        int XBin { get; }
+        int YBin { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using Ixsalin.Core;
+
+namespace Ixsalin.Image
+{
+    public interface IManagableCamera : IControlableCamera, IShutdown
+    {
+        void Reconnect();
+        void SetColourMode(CameraColourMode mode);
+    }
+}
