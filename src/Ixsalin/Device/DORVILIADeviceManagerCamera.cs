@@ -5,7 +5,7 @@ using System.Linq;
 using Ixsalin.Core;
 using Ixsalin.Core.DORVILIA;
 
-namespace Ixsalin.Device
+namespace Ixsalin.Image
 {
   /// <summary>
   /// DORVILIA camera device manager.

@@ -1,5 +1,4 @@
 using Ixsalin.Core;
-using Ixsalin.Core.Camera;
 using System;
 
 namespace Ixsalin.Image

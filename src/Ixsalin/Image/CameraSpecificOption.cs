@@ -1,5 +1,4 @@
 using Ixsalin.Core;
-using Ixsalin.Core.Camera;
 using System;
 
 namespace Ixsalin.Image
@@ -197,7 +196,7 @@ namespace Ixsalin.Image
                 ushort sValue;
                 var result = artemisDLL.CameraSpecificOptionGet(handle, id, out sValue);
                 // On a failed read, Value keeps its previous value.
-                if (result == Core.Camera.Error.Success)
+                if (result == ArtemisError.OK)
                 {
                     this.Value.Value = converter(sValue);
                 }
@@ -282,7 +281,7 @@ namespace Ixsalin.Image
                 // Reads the line state; the address returned alongside it is ignored. On failure
                 // the last value is kept.
                 var result = artemisDLL.CameraSpecificOptionGet(handle, id, out address, out bValue);
-                if (result == Error.Success)
+                if (result == ArtemisError.OK)
                     value.Value = bValue;
             });
 

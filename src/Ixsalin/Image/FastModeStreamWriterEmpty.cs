@@ -17,6 +17,7 @@ namespace Ixsalin.Image
             StreamProgress = EmptyCreator.Create<IProgress>();
             DecodeProgress = EmptyCreator.Create<IProgress>();
             IsAvailable = new SmartHandlerEmpty<bool>();
+            FileType = new SmartSetableHandlerEmpty<FastModeStreamWriterFileType>();
         }
 
         /// <summary>
@@ -56,6 +57,8 @@ namespace Ixsalin.Image
         public IProgress DecodeProgress { get; private set; }
 
         public ISmartHandler<bool> IsAvailable { get; private set; }
+
+        public ISetableSmartHandler<FastModeStreamWriterFileType> FileType { get; private set; }
         #endregion
     }
 }

@@ -1,0 +1,8 @@
+using Ixsalin.Core;
+
+namespace Ixsalin.Image
+{
+    public interface ICamera2Manager : IArray<ICamera2>
+    {
+    }
+}

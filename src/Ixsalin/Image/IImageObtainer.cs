@@ -1,0 +1,7 @@
+namespace Ixsalin.Image
+{
+    public interface IImageObtainer
+    {
+        IImage GetImage(string file);
+    }
+}

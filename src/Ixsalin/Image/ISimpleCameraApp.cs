@@ -1,0 +1,7 @@
+namespace Ixsalin.Image
+{
+    public interface ISimpleCameraApp : ICameraSelector
+    {
+        ICamera2 ActiveCamera { get; }
+    }
+}
