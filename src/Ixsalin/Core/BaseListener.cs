@@ -1,5 +1,4 @@
 using System;
-using Ixsalin.UI;
 using System.IO;
 
 namespace Ixsalin.Core

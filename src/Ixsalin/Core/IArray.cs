@@ -7,7 +7,7 @@ namespace Ixsalin.Core{
 		int Count { get; }
 	}
 
-	public interface IArray<T>:IArray,IEnumerable<T>{
+	public interface IArray<T>:IArray,IEnumerable<T>,ISimpleUpdatable{
 		T this[int index] { get; }
 		T First { get; }
 		T Last { get; }

@@ -8,3 +8,15 @@ namespace Ixsalin.Core
         void Process();
     }
 }
+
+namespace Ixsalin.Core
+{
+    /// <summary>
+    /// Command that returns a result from Process.
+    /// </summary>
+    public interface ICommandThreadCommand<T>
+        where T : class
+    {
+        T Process();
+    }
+}

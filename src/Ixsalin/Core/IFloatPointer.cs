@@ -1,5 +1,4 @@
 using System;
-using ObjCRuntime;
 
 namespace Ixsalin.Core
 {

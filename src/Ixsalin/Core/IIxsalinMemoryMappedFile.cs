@@ -1,4 +1,3 @@
-using ObjCRuntime;
 
 namespace Ixsalin.Core
 {

@@ -2,8 +2,6 @@ using System;
 using System.Reflection;
 using System.Xml;
 using System.Xml.Linq;
-using Ixsalin.Threading;
-using Ixsalin.Utility;
 
 namespace Ixsalin.Core
 {

@@ -1,5 +1,4 @@
 using Ixsalin.Core;
-using Ixsalin.Core.SGP;
 
 namespace Ixsalin.Core.DORVILIA
 {

@@ -1,4 +1,3 @@
-using Ixsalin.Core.Memory;
 using System;
 
 namespace Ixsalin.Core.Graph

@@ -1,4 +1,3 @@
-using Ixsalin.Core.Memory;
 
 namespace Ixsalin.Core.Graph
 {

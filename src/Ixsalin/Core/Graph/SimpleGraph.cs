@@ -1,5 +1,4 @@
 using System;
-using Ixsalin.Core.Memory;
 
 namespace Ixsalin.Core.Graph
 {

@@ -1,12 +1,8 @@
 using System.Reflection.Emit;
 using Ixsalin.Core;
-using Ixsalin.Core.SGP;
 using Ixsalin.Core.DORVILIA;
-using Ixsalin.Image.Adv;
-using Ixsalin.Core.Setting;
 using System.Xml.Serialization;
 using System.Collections.Concurrent;
-using Ixsalin.Core.FW;
 using Ixsalin.Core.VM;
 
 namespace Ixsalin.Core.VM

@@ -1,5 +1,4 @@
 using Ixsalin.Core.Control;
-using Ixsalin.Core.Meta;
 
 namespace Ixsalin.Core.VM
 {
