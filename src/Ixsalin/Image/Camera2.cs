@@ -1,6 +1,4 @@
 using Ixsalin.Core;
-using Ixsalin.Image.Commands;
-using Ixsalin.Image.Commands.Shutter;
 using ArtemisDLL.NET;
 using System;
 using System.Diagnostics;

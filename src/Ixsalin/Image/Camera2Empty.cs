@@ -1,6 +1,5 @@
 using Ixsalin.Configuration;
 using Ixsalin.Core;
-using Ixsalin.Image.Commands.Shutter;
 
 namespace Ixsalin.Image
 {

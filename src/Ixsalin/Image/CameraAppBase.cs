@@ -1,5 +1,4 @@
 using Ixsalin.Core;
-using Ixsalin.Image.CameraImage;
 namespace Ixsalin.Image
 {
     /// <summary>

@@ -7,9 +7,6 @@ using Ixsalin.Core;
 using Ixsalin.Core.SGP;
 using Ixsalin.Core.DORVILIA;
 using Ixsalin.Core.Setting;
-using Ixsalin.Image.Fisheye;
-using Ixsalin.Image.Adv;
-using Ixsalin.Core.FW;
 using Ixsalin.Core.Control;
 using SkiaSharp;
 

@@ -1,0 +1,7 @@
+namespace Ixsalin.Core.DORVILIA
+{
+    /// <summary>
+    /// Reads a value from the camera with the given handle; false when the call failed.
+    /// </summary>
+    public delegate bool DORVILIAFunc<T>(uint handle, out T value);
+}
