@@ -1,4 +1,4 @@
-namespace Ixsalin.Core.DORVILIA
+namespace Ixsalin.Image
 {
     /// <summary>
     /// Reads a value from the camera with the given handle; false when the call failed.
