@@ -2,7 +2,7 @@
 
 using System;
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
+using static Ixsalin.Core.Performance;
 
 #endregion
 

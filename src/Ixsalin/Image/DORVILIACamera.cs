@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
+using static Ixsalin.Core.Performance;
 using Ixsalin.Core.DORVILIA;
 
 namespace Ixsalin.Image {
