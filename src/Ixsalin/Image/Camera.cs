@@ -314,7 +314,7 @@ namespace Ixsalin.Image
                 switch (this.ColourMode.Value)
                 {
                     // automatic - try to work it out
-                    case CameraColourMode.Automatic:
+                    case CameraColourMode.CameraDefault:
                         {
                             if (this.colourType == ArtemisColourType.ARTEMIS_COLOUR_RGGB)
                             {
@@ -410,7 +410,7 @@ namespace Ixsalin.Image
             // start anyway.
             for (int i = 0; i < 30; i++)
             {
-                if (this.artemisDLL.CameraState(this.handle) == CameraStates.CAMERA_IDLE)
+                if (this.artemisDLL.CameraState(this.handle) == ArtemisCameraState.Idle)
                 {
                     break;
                 }

@@ -163,11 +163,11 @@ namespace Ixsalin.Image
             // is treated as mono.
             switch (this.colourMode.Value)
             {
-                case CameraColourMode.Default:
+                case CameraColourMode.CameraDefault:
                 case CameraColourMode.Colour:
                     if (this.colourType.Value == CameraColourType.Colour)
                     {
-                        if (this.binningMode.Value == BinningMode.Colour)
+                        if (this.binningMode.Value == Ixsalin.Image.BinningMode.Colour)
                             colour = true;
                         else if (binx == 1 && biny == 1)
                             colour = true;
@@ -365,7 +365,7 @@ namespace Ixsalin.Image
 
                         switch (this.colourMode.Value)
                         {
-                            case CameraColourMode.Default:
+                            case CameraColourMode.CameraDefault:
                             case CameraColourMode.Colour:
                                 if (this.colourType.Value == CameraColourType.Colour)
                                 {
@@ -387,13 +387,13 @@ namespace Ixsalin.Image
                             // In colour binning the camera read at 1x1 (see DoStartImage), so the
                             // details say 1x1. The requested bin factors go to the binning info
                             // instead.
-                            if (this.currentImageParams.BinningMode.Value == BinningMode.Colour)
+                            if (this.currentImageParams.BinningMode.Value == Ixsalin.Image.BinningMode.Colour)
                             {
-                                d = new BinningInfo(BinningMode.Colour, this.currentImageParams.XBin.Value.Value, this.currentImageParams.YBin.Value.Value);
+                                d = new BinningInfo(Ixsalin.Image.BinningMode.Colour, this.currentImageParams.XBin.Value.Value, this.currentImageParams.YBin.Value.Value);
                                 imageDetails.XBin = 1;
                                 imageDetails.YBin = 1;
                             }
-                            RawImage resultImage = RawImage.CreateColour(imageDetails, pList, d, hotPixels);
+                            IRawImage resultImage = RawImage.CreateColour(imageDetails, pList, d, hotPixels);
                             this.FireImageGenerated(resultImage);
                         }
                         else
@@ -612,10 +612,10 @@ namespace Ixsalin.Image
 
             switch (this.binningMode.Value)
             {
-                case BinningMode.Normal:
+                case Ixsalin.Image.BinningMode.Normal:
                     artemisDLL.Bin(handle, XBin.Value.Value, YBin.Value.Value);
                     break;
-                case BinningMode.Colour:
+                case Ixsalin.Image.BinningMode.Colour:
                     if (this.ColourType.Value == CameraColourType.Colour)
                         artemisDLL.Bin(handle, 1, 1);
                     else

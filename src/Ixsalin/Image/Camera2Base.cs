@@ -15,7 +15,7 @@ namespace Ixsalin.Image
         /// This is read only in the constructor. Changing it affects cameras created afterwards,
         /// not existing ones.
         /// </summary>
-        public static BinningRange BinningRange = BinningRange.Square;
+        public static BinningRange BinningRange = BinningRange.Linear;
 
         #region properties
 
@@ -107,7 +107,7 @@ namespace Ixsalin.Image
             binningMode = new SmartHandler<BinningMode>(Ixsalin.Image.BinningMode.Normal);
             // Square allows every whole bin factor from 1 to 16 on each axis. Any other range
             // allows only powers of two up to 8.
-            if (BinningRange == BinningRange.Square)
+            if (BinningRange == BinningRange.Linear)
             {
                 xBin = SmartRangeInt.CreateLinear(1, 16, 1, 1);
                 yBin = SmartRangeInt.CreateLinear(1, 16, 1, 1);

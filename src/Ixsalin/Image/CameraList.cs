@@ -13,7 +13,7 @@ namespace Ixsalin.Image
 		public CameraList (ITimingHelper timing, Boolean infinityOnly, IArtemisDLL artemisDLL = null)
 			: base(timing)
 		{
-			this.artemisDLL = (artemisDLL == null) ? ArtemisDLL.Direct : artemisDLL;
+			this.artemisDLL = (artemisDLL == null) ? Ixsalin.Core.ArtemisDLL.Direct : artemisDLL;
 			this.infinityOnly = infinityOnly;
 
 			if (infinityOnly) {

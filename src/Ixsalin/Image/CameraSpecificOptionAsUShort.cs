@@ -40,7 +40,7 @@ namespace Ixsalin.Image
 				return;
 			}
 			ushort v;
-			if (dll.CameraSpecificOptionGet(handle, id, out v) == ArtemisResult.OK)
+			if (dll.CameraSpecificOptionGet(handle, id, out v) == ArtemisError.OK)
 			{
 				Value = converter(v);
 			}

@@ -1,4 +1,5 @@
 using System;
+using Ixsalin.Core;
 
 namespace Ixsalin.Image
 {
@@ -57,7 +58,7 @@ namespace Ixsalin.Image
         ushort valueShort;
         var result = artemisDLL.CameraSpecificOptionGet(handle, this.id, out valueShort);
         // On a failed read the earlier value stays bound.
-        if (result == Ixsalin.Core.ArtemisDLLException.NONE)
+        if (result == Ixsalin.Core.ArtemisError.OK)
         {
           this.value.SetHandler(new Ixsalin.Core.SmartHandler<ushort>(valueShort));
         }
@@ -97,7 +98,7 @@ namespace Ixsalin.Image
 
       ushort valueShort;
       var result = artemisDLL.CameraSpecificOptionGet(handle, this.id, out valueShort);
-      if (result == Ixsalin.Core.ArtemisDLLException.NONE)
+      if (result == Ixsalin.Core.ArtemisError.OK)
       {
         // A fresh handler is bound rather than the old one updated, so listeners of the holder see
         // the new value.

@@ -188,7 +188,7 @@ namespace Ixsalin.Image
 			ushort current;
 
 			// A failed read also leaves the previous range in place.
-			if (dll.CameraSpecificOptionGet(handle, id, out min, out max, out current) == ArtemisResult.OK)
+			if (dll.CameraSpecificOptionGet(handle, id, out min, out max, out current) == ArtemisError.OK)
 			{
 				Set(min, max, current);
 			}
@@ -229,7 +229,7 @@ namespace Ixsalin.Image
 			float min;
 			float max;
 			float current;
-			if (artemisDLL.CameraSpecificOptionGet(handle, id, out min, out max, out current) == ArtemisResult.OK)
+			if (artemisDLL.CameraSpecificOptionGet(handle, id, out min, out max, out current) == ArtemisError.OK)
 			{
 				Set(min, max, current);
 			}

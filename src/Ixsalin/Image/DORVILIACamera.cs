@@ -91,7 +91,7 @@ namespace Ixsalin.Image {
 		/// Runs repeatedly. NotConnected, ConnectFailed and Standby do nothing, so a failed
 		/// connection is never retried from here.
 		/// </summary>
-		void OnCycle() {
+		unsafe void OnCycle() {
 			switch (status.Value) {
 				case CameraStatus.NotConnected:
 				case CameraStatus.ConnectFailed:
@@ -361,10 +361,10 @@ namespace Ixsalin.Image {
 			dll.Subframe(handle, Subframe.X.Value.Value, Subframe.Y.Value.Value, Subframe.Width.Value.Value, Subframe.Height.Value.Value);
 
 			switch (binningMode.Value) {
-				case BinningMode.Normal:
+				case Ixsalin.Image.BinningMode.Normal:
 					dll.Bin(handle, XBin.Value.Value, YBin.Value.Value);
 					break;
-				case BinningMode.Colour:
+				case Ixsalin.Image.BinningMode.Colour:
 					if (ColourType.Value == CameraColourType.Colour) {
 						dll.Bin(handle, 1, 1);
 					}

@@ -255,7 +255,7 @@ namespace Ixsalin.Image
             DebugReporter.WriteMessage("*** DoStartWarmUp ***");
             // Warm-up aims the set point back at the start temperature, then Cycle switches the
             // cooler off once that temperature is nearly reached.
-            QSIPInvoke.DORVILIA_SetCCDTemperatureSetpoint(this.handle, this.startTemp);
+            this.dll.SetCCDTemperatureSetpoint(this.handle, this.startTemp);
             this.warmingUp = true;
             this.Cycle();
         }

@@ -1,6 +1,8 @@
+using Ixsalin.Core;
+
 namespace Ixsalin.Image
 {
-    public interface ISimpleCameraApp : ICameraSelector
+    public interface ISimpleCameraApp : ICameraSelector, IStandardApp
     {
         ICamera2 ActiveCamera { get; }
     }

@@ -2,7 +2,7 @@ using Ixsalin.Core;
 
 namespace Ixsalin.Image
 {
-    public interface ISubframe
+    public interface ISubframe : ISimpleUpdatable
     {
         ISmartRangeInt X { get; }
         ISmartRangeInt Y { get; }

@@ -49,7 +49,7 @@ namespace Ixsalin.Image
 		{
 			if (artemisDLL == null)
 			{
-				artemisDLL = ArtemisDLL.Direct;
+				artemisDLL = Ixsalin.Core.ArtemisDLL.Direct;
 			}
 
 			if (dorviliaDLL == null)

@@ -35,7 +35,7 @@ namespace Ixsalin.Image
 			// A null DLL falls back to the direct Artemis binding.
 			if (artemisDLL == null)
 			{
-				artemisDLL = ArtemisDLL.Direct;
+				artemisDLL = Ixsalin.Core.ArtemisDLL.Direct;
 			}
 
 			this.camera = new Camera2Holder();

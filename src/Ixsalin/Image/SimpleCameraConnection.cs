@@ -26,7 +26,7 @@ namespace Ixsalin.Image
 		protected SimpleCameraConnection(string name, IxsalinApplicationType appType, ITimingHelper timing, IArtemisDLL artemisDLL = null)
 			: base(name, appType, timing, Company.Ixsalin)
 		{
-			this.artemisDLL = artemisDLL == null ? ArtemisDLL.Direct : artemisDLL;
+			this.artemisDLL = artemisDLL == null ? Ixsalin.Core.ArtemisDLL.Direct : artemisDLL;
 			this.isConnected = new SmartHandler<bool>(false);
 			this.cameraName = new SmartHandler<string>();
 			this.serialNumber = new SmartHandler<string>();
@@ -161,7 +161,7 @@ namespace Ixsalin.Image
 		/// </summary>
 		public IImage TakeQuickImage(TimeSpan exposureTime)
 		{
-			while (this.artemisDLL.CameraState(this.cameraHandle) != ArtemisCameraState.IDLE)
+			while (this.artemisDLL.CameraState(this.cameraHandle) != ArtemisCameraState.Idle)
 			{
 				System.Threading.Thread.Sleep(1);
 			}

@@ -16,7 +16,7 @@ namespace Ixsalin.Image
 			if (artemisDLL == null)
 			{
 				// A null DLL falls back to the direct Artemis binding.
-				this.artemisDLL = ArtemisDLL.Direct;
+				this.artemisDLL = Ixsalin.Core.ArtemisDLL.Direct;
 			}
 			else
 			{

@@ -18,13 +18,13 @@ namespace Ixsalin.Image
             progressPercent = CreateThreadSafeSmartHandler(0.0);
         }
 
-        public void Start()
+        public void Start(double percent = 0.0)
         {
-            progressPercent.Value = 0.0;
+            progressPercent.Value = percent;
             isRunning.Value = true;
         }
 
-        public void UpdatePercent(int done, int total)
+        public void UpdatePercent(long done, long total)
         {
             progressPercent.Value = 100.0 * done / total;
         }
