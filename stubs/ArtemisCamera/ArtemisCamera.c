@@ -178,6 +178,7 @@ typedef struct
 
     /* last downloaded image */
     int imageReady;
+    int imageFailed;
     unsigned short *image;
     size_t imageCapacity;
     int imX;
@@ -372,6 +373,7 @@ static void RenderImage(void)
         camera.imageCapacity = camera.image ? n : 0;
         if (!camera.image)
         {
+            camera.imageFailed = 1;
             return;
         }
     }
@@ -379,6 +381,7 @@ static void RenderImage(void)
     double *rate = malloc(n * sizeof(double));
     if (!rate)
     {
+        camera.imageFailed = 1;
         return;
     }
 
@@ -513,6 +516,7 @@ static int StartExposure(double seconds)
     camera.startTime = Now();
     camera.busy = 1;
     camera.imageReady = 0;
+    camera.imageFailed = 0;
 
     struct timespec wall;
     struct tm utc;
@@ -858,7 +862,12 @@ EXPORT int ArtemisImageReady(void *handle)
 
 EXPORT int ArtemisImageFailed(void *handle)
 {
-    return 0;
+    if (!IS_VALID(handle))
+    {
+        return 0;
+    }
+    UpdateExposure();
+    return camera.imageFailed;
 }
 
 EXPORT float ArtemisExposureTimeRemaining(void *handle)
