@@ -15,7 +15,7 @@ namespace Ixsalin.Core
 		IRangeValueSetter valueSetter;
 		ISmartHandler<double> valueChanged;
 
-		public BaseRangeValueControl(double min, double max, double value, IRangeValueSetter valueSetter, ISmartHandler<double> valueChanged)
+		public BaseRangeValueControl(double min, double max, double value, IRangeValueSetter valueSetter = null, ISmartHandler<double> valueChanged = null)
 		{
 			this.min = min;
 			this.max = max;

@@ -6,7 +6,7 @@ namespace Ixsalin.Core
     /// Wraps a function so it can run inside a calculation batch; Result holds the default value
     /// until Calculate has run.
     /// </summary>
-    public class BasicCalculation<TResult> : ICalculation
+    public class BasicCalculation<TResult> : ICalculation, IThreadPoolResult<TResult>
     {
         public BasicCalculation(Func<TResult> func)
         {

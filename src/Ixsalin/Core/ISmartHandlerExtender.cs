@@ -18,6 +18,24 @@ namespace Ixsalin.Core
 			}
 			return handler.Value.ToString();
 		}
+	
+		/// <summary>
+		/// Copies the source's current value into the handler.
+		/// </summary>
+		public static void SetValue<T>(this ISetableSmartHandler<T> handler, ISmartHandler<T> source)
+		{
+			handler.Value = source.Value;
+		}
+
+		public static void SetTrue(this ISetableSmartHandler<bool> handler)
+		{
+			handler.Value = true;
+		}
+
+		public static void SetFalse(this ISetableSmartHandler<bool> handler)
+		{
+			handler.Value = false;
+		}
 	}
 
 }

@@ -73,6 +73,89 @@ namespace Ixsalin.Core
 		}
 
 		/// <summary>
+		/// Counts the pixels of the region inside the margins into buckets of bucketSize levels.
+		/// </summary>
+		public unsafe static void IxsalinFastPixelHistogramMarginCalculate(int bucketSize, int width, int height, int widthMargin, int heightMargin, ushort* pixels, int* buckets)
+		{
+			for (int y = heightMargin; y < height - heightMargin; y++)
+			{
+				ushort* row = pixels + y * width;
+				for (int x = widthMargin; x < width - widthMargin; x++)
+				{
+					buckets[row[x] / bucketSize]++;
+				}
+			}
+		}
+
+		public unsafe static void IxsalinFastPixelToFloat(ushort* source, float* destination, int nPixel)
+		{
+			for (int i = 0; i < nPixel; i++)
+			{
+				destination[i] = source[i];
+			}
+		}
+
+		/// <summary>
+		/// Values outside 0 to 65535 are clamped; with round set they are rounded to the nearest
+		/// level, otherwise truncated.
+		/// </summary>
+		public unsafe static void IxsalinFastFloatToPixel(float* source, ushort* destination, int nPixel, bool round)
+		{
+			for (int i = 0; i < nPixel; i++)
+			{
+				float value = round ? source[i] + 0.5f : source[i];
+				destination[i] = value <= 0 ? (ushort)0 : value >= 65535 ? (ushort)65535 : (ushort)value;
+			}
+		}
+
+		/// <summary>
+		/// Copies the raw samples of one Bayer site (the rows and columns of the given oddness) into
+		/// the result plane, which is finalWidth wide.
+		/// </summary>
+		public unsafe static void IxsalinFastDebayerSetRawPixel(ushort* result, ushort* raw, bool isOddRow, bool isOddColumn, int rawWidth, int finalWidth, int finalHeight, int xGap)
+		{
+			for (int y = isOddRow ? 1 : 0; y < finalHeight; y += 2)
+			{
+				for (int x = isOddColumn ? 1 : 0; x < finalWidth; x += 2)
+				{
+					result[y * finalWidth + x] = raw[y * rawWidth + x];
+				}
+			}
+		}
+
+		/// <summary>
+		/// Fills the other columns of the rows that hold raw samples, from their left and right
+		/// neighbours (the one neighbour at an edge).
+		/// </summary>
+		public unsafe static void IxsalinFastDebayerInterpolateRows(ushort* result, int width, int height, bool rowIsOdd, bool columnIsOdd)
+		{
+			for (int y = rowIsOdd ? 1 : 0; y < height; y += 2)
+			{
+				ushort* row = result + y * width;
+				for (int x = columnIsOdd ? 0 : 1; x < width; x += 2)
+				{
+					row[x] = x == 0 ? row[1] : x == width - 1 ? row[x - 1] : (ushort)((row[x - 1] + row[x + 1]) >> 1);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Fills the other rows of the columns that hold raw samples, from the samples above and
+		/// below (the one neighbour at an edge).
+		/// </summary>
+		public unsafe static void IxsalinFastDebayerInterpolateColumns(ushort* result, int width, int height, bool rowIsOdd, bool columnIsOdd)
+		{
+			for (int y = rowIsOdd ? 0 : 1; y < height; y += 2)
+			{
+				ushort* row = result + y * width;
+				for (int x = columnIsOdd ? 1 : 0; x < width; x += 2)
+				{
+					row[x] = y == 0 ? row[x + width] : y == height - 1 ? row[x - width] : (ushort)((row[x - width] + row[x + width]) >> 1);
+				}
+			}
+		}
+
+		/// <summary>
 		/// Fills every other pixel in place from its horizontal and vertical neighbours, which are
 		/// read from result itself. rowIsOdd and columnIsOdd pick which site of the 2x2 pattern is
 		/// filled.

@@ -13,6 +13,18 @@ namespace Ixsalin.Core
 		SafeMemoryMappedViewHandle handle;
 
 		/// <summary>
+		/// Maps a view of the whole file and holds its pointer until Shutdown.
+		/// </summary>
+		unsafe public MemoryMappedBytePointer(MemoryMappedFile file)
+		{
+			accessor = file.CreateViewAccessor();
+			handle = accessor.SafeMemoryMappedViewHandle;
+			byte* start = null;
+			handle.AcquirePointer(ref start);
+			Pointer = (byte*)(start + accessor.PointerOffset);
+		}
+
+		/// <summary>
 		/// The elapsed time t is measured but never read.
 		/// </summary>
 		public void Shutdown ()

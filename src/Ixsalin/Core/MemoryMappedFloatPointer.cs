@@ -13,6 +13,18 @@ namespace Ixsalin.Core
 		MemoryMappedViewAccessor accessor;
 		SafeMemoryMappedViewHandle handle;
 
+		/// <summary>
+		/// Maps a view of the whole file and holds its pointer until Shutdown.
+		/// </summary>
+		unsafe public MemoryMappedFloatPointer(MemoryMappedFile file)
+		{
+			accessor = file.CreateViewAccessor();
+			handle = accessor.SafeMemoryMappedViewHandle;
+			byte* start = null;
+			handle.AcquirePointer(ref start);
+			Pointer = (float*)(start + accessor.PointerOffset);
+		}
+
 		public void Shutdown ()
 		{
 			// A second Shutdown call throws, because the fields are null after the first one.

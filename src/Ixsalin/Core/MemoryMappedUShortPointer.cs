@@ -16,6 +16,18 @@ namespace Ixsalin.Core
 		SafeMemoryMappedViewHandle handle;
 
 		/// <summary>
+		/// Maps a view of the whole file and holds its pointer until Shutdown.
+		/// </summary>
+		unsafe public MemoryMappedUShortPointer(MemoryMappedFile file)
+		{
+			accessor = file.CreateViewAccessor();
+			handle = accessor.SafeMemoryMappedViewHandle;
+			byte* start = null;
+			handle.AcquirePointer(ref start);
+			Pointer = (ushort*)(start + accessor.PointerOffset);
+		}
+
+		/// <summary>
 		/// Not idempotent. The fields are nulled, so calling this twice dereferences null.
 		/// </summary>
 		public void Shutdown ()

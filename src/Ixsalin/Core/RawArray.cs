@@ -9,30 +9,42 @@ namespace Ixsalin.Core
     public class RawArray<T> : IArray<T>
     {
         private readonly T[] array;
+        private readonly int count;
 
-        public RawArray(T[] array)
+        public RawArray(T[] array) : this(array, array.Length)
+        {
+        }
+
+        /// <summary>
+        /// A view of the first count items only.
+        /// </summary>
+        public RawArray(T[] array, int count)
         {
             this.array = array;
+            this.count = count;
         }
 
         public event SimpleHandler Updated { add { } remove { } }
 
-        public int Count { get { return array.Length; } }
+        public int Count { get { return count; } }
 
         public T this[int index] { get { return array[index]; } }
 
         public T First { get { return array[0]; } }
 
-        public T Last { get { return array[array.Length - 1]; } }
+        public T Last { get { return array[count - 1]; } }
 
         public IEnumerator<T> GetEnumerator()
         {
-            return ((IEnumerable<T>)array).GetEnumerator();
+            for (int i = 0; i < count; i++)
+            {
+                yield return array[i];
+            }
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return array.GetEnumerator();
+            return GetEnumerator();
         }
     }
 }

@@ -169,7 +169,7 @@ namespace Ixsalin.Core
 
 		public event BytesHandler BytesReceived;
 
-		private class ServerClient : IxsalinSocketBase
+		private class ServerClient : IxsalinSocketBase, IIxsalinSocket
 		{
 			/// <summary>
 			/// A single byte sent after more than a second with no traffic; a failed write is how a

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 namespace Ixsalin.Core
 {
 	/// <summary>
-	/// CanPerform combines several flags: And needs all of them true, otherwise any one true is
+	/// CanPerform combines several flags: All needs all of them true, otherwise any one true is
 	/// enough.
 	/// </summary>
 	[Obfuscation(Exclude = true, Feature = "renaming")]
@@ -47,9 +47,9 @@ namespace Ixsalin.Core
 
 		private void AssertCanPerform()
 		{
-			// The scan stops at the first flag equal to target: under And one false decides false,
+			// The scan stops at the first flag equal to target: under All one false decides false,
 			// otherwise one true decides true.
-			var target = mode == SmartActionPlusMode.And ? false : true;
+			var target = mode == SmartActionPlusMode.All ? false : true;
 			foreach (var s in canPerforms)
 			{
 				if (s.Value == target)

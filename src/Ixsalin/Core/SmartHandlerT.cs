@@ -47,6 +47,11 @@ namespace Ixsalin.Core
 			Value = initialValue;
 		}
 
+		public static implicit operator T(SmartHandler<T> handler)
+		{
+			return handler.Value;
+		}
+
 		public override string ToString()
 		{
 			return value == null ? string.Empty : value.ToString();

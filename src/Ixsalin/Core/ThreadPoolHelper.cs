@@ -87,7 +87,7 @@ namespace Ixsalin.Core
         public IThreadPoolResult<T> AddFunction<T>(Func<T> function)
         {
             // The function result is filled in only when Run executes it.
-            var result = new ThreadPoolFunctionResult<T>(function);
+            var result = new BasicCalculation<T>(function);
             AddCalculation(result);
             return result;
         }

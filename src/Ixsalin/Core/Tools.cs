@@ -37,6 +37,11 @@ namespace Ixsalin.Core
             handler?.Invoke(t1, t2);
         }
 
+        public static void FireHandler<T>(StandardHandler<T> handler, T t)
+        {
+            handler?.Invoke(t);
+        }
+
         public static void FireHandler(this EventHandler handler, object sender)
         {
             handler?.Invoke(sender, EventArgs.Empty);
