@@ -1,28 +1,32 @@
 // Stand-in for SkiaSharp.Views.Forms.SKCanvasView (package not served here): a Xamarin.Forms view
 // drawn by its PaintSurface handlers. Each paint gets a real raster SKSurface of the view's current
-// size (one pixel a point); a view with no size is not painted. It paints when invalidated and when
-// its size changes, on the main thread.
+// size (one pixel a point); a view with no size is not painted. As a native view does, it paints on
+// the main thread's next pass after it is invalidated or resized, once for any number of
+// invalidations before that.
 using System;
+using System.Threading;
 using Xamarin.Forms;
 
 namespace SkiaSharp.Views.Forms
 {
     public class SKCanvasView : View
     {
+        int paintQueued;
+
         public event EventHandler<SKPaintSurfaceEventArgs> PaintSurface;
 
         /// <summary>
-        /// Has the view painted again; from another thread the paint is queued to the main thread.
+        /// Has the view painted again on the main thread.
         /// </summary>
         public void InvalidateSurface()
         {
-            if (Device.IsInvokeRequired)
+            if (Interlocked.Exchange(ref paintQueued, 1) == 0)
             {
-                Device.BeginInvokeOnMainThread(Paint);
-            }
-            else
-            {
-                Paint();
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    paintQueued = 0;
+                    Paint();
+                });
             }
         }
 

@@ -19,6 +19,7 @@ namespace Xamarin.Forms.Platform.MacOS
             }
 
             Device.SetIdiom(TargetIdiom.Desktop);
+            Device.SetFlowDirection(FlowDirection.LeftToRight);
             Device.PlatformServices = new MacPlatformServices();
             Device.Info = new MacDeviceInfo();
             DependencyService.Register<Internals.ISystemResourcesProvider, ResourcesProvider>();
