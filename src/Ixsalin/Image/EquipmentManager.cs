@@ -110,7 +110,7 @@ namespace Ixsalin.Image
                     sb.AppendLine(string.Format("\tCamera\t{0}", imager.Camera.Connection.Print()));
                 }
             }
-            if (imager.FilterWheelManager.Type.Value != FilterWheelType.None)
+            if (imager.FilterWheelManager.Type.Value != FilterWheelSource.None)
             {
                 if (imager.FilterWheel.Connection.Status.Value != DeviceConnectionStatus.Connected)
                 {
@@ -128,7 +128,7 @@ namespace Ixsalin.Image
             }
             if (includeGuider)
             {
-                if (imager.GuiderManager.Type.Value != GuiderType.None)
+                if (imager.GuiderManager.Type.Value != GuiderControlSource.None)
                 {
                     if (imager.Guider.Connection.Status.Value != DeviceConnectionStatus.Connected)
                     {

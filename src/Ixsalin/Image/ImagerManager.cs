@@ -218,7 +218,7 @@ namespace Ixsalin.Image
 
         private bool FilterWheelIsOK()
         {
-            if (this.FilterWheelManager.Type.Value == ManagedFilterWheelType.None)
+            if (this.FilterWheelManager.Type.Value == FilterWheelSource.None)
             {
                 return true;
             }
@@ -228,7 +228,7 @@ namespace Ixsalin.Image
 
         private bool FocuserIsOK()
         {
-            if (this.FocuserManager.Type.Value == ManagedFocuserType.None)
+            if (this.FocuserManager.Type.Value == FocuserType.None)
             {
                 return true;
             }

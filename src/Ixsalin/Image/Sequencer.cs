@@ -288,7 +288,7 @@ namespace Ixsalin.Image
 					{
 						// Rows mode takes every row once per repeat (A B A B); Grouped takes all
 						// repeats of a row before the next row (A A B B).
-						case SequenceType.Rows:
+						case SequenceType.Sequential:
 							bool isFirstCap = true;
 							for (int repeat = 0; repeat < repeats; repeat++)
 							{

@@ -74,7 +74,7 @@ namespace Ixsalin.Image
 			// Grouped (A A B B) order; rows that are off are left out.
 			switch (sequence.SeqType.Value)
 			{
-				case SequenceType.Rows:
+				case SequenceType.Sequential:
 					for (int i = 0; i < repeats; i++)
 					{
 						for (int j = 0; j < size; j++)

@@ -1,0 +1,7 @@
+namespace Ixsalin.Image
+{
+    public interface IExternalFilterWheelConnection
+    {
+        IFilterWheel ExternalFilterWheel { get; }
+    }
+}

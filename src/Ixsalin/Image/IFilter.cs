@@ -1,0 +1,9 @@
+namespace Ixsalin.Image
+{
+    /// <summary>
+    /// One filter of a wheel.
+    /// </summary>
+    public interface IFilter
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ixsalin.Image
+{
+    /// <summary>
+    /// Operating system services that the image display needs.
+    /// </summary>
+    public interface IOSHelperImage
+    {
+    }
+}
