@@ -32,6 +32,45 @@ namespace Ixsalin.Image
 
 		private TimeSpan pauseWait;
 
+		public Sequencer2 (
+			ITimingHelper timing, ICamera2 camera, IFilterWheel filterWheel, ISequence sequence
+		) : base (timing, "Sequencer2")
+		{
+			this.timing = timing;
+			this.camera = camera;
+			this.filterWheel = filterWheel;
+			this.sequence = sequence;
+
+			progress = new Progress ();
+			progressRows = new PublicArray<ISequenceRowProgress, SequenceRowProgress> ();
+			iToDo = new SmartHandler<int> (0);
+			toDoList = new SimpleArray<SequenceRowProgress> ();
+			canRunSequence = new SmartHandler<bool> (false);
+			canPauseSequence = new SmartHandler<bool> (false);
+			scriptRunner = new SequenceScriptRunner ();
+			pauseWait = TimeSpan.FromMilliseconds (100);
+			AllowScripting = new SmartHandler<bool> (false);
+
+			StartStopToggle = new SmartToggle (
+				new SmartAction (DoStart, canRunSequence), "Start", new SmartAction (DoStop), "Stop");
+			PauseToggle = new SmartToggle (
+				new SmartAction (PauseSequence, canPauseSequence), "Pause",
+				new SmartAction (ResumeSequence, canPauseSequence), "Resume");
+
+			AddListen (camera.ImageGenerated, OnImageGenerated);
+			AddListen (camera.Connection.IsConnected, AssertCanRunSequence);
+			AddListen (sequence.Rows, AssertCanRunSequence);
+
+			// A finished run hands the toggles back to Start without acting again.
+			AddCallback (Sequencer2State.Finished, () =>
+			{
+				canPauseSequence.Value = false;
+				paused = false;
+				((SmartToggle)StartStopToggle).SetIsOn (false);
+				((SmartToggle)PauseToggle).SetIsOn (false);
+			});
+		}
+
 		private void AssertCanRunSequence ()
 		{
 			if (!camera.Connection.IsConnected ())
