@@ -5,7 +5,6 @@ using ArtemisDLL.NET;
 using System;
 using System.Diagnostics;
 using System.IO;
-using Ixsalin.Configuration;
 
 namespace Ixsalin.Image
 {

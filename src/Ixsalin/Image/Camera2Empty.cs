@@ -1,4 +1,3 @@
-using Ixsalin.Configuration;
 using Ixsalin.Core;
 using Ixsalin.Image.Commands.Shutter;
 

@@ -2,7 +2,6 @@ using Dusk.Core.Model;
 using Ixsalin.Core;
 using Ixsalin.Image;
 using Ixsalin.Core.Preferences;
-using Ixsalin.Image.Equipment;
 using Ixsalin.Core.Control;
 
 namespace Dusk.Core.VM
