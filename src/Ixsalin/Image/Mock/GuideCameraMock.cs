@@ -69,22 +69,20 @@ namespace Ixsalin.Image.Mock
 
         private void LoadSky()
         {
-            this.sky = null;
             string file = this.Settings.ImageFile.Value;
             if (!string.IsNullOrEmpty(file) && System.IO.File.Exists(file))
             {
-                var reader = new FITSReader(HotPixelRemoversMono.None, new Debayer(null));
-                reader.DefaultType = ImageType.Mono;
-                var image = reader.ReadRawImage(file);
-                if (image != null)
+                IImageDetails details;
+                ImageType? imageType;
+                if (FITSParser.GetImageDetails(file, out details, out this.sky, out imageType))
                 {
-                    this.sky = image.Pixels.RawArray;
-                    this.skyWidth = image.Pixels.Width;
-                    this.skyHeight = image.Pixels.Height;
+                    this.skyWidth = details.Width;
+                    this.skyHeight = details.Height;
                     return;
                 }
             }
 
+            this.sky = null;
             this.skyWidth = Width;
             this.skyHeight = Height;
             this.stars = new double[NmrStars, 3];
