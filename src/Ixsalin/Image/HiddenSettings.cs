@@ -1,7 +1,6 @@
 using Ixsalin.Core;
 using System.IO;
 using System.Reflection;
-using Ixsalin.Core.Extensions;
 
 namespace Ixsalin.Image
 {
