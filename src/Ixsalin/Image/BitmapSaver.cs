@@ -1,6 +1,5 @@
 using System.IO;
 using Ixsalin.Core;
-using Ixsalin.Core.Extensions;
 
 namespace Ixsalin.Image
 {

@@ -1,6 +1,5 @@
 using System.IO;
 using Ixsalin.Core;
-using Ixsalin.Core.Extensions;
 
 namespace Ixsalin.Image
 {
@@ -184,7 +183,7 @@ namespace Ixsalin.Image
 			// first save and then reused, so later edits to the planes are not reflected in it.
 			if (saveType == ImageSaveType.FIT)
 			{
-				var header = new FITSHeader(Details, forColour: true);
+				var header = new FITSHeader(Details, imageIsColour: true);
 				if (rawPixels == null)
 				{
 					rawPixels = PixelListHelper.CreateMono(red, green, blue);
@@ -201,7 +200,7 @@ namespace Ixsalin.Image
 		{
 			if (saveType == ImageSaveType.FIT)
 			{
-				var header = new FITSHeader(Details, forColour: true);
+				var header = new FITSHeader(Details, imageIsColour: true);
 				if (rawPixels == null)
 				{
 					rawPixels = PixelListHelper.CreateMono(red, green, blue);

@@ -307,7 +307,8 @@ namespace Ixsalin.Image
                     setTemp.TryReadFrom(item.Value);
                     return;
                 case FCCDTemp:
-                    break;
+                    ccdTemp.TryReadFrom(item.Value);
+                    return;
             }
 
             otherItems.Add(item);

@@ -1,0 +1,10 @@
+namespace Ixsalin.Image
+{
+    /// <summary>
+    /// What the mouse buttons do on the histogram viewer.
+    /// </summary>
+    public enum ImageHistogramMouseButtonMode
+    {
+        Default = 0
+    }
+}
