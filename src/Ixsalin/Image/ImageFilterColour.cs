@@ -62,6 +62,22 @@ namespace Ixsalin.Image
             greenLookup.Apply(toFilter.GreenPixels, result.GreenPixels);
             blueLookup.Apply(toFilter.BluePixels, result.BluePixels);
         }
+
+        /// <summary>
+        /// Filters the given colour image into display bytes, blue, green and red for each pixel,
+        /// keeping every gap-th pixel.
+        /// </summary>
+        public void FilterImage(IColourImage toFilter, IBytePointer result, IImageFilterDetails filterDetails, int gap = 1)
+        {
+            var stretcher = filterDetails.PixelStretcher;
+            var balanceDetails = filterDetails.ColourBalance;
+            redLookup.SetAll(stretcher, -Equation.ClosestInt(balanceDetails.RedOffset), 1d / balanceDetails.RedStretch);
+            greenLookup.SetAll(stretcher, -Equation.ClosestInt(balanceDetails.GreenOffset), 1d / balanceDetails.GreenStretch);
+            blueLookup.SetAll(stretcher, -Equation.ClosestInt(balanceDetails.BlueOffset), 1d / balanceDetails.BlueStretch);
+            blueLookup.Apply(toFilter.BluePixels, result, gap, 0, 3);
+            greenLookup.Apply(toFilter.GreenPixels, result, gap, 1, 3);
+            redLookup.Apply(toFilter.RedPixels, result, gap, 2, 3);
+        }
         #endregion
     }
 }

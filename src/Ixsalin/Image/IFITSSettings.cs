@@ -1,0 +1,14 @@
+using Ixsalin.Core;
+
+namespace Ixsalin.Image
+{
+    /// <summary>
+    /// Settings for saved FITS files.
+    /// </summary>
+    public interface IFITSSettings
+    {
+        ISetableSmartHandler<bool> UseFilePrefix { get; }
+
+        ISetableSmartHandler<string> FilePrefix { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Ixsalin.Image
+{
+    /// <summary>
+    /// Loads saved frames by index.
+    /// </summary>
+    public interface IImageLoader
+    {
+        IImage GetImage(int i);
+
+        int NmrImage { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Ixsalin.Image
+{
+    /// <summary>
+    /// A PNG file read chunk by chunk.
+    /// </summary>
+    public interface IPNG
+    {
+        bool ReadFromFile(string file);
+
+        IPNGIHDR IHDR { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ixsalin.Image
+{
+    /// <summary>
+    /// A PNG image data chunk.
+    /// </summary>
+    public interface IPNGIDAT
+    {
+        int NmrDataBytes { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ixsalin.Image
+{
+    /// <summary>
+    /// The PNG gamma chunk.
+    /// </summary>
+    public interface IPNGgAMA
+    {
+        uint Gamma { get; }
+    }
+}

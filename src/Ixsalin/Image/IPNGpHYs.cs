@@ -1,0 +1,14 @@
+namespace Ixsalin.Image
+{
+    /// <summary>
+    /// The PNG physical pixel size chunk.
+    /// </summary>
+    public interface IPNGpHYs
+    {
+        uint PixelsPerUnitX { get; }
+
+        uint PixelsPerUnitY { get; }
+
+        PNGpHYsUnitSpecifier UnitSpecifier { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ixsalin.Image
+{
+    /// <summary>
+    /// The PNG sRGB chunk.
+    /// </summary>
+    public interface IPNGsRGB
+    {
+        PNGsRGBRenderingIntent RenderingIntent { get; }
+    }
+}
