@@ -1,5 +1,5 @@
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
+using static Ixsalin.Core.Performance;
 using System.IO.MemoryMappedFiles;
 
 namespace Ixsalin.Image
@@ -93,6 +93,7 @@ namespace Ixsalin.Image
         }
 
         private SmartHandler<IIxsalinBitmap> bitmap;
+        private SmartHandler<IImage> preFilter;
         private IImageFiltersEditor imageFilters;
         private ImageFilterThread filterThread;
         private BitmapManager bitmapManager;
@@ -109,6 +110,7 @@ namespace Ixsalin.Image
 
             this.hasNewImage = false;
             this.bitmap = new SmartHandler<IIxsalinBitmap>();
+            this.preFilter = new SmartHandler<IImage>();
             this.bitmapManager = new BitmapManager(bitmapType, memoryMappedFileFactory, osHelper);
                                                 
             this.AddListen(this.imageFilters.ColourBalance, OnFilterChanged);
@@ -135,6 +137,7 @@ namespace Ixsalin.Image
             // below are ignored. The single Set call that follows then carries both the image and
             // the filters.
             hasNewImage = true;
+            preFilter.Value = image;
             App.TimeAction(IxsalinImagePerformanceSections.SetPixelStretcher, () =>
             {                
                 imageFilters.PixelStretcher.SetAutoRangeValues(image);
@@ -179,6 +182,11 @@ namespace Ixsalin.Image
         public ISmartFireAndForget<IPreFilteredImage> PreFilterImage
         {
             get { return this.filterThread.PreFilterImage; }
+        }
+
+        public ISmartHandler<IImage> PreFilter
+        {
+            get { return this.preFilter; }
         }
 
         public ISmartHandler<IIxsalinBitmap> Bitmap

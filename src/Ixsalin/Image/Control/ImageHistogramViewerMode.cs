@@ -1,4 +1,4 @@
-namespace Ixsalin.Image
+namespace Ixsalin.Image.Control
 {
     /// <summary>
     /// Which channel the histogram viewer shows and adjusts.

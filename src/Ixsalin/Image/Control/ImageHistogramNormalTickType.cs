@@ -1,4 +1,4 @@
-namespace Ixsalin.Image
+namespace Ixsalin.Image.Control
 {
     /// <summary>
     /// Ticks drawn on the histogram axis: the full set, or only the maximum and minimum.

@@ -1,4 +1,4 @@
-namespace Ixsalin.Image
+namespace Ixsalin.Image.Control
 {
     /// <summary>
     /// What the mouse buttons do on the histogram viewer.
