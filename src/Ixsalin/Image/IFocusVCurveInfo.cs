@@ -1,0 +1,9 @@
+namespace Ixsalin.Image
+{
+    public interface IFocusVCurveInfo
+    {
+        double FocusPosition { get; }
+
+        double Value { get; }
+    }
+}

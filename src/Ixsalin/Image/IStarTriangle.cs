@@ -1,0 +1,7 @@
+namespace Ixsalin.Image
+{
+    public interface IStarTriangle
+    {
+        double Length { get; }
+    }
+}

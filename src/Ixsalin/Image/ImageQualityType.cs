@@ -1,0 +1,7 @@
+namespace Ixsalin.Image
+{
+    public enum ImageQualityType
+    {
+        RawPixels
+    }
+}

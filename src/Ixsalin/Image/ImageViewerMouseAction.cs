@@ -1,0 +1,8 @@
+namespace Ixsalin.Image
+{
+    public enum ImageViewerMouseAction
+    {
+        None,
+        Drag
+    }
+}
