@@ -27,7 +27,7 @@ namespace Ixsalin.Image
         private readonly StarExtractorBasic starExtractor;
 
         public AstroImageStacker(IImageAlignCalculator alignCalculator, IPixelListCombiner combiner, IIxsalinMemoryMappedFileFactory memoryMappedFileFactory = null)
-          : base(null)
+          : base((ITimingHelper)null)
         {
             this.alignCalculator = alignCalculator;
             this.stackedImage = new SmartHandler<IImage>();

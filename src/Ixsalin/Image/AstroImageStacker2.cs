@@ -100,7 +100,7 @@ namespace Ixsalin.Image
                 // The incoming raw frame goes into a transfer buffer, so the caller can keep using
                 // its image after Update returns.
                 this.inImage = new RawImageTransfer(memoryMappedFileFactory);
-                this.inSettings = new AstroImageStackerSettingsDetails(null);
+                this.inSettings = new AstroImageStackerSettingsDetails((ITimingHelper)null);
                 // This worker builds its own convex-hull aligner and shift-and-rotate combiner,
                 // rather than taking them from the caller.
                 this.t_AlignCalculator = (IImageAlignCalculator)new ImageAlignCalculatorConvexHull((IStarExtractor)new StarExtractorBasic());
@@ -108,11 +108,11 @@ namespace Ixsalin.Image
                 this.t_Image = (IImage)null;
                 // The worker keeps a separate copy of the settings, so a change made during
                 // processing only affects the next frame.
-                this.t_Settings = new AstroImageStackerSettingsDetails(null);
+                this.t_Settings = new AstroImageStackerSettingsDetails((ITimingHelper)null);
                 this.t_P1 = new PixelList();
                 this.t_P2 = new PixelList();
                 this.t_P3 = new PixelList();
-                this.t_Debayer = new Debayer3((IDebayerFilter)null);
+                this.t_Debayer = new Debayer3((IHotPixelRemoverColourPreDebayer2)null);
                 this.t_MonoHotPixelRemover = new HotPixelRemoverMonoAreaBased();
                 this.t_QualityEvaluator = new ImageQualityEvaluator();
                 this.t_QualityEvaluator.RejectionLevel = 100.0;

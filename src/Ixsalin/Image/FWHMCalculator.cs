@@ -1,4 +1,5 @@
 using Ixsalin.Core;
+using Performance = Ixsalin.Core.Performance;
 
 namespace Ixsalin.Image
 {

@@ -115,6 +115,67 @@ namespace Ixsalin.Image
             this.offsetArray[2, 2] = array;
         }
         /// <summary>
+        /// Scores each mosaic pixel as a z-score within its own Bayer channel, finds the isolated
+        /// bright ones, and writes back into each the value its cool neighbours' average z-score
+        /// gives in that channel.
+        /// </summary>
+        public unsafe void RemoveHotPixels(IUShortPointer pixels, int width, int height)
+        {
+            UInt16* pData = pixels.Pointer;
+            int size = width * height;
+            Init(width, height);
+            float[,] mean = new float[2, 2];
+            float[,] sd = new float[2, 2];
+            for (int row = 0; row < 2; row++)
+            {
+                for (int column = 0; column < 2; column++)
+                {
+                    Stats stats = new Stats();
+                    for (int y = row; y < height; y += 2)
+                    {
+                        for (int x = column; x < width; x += 2)
+                        {
+                            stats.AddData(pData[y * width + x]);
+                        }
+                    }
+                    mean[row, column] = (float)stats.Mean;
+                    sd[row, column] = (float)stats.SD;
+                    if (sd[row, column] == 0.0)
+                        return;
+                }
+            }
+            for (int y = 0; y < height; y++)
+            {
+                for (int x = 0; x < width; x++)
+                {
+                    int iPixel = y * width + x;
+                    sdPixels[iPixel] = (pData[iPixel] - mean[y % 2, x % 2]) / sd[y % 2, x % 2];
+                }
+            }
+            hotPixels.Clear();
+            hotNeighbours.Clear();
+            for (int y = 0; y < height; y++)
+            {
+                int yClass = y == 0 ? 0 : (y == height - 1 ? 2 : 1);
+                for (int x = 0; x < width; x++)
+                {
+                    int iPixel = y * width + x;
+                    if (sdPixels[iPixel] >= nmrSD)
+                    {
+                        int xClass = x == 0 ? 0 : (x == width - 1 ? 2 : 1);
+                        CheckIfHotPixel(x, y, iPixel, sdPixels[iPixel], offsetArray[xClass, yClass]);
+                    }
+                }
+            }
+            foreach (var hotPixel in hotPixels)
+            {
+                int x = hotPixel.Index % width;
+                int y = hotPixel.Index / width;
+                float val = mean[y % 2, x % 2] + (hotPixel.NeighbourAverage * sd[y % 2, x % 2]);
+                pData[hotPixel.Index] = (UInt16)(0.5 + val);
+            }
+        }
+        /// <summary>
         /// Three or more bright neighbours mean the spot is not isolated, so nothing is recorded.
         /// </summary>
         private void CheckIfHotPixel(int x, int y, int iPixel, float sd, IArray<int> offsets)

@@ -1,5 +1,5 @@
-using Ixsalin.Core.Collections;
-
+using Ixsalin.Core;
+using Performance = Ixsalin.Core.Performance;
 namespace Ixsalin.Image
 {
 	/// <summary>

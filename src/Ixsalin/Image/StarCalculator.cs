@@ -1,5 +1,4 @@
 using Ixsalin.Core;
-using Ixsalin.Core.Collections;
 
 namespace Ixsalin.Image
 {
