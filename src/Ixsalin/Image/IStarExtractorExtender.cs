@@ -1,5 +1,6 @@
 using Ixsalin.Core;
 using Performance = Ixsalin.Core.Performance;
+
 namespace Ixsalin.Image
 {
 	/// <summary>
