@@ -11,7 +11,7 @@ namespace Ixsalin.Core
         public static void Calculate2D(Matrix a, Vector y, out double m, out double c)
         {
             double s00 = 0, s01 = 0, s11 = 0, t0 = 0, t1 = 0;
-            for (int i = 0; i < a.Rows; i++)
+            for (int i = 0; i < a.NmrRow; i++)
             {
                 double x0 = a[i, 0];
                 double x1 = a[i, 1];
