@@ -1,6 +1,5 @@
 using System;
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
 
 namespace Ixsalin.Image
 {

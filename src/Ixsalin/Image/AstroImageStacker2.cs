@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
 
 
 namespace Ixsalin.Image

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
 using System.Threading;
 using ArtemisDLL.NET;
 

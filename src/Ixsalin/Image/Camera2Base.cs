@@ -2,7 +2,6 @@
 
 using System;
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
 
 #endregion
 

@@ -1,5 +1,4 @@
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
 
 namespace Ixsalin.Image
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
 using Ixsalin.Core.DORVILIA;
 
 namespace Ixsalin.Image {

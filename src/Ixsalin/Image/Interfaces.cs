@@ -4,9 +4,7 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Xml.Serialization;
 using Ixsalin.Core;
-using Ixsalin.Core.SGP;
 using Ixsalin.Core.DORVILIA;
-using Ixsalin.Core.Setting;
 using Ixsalin.Core.Control;
 using SkiaSharp;
 

@@ -2,8 +2,6 @@ using Ixsalin.Core;
 using System;
 using System.Linq;
 
-using Ixsalin.Core.Collections;
-using Ixsalin.Core.Framework;
 using System.IO;
 using Ixsalin.Core.DORVILIA;
 

@@ -1,7 +1,5 @@
 using Ixsalin.Core;
 
-using Ixsalin.Core.Collections;
-using Ixsalin.Core.Framework;
 using System.IO;
 
 namespace Ixsalin.Image

@@ -1,8 +1,6 @@
 using Ixsalin.Core;
 using System;
 
-using Ixsalin.Core.Collections;
-using Ixsalin.Core.Framework;
 
 namespace Ixsalin.Image
 {

@@ -1,4 +1,4 @@
-using Ixsalin.Core.Framework;
+using Ixsalin.Core;
 
 namespace Ixsalin.Image
 {
