@@ -96,7 +96,7 @@ namespace Ixsalin.Image
 						DebugReporter.WriteMessage(string.Format("{0}\tCan't get VID and PID", id));
 					}
 
-					DebugReporter.WriteMessage("Add Camera: {0}", id);
+					DebugReporter.WriteMessage(string.Format("Add Camera: {0}", id));
                     IntPtr handle = IntPtr.Zero;
 					if (useConnect)
 						handle = artemisDLL.Connect(id);

@@ -60,7 +60,7 @@ namespace Ixsalin.Image
                 // that same order.
                 if (this.artemisDLL.CameraSpecificOptionGet(handle, this.id, out temp_min, out temp_max, out temp) == 0)
                 {
-                    this.value.SetFrom(SmartRangeInt.CreateLinear(temp_min, temp_max, temp));
+                    this.value.SetFrom(SmartRangeInt.CreateLinear(temp_min, temp_max, temp, 1));
                 }
             }
             this.isUpdating = false;

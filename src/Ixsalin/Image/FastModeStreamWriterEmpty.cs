@@ -7,7 +7,7 @@ namespace Ixsalin.Image
     {
         public FastModeStreamWriterEmpty()
         {
-            State = new SmartHandlerEmpty<FastModeTempFileWriterState>();
+            State = SmartHandler.Empty<FastModeTempFileWriterState>();
             Mode = new SmartSetableHandlerEmpty<FastModeStreamWriterMode>();
             // DrawingMode is a real handler, unlike the others, so it can be set.
             DrawingMode = new SmartHandler<FastModeDrawingMode>(FastModeDrawingMode.DrawAll);
@@ -16,7 +16,7 @@ namespace Ixsalin.Image
             CancelDecode = SmartAction.Empty;
             StreamProgress = EmptyCreator.Create<IProgress>();
             DecodeProgress = EmptyCreator.Create<IProgress>();
-            IsAvailable = new SmartHandlerEmpty<bool>();
+            IsAvailable = SmartHandler.Empty<bool>();
             FileType = new SmartSetableHandlerEmpty<FastModeStreamWriterFileType>();
         }
 
