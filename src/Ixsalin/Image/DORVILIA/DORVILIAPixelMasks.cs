@@ -1,5 +1,3 @@
-using Ixsalin.Core;
-
 namespace Ixsalin.Core.DORVILIA
 {
     /// <summary>
