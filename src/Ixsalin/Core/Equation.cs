@@ -7,9 +7,30 @@ namespace Ixsalin.Core
     /// </summary>
     public static class Equation
     {
-        public static int ClosestInt(double value)
+        public static int ClosestInt(this double value)
         {
             return (int)Math.Round(value, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>
+        /// True when the two values are no further apart than the tolerance.
+        /// </summary>
+        public static bool AreEqual(this double one, double two, double tolerance)
+        {
+            return Compare(one, two, tolerance) == InEquality.Equal;
+        }
+
+        /// <summary>
+        /// True when min &lt;= value &lt;= max.
+        /// </summary>
+        public static bool IsWithinBounds(this double value, double min, double max)
+        {
+            return value >= min && value <= max;
+        }
+
+        public static bool IsWithinBounds(this int value, int min, int max)
+        {
+            return value >= min && value <= max;
         }
 
         public static ushort ClosestUShort(double value)

@@ -8,9 +8,9 @@ namespace Ixsalin.Core
 		private readonly SmartHandler<bool> isRunning = new SmartHandler<bool>(false);
 		private readonly SmartHandler<double> progressPercent = new SmartHandler<double>(0.0);
 
-		public void Start()
+		public void Start(double percent = 0.0)
 		{
-			progressPercent.Value = 0.0;
+			progressPercent.Value = percent;
 			isRunning.Value = true;
 		}
 

@@ -12,7 +12,7 @@ namespace Ixsalin.Core
 	{
 		public event PropertyChangedEventHandler PropertyChanged;
 
-		protected VMBaseCore(ITimingHelper timing) : base(timing)
+		protected VMBaseCore(ITimingHelper timing = null) : base(timing)
 		{
 		}
 

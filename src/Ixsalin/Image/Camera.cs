@@ -1,3 +1,4 @@
+using static Ixsalin.Core.Performance;
 using System;
 using System.Collections.Generic;
 using System.Linq;

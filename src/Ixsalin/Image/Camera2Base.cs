@@ -1,3 +1,4 @@
+using static Ixsalin.Core.Performance;
 #region
 
 using System;

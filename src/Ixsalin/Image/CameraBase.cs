@@ -1,3 +1,4 @@
+using static Ixsalin.Core.Performance;
 using Ixsalin.Core;
 
 namespace Ixsalin.Image
