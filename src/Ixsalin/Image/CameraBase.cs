@@ -1,3 +1,4 @@
+using static Ixsalin.Core.Performance;
 using Ixsalin.Core;
 using static Ixsalin.Core.Performance;
 
