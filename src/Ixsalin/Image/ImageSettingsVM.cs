@@ -28,7 +28,7 @@ namespace Ixsalin.Image
             this.settingsEditor.SetRangeControlDisplayType("NmrSD", RangeControlValueDisplayType.OneDP);
 
             // Colour fields stay hidden until a colour image arrives through PreFilterImage.
-            var hasColourImage = new SmartHandler<bool>(false);
+            ISetableSmartHandler<bool> hasColourImage = new SmartHandler<bool>(false);
 			settingsEditor.SetVisibilityFunction("ColourBalType", hasColourImage);
 			settingsEditor.SetVisibilityFunction("Saturation", hasColourImage);
 			settingsEditor.SetVisibilityFunction("Brightness", hasColourImage);
