@@ -1,6 +1,4 @@
 using Ixsalin.Core;
-using Ixsalin.Core.Collections;
-using Ixsalin.Core.Framework;
 using System.Collections.Concurrent;
 using System.IO;
 using System.IO.MemoryMappedFiles;
