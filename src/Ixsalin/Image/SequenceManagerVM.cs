@@ -12,7 +12,7 @@ namespace Ixsalin.Image
 		ISequenceManager manager;
 		SmartHandler<bool> canEdit;
 
-		public SequenceManagerVM(ISequenceManager manager, ISequencer2 sequencer)
+		public SequenceManagerVM(ISequenceManager manager, ISequencer2 sequencer) : base(null)
 		{
 			this.manager = manager;
 
