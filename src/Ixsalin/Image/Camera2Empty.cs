@@ -1,5 +1,4 @@
 using Ixsalin.Core;
-using Ixsalin.Image.Commands.Shutter;
 
 namespace Ixsalin.Image
 {
