@@ -97,7 +97,7 @@ namespace Ixsalin.Image
 			int repeats = sequence.TotalRepeats.Value.Value;
 			int size = sequence.Rows.Count;
 
-			progress.Start (0);
+			progress.Start ();
 
 			// Reload progress rows
 			progressRows.Clear (false);
