@@ -197,6 +197,28 @@ namespace Ixsalin.Image
         }
 
         /// <summary>
+        /// Copies each 2x2 cell's four samples, in the order (0,0), (1,0), (0,1), (1,1), into the
+        /// four half-size arrays. An extra last column of the raw frame is skipped.
+        /// </summary>
+        unsafe private static void SeperatePixels(IUShortPointer pointer, ushort[] first, ushort[] second, ushort[] third, ushort[] fourth, int width, int height, bool hasExtraColumn)
+        {
+            var stride = hasExtraColumn ? width + 1 : width;
+            var halfWidth = width / 2;
+            for (var y = 0; y < height / 2; y++)
+            {
+                for (var x = 0; x < halfWidth; x++)
+                {
+                    var i = y * halfWidth + x;
+                    var raw = pointer.Pointer + 2 * y * stride + 2 * x;
+                    first[i] = raw[0];
+                    second[i] = raw[1];
+                    third[i] = raw[stride];
+                    fourth[i] = raw[stride + 1];
+                }
+            }
+        }
+
+        /// <summary>
         /// Copies the raw samples of one Bayer phase (odd or even row and column) into the result
         /// plane. XGap skips the extra last column of odd-width frames.
         /// </summary>

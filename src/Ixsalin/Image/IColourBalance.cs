@@ -19,6 +19,8 @@ namespace Ixsalin.Image
 
         ISmartRangeDouble BlueStretch { get; }
 
+        ISetableSmartHandler<AutoColourBalanceCalculatorType> ColourBalanceType { get; }
+
         void SetImage(IImage image);
     }
 }

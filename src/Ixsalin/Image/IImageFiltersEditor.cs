@@ -1,13 +1,10 @@
 namespace Ixsalin.Image
 {
-    public interface IImageFiltersEditor
+    /// <summary>
+    /// The live filters, with a pixel stretcher that takes each image's levels.
+    /// </summary>
+    public interface IImageFiltersEditor : IImageFilters
     {
-        IPixelStretcherEditor PixelStretcher { get; }
-
-        IColourBalance ColourBalance { get; }
-
-        ISaturationFilter Saturation { get; }
-
-        IImageFilterDisplayInfo DisplayInfo { get; }
+        new IPixelStretcherEditor PixelStretcher { get; }
     }
 }

@@ -16,7 +16,7 @@ namespace Ixsalin.Image
                 base("ImageFilterThread")
             {
                 this.dataManager = new ImageFilterThreadDataManager(memoryMappedFileFactory);
-                this.imageFilterPerformer = new ImageFilterPerformer(ImageFilterPerformerMode.CreateBytes, memoryMappedFileFactory);
+                this.imageFilterPerformer = new ImageFilterPerformer(ImageFilterPerformerMode.CreateBytes, memoryMappedFileFactory, false);
 
                 this.Start(Thread_Main);
             }

@@ -1,4 +1,3 @@
-using Ixsalin.Core.IO;
 using Ixsalin.Core;
 using Ixsalin.Image.Control;
 

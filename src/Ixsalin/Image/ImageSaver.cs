@@ -247,7 +247,7 @@ namespace Ixsalin.Image
                         false
                         );
                     
-                    FilteredImage filteredImage = this.imageFilterPerformer.FilterImage(imageInfo);
+                    IImageFilterResult filteredImage = this.imageFilterPerformer.FilterImage(imageInfo);
                     image = filteredImage.PostFilter;
                 }
 
