@@ -25,6 +25,15 @@ namespace Ixsalin.Image
             return details.Width * details.Height;
         }
 
+        /// <summary>
+        /// True when both frames cover the same area at the same binning.
+        /// </summary>
+        public static bool IsTheSameAs(this IImageDetails details, IImageDetails toCompare)
+        {
+            return details.X == toCompare.X && details.Y == toCompare.Y && details.Width == toCompare.Width && details.Height == toCompare.Height
+                && details.XBin == toCompare.XBin && details.YBin == toCompare.YBin;
+        }
+
         public static IPixelList GetMainPixelList(this IImage image)
         {
             var colour = image as IColourImage;
