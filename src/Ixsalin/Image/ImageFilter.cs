@@ -166,7 +166,7 @@ namespace Ixsalin.Image
 
             App.TimeAction(IxsalinImagePerformanceSections.BitmapManager, () =>
             {
-                this.bitmap.SetAndFire(bitmapManager.Update(image.FilterBytes, image.ImageType, image.ImageDetails));
+                this.bitmap.Value = bitmapManager.Update(image.FilterBytes, image.ImageType, image.ImageDetails);
             });
         }
 

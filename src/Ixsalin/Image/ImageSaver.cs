@@ -230,7 +230,7 @@ namespace Ixsalin.Image
             ImageSaveType saveType = GetTypeFromExtension(Path.GetExtension(file));
 
             // The extension the user picked wins over the previous type selection.
-            this.FileType.SetValue(saveType);
+            this.FileType.Value = saveType;
             
             //We are right we have a file name... Time to save.
             this.imageFilter.PreFilterImage.PerformOnLatest(preFilterImage =>
