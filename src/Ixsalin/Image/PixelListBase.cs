@@ -54,7 +54,7 @@ namespace Ixsalin.Image
 
         public IHistogram ReducedHistogram(double margin, bool ignoreZero = false)
         {
-            var histogram = new Histogram();
+            var histogram = new PixelHistogram();
             if (NmrPixel == 0)
             {
                 return histogram;
