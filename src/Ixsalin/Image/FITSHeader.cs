@@ -345,9 +345,9 @@ namespace Ixsalin.Image
             }
             writer.Write(EndString);
 
-            // Pads the header to a multiple of 2880 bytes (36 cards). Example: count 10 gives (1 +
-            // 0) * 2880 - 800 = 2080 blanks.
-            int twoBlocks = (1 + (count / 36)) * 2880;
+            // Pads the header to a multiple of 2880 bytes (36 cards). Example: count 10 gives one
+            // block, 2880 - 800 = 2080 blanks.
+            int twoBlocks = ((count + 35) / 36) * 2880;
             int size = count * 80;
             int nmrBlank = twoBlocks - size;
             writer.Write(FITSHeaderItem.CreateBlank(nmrBlank));
