@@ -1,11 +1,8 @@
 using Ixsalin.Core;
-using Ixsalin.Image.Commands;
-using Ixsalin.Image.Commands.Shutter;
 using ArtemisDLL.NET;
 using System;
 using System.Diagnostics;
 using System.IO;
-using Ixsalin.Configuration;
 
 namespace Ixsalin.Image
 {
