@@ -3,8 +3,8 @@ using Ixsalin.Core;
 namespace Ixsalin.Image
 {
     /// <summary>
-    /// Black at the start of the histogram's main peak, white as far above the peak as the peak is
-    /// above black, times ten.
+    /// Black two standard deviations below the histogram's main peak (not below the minimum), white
+    /// ten times that distance above the peak.
     /// </summary>
     public class AutoRangeCalculatorMainPeak : AutoRangeCalculatorBase
     {
