@@ -16,7 +16,7 @@ namespace Ixsalin.Image
                 base("ImageFilterThread")
             {
                 this.dataManager = new ImageFilterThreadDataManager(memoryMappedFileFactory);
-                this.imageFilterPerformer = new ImageFilterPerformer(ImageFilterPerformerMode.CreateBytes, memoryMappedFileFactory);
+                this.imageFilterPerformer = new ImageFilterPerformer(ImageFilterPerformerMode.CreateBytes, memoryMappedFileFactory, false);
 
                 this.Start(Thread_Main);
             }
@@ -166,7 +166,7 @@ namespace Ixsalin.Image
 
             App.TimeAction(IxsalinImagePerformanceSections.BitmapManager, () =>
             {
-                this.bitmap.SetAndFire(bitmapManager.Update(image.FilterBytes, image.ImageType, image.ImageDetails));
+                this.bitmap.Value = bitmapManager.Update(image.FilterBytes, image.ImageType, image.ImageDetails);
             });
         }
 
