@@ -1,5 +1,6 @@
 using System;
 using Ixsalin.Core;
+using static Ixsalin.Core.Performance;
 
 namespace Ixsalin.Image
 {

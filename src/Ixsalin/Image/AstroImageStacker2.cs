@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Ixsalin.Core;
+using static Ixsalin.Core.Performance;
 
 
 namespace Ixsalin.Image
