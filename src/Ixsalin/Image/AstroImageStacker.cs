@@ -1,6 +1,7 @@
 using static Ixsalin.Core.Performance;
 using System;
 using Ixsalin.Core;
+using static Ixsalin.Core.Performance;
 
 namespace Ixsalin.Image
 {
