@@ -27,6 +27,11 @@ namespace Ixsalin.Core
 			handler.Value = source.Value;
 		}
 
+		public static void SetValue<T>(this ISetableSmartHandler<T> handler, T value)
+		{
+			handler.Value = value;
+		}
+
 		public static void SetTrue(this ISetableSmartHandler<bool> handler)
 		{
 			handler.Value = true;

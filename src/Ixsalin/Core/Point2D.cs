@@ -26,6 +26,14 @@ namespace Ixsalin.Core
 			return new Point2D(point.X + delta.DX, point.Y + delta.DY);
 		}
 
+		/// <summary>
+		/// This point's position relative to the other point.
+		/// </summary>
+		public Point2D DiffAsPoint(Point2D two)
+		{
+			return new Point2D(x - two.x, y - two.y);
+		}
+
 		public double DistanceTo(Point2D two)
 		{
 			return Equation.Pythag(x - two.x, y - two.y);

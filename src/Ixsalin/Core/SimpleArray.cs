@@ -36,9 +36,9 @@ namespace Ixsalin.Core{
 				this.FireUpdated();
 		}
 
-		public T Add(T t,bool fireUpdated=true){
+		public T Add(T t,bool add=true){
 			base.Add(t);
-			if (fireUpdated)
+			if (add)
 				FireUpdated();
 			return t;
 		}

@@ -18,6 +18,11 @@ namespace Ixsalin.Core
 			this.nullValue = nullValue;
 		}
 
+		public SmartHandlerHolder(ISmartHandler<T> handler)
+		{
+			SetHandler(handler);
+		}
+
 		public T Value
 		{
 			get
