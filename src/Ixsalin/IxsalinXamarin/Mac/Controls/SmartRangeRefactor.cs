@@ -85,5 +85,10 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 		{
 			canvas.DrawLine(line.start, line.end, line.paint);
 		}
+
+		public static void DrawIxsalinPath(this SKCanvas canvas, Graph.IxsalinPath path)
+		{
+			canvas.DrawPath(path.path, path.paint);
+		}
 	}
 }

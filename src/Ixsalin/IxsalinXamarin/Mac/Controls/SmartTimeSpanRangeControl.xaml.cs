@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 
 namespace Ixsalin.IxsalinXamarin.Mac.Controls
 {
-    [XamlFilePath("Controls/SmartTimeSpanRangeControl.xaml")]
     public partial class SmartTimeSpanRangeControl : ContentView
     {
         public static readonly BindableProperty SmartRangeTimeSpanProperty = BindableProperty.Create(nameof(SmartRangeTimeSpan), typeof(ISmartRangeTimeSpan), typeof(SmartTimeSpanRangeControl), default(ISmartRangeTimeSpan), BindingMode.TwoWay, null, OnSmartRangeIntChanged);

@@ -8,7 +8,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 	/// An image with a label drawn over it. A tap performs the bound action, and the image shows
 	/// whether the action can currently be performed.
 	/// </summary>
-	public class IxsalinImageButtonEx : ContentView
+	public class IxsalinButtonImage : ContentView
 		{
 		public static BindableProperty ActionProperty = 
 			BindableProperty.Create("Action", typeof(ISmartAction), typeof(IxsalinButtonImage),
@@ -53,7 +53,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 
 		private static void OnActionChanged(BindableObject obj, object oldValue, object newValue)
 		{
-			IxsalinImageButtonEx me = (IxsalinImageButtonEx)obj;
+			IxsalinButtonImage me = (IxsalinButtonImage)obj;
 			if (me != null)
 			{
 				me.SetAction((ISmartAction)newValue);
@@ -62,7 +62,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 
 		private static void OnTextChanged(BindableObject obj, object oldValue, object newValue)
 		{
-			IxsalinImageButtonEx me = (IxsalinImageButtonEx)obj;
+			IxsalinButtonImage me = (IxsalinButtonImage)obj;
 			if (me != null)
 			{
 				me.AssertText();
@@ -74,7 +74,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 		/// </summary>
 		private static void OnEnabledImageChanged(BindableObject obj, object oldValue, object newValue)
 		{
-			IxsalinImageButtonEx me = (IxsalinImageButtonEx)obj;
+			IxsalinButtonImage me = (IxsalinButtonImage)obj;
 			if (me != null)
 			{
 				me.AssertStyle();
@@ -83,7 +83,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 
 		private static void OnDisabledImageChanged(BindableObject obj, object oldValue, object newValue)
 		{
-			IxsalinImageButtonEx me = (IxsalinImageButtonEx)obj;
+			IxsalinButtonImage me = (IxsalinButtonImage)obj;
 			if (me != null)
 			{
 				me.AssertStyle();
@@ -94,7 +94,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 		private ImageButton imageButton;
 		private Label text;
 
-		public IxsalinImageButtonEx()
+		public IxsalinButtonImage()
 		{
 			this.grid = new Grid();
 			this.imageButton = new ImageButton();
