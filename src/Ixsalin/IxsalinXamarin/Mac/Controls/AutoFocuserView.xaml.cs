@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Ixsalin.IxsalinXamarin.Mac.Controls {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class AutoFocuserView : ContentView {
+		public AutoFocuserView() {
+			// Builds the XAML content; the editor binds to the context's Settings.
+			InitializeComponent();
+		}
+	}
+}
