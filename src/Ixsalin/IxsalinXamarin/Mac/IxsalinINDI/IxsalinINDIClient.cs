@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Text;
 using Ixsalin.IxsalinXamarin.Mac.INDI;
 using System.Threading;
+using System.Globalization;
 using Ixsalin.Image;
 
 namespace Ixsalin.IxsalinXamarin.Mac.IxsalinINDI
@@ -208,10 +209,10 @@ namespace Ixsalin.IxsalinXamarin.Mac.IxsalinINDI
                             if (optionChild.Name.ToString().ToLower() == "defnumber" || optionChild.Name.ToString().ToLower() == "newnumber") {
                                 INDINumber newNumber = new INDINumber(optionChild.Attribute("name").Value, optionChild.Attribute("label").Value, optionChild.Attribute("format").Value, 0.0, 0.0, 0.0, 0.0);
                                 newNumber.format = optionChild.Attribute("format").Value;
-                                newNumber.min = double.Parse(optionChild.Attribute("min").Value.Replace(".", ","));
-                                newNumber.max = double.Parse(optionChild.Attribute("max").Value.Replace(".", ","));
-                                newNumber.step = double.Parse(optionChild.Attribute("step").Value.Replace(".", ","));
-                                newNumber.value = double.Parse(optionChild.Value.Replace(".", ","));
+                                newNumber.min = double.Parse(optionChild.Attribute("min").Value, CultureInfo.InvariantCulture);
+                                newNumber.max = double.Parse(optionChild.Attribute("max").Value, CultureInfo.InvariantCulture);
+                                newNumber.step = double.Parse(optionChild.Attribute("step").Value, CultureInfo.InvariantCulture);
+                                newNumber.value = double.Parse(optionChild.Value, CultureInfo.InvariantCulture);
 
                                 // clamp!
                                 newNumber.value = Math.Min(newNumber.max, Math.Max(newNumber.min, newNumber.value));

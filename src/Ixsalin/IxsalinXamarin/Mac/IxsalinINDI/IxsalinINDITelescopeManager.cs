@@ -36,7 +36,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.IxsalinINDI
             if(telescope == null) {
                 int value;
                 if(vector.TryGetInt("DRIVER_INTERFACE",out value)) {
-                    if(value == 4 /*TELESCOPE*/) {
+                    if((value & 4) == 4 /*TELESCOPE*/) {
                         telescope = telescopes.Add(new IxsalinINDITelescope(timing, client, vector.Device));
                     }
                     else {
