@@ -47,6 +47,18 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
             set { SetValue(RightArrowButtonStyleProperty, value); }
         }
 
+        public SmartTimeSpanRangeControl()
+        {
+            InitializeComponent();
+            if (rangeHolder == null) rangeHolder = new SmartRangeTimeSpanHolder();
+
+            upButton.Action = rangeHolder.GoForward;
+            downButton.Action = rangeHolder.GoBack;
+            rangeHolder.Value.Updated += Assert;
+            Assert();
+            AssertIsEnabled();
+        }
+
         private static void OnSmartRangeIntChanged(BindableObject obj, object odlValue, object newValue)
         {
             if (obj is SmartTimeSpanRangeControl control)
