@@ -31,6 +31,14 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
         {
             TheButton.TextColor = color;
         }
+        private void SetClicked(System.EventHandler handler)
+        {
+            // Moves the handler from the previously set one, so only the current one runs.
+            if (clicked != null) TheButton.Clicked -= clicked;
+            clicked = handler;
+            if (clicked != null) TheButton.Clicked += clicked;
+        }
+        private System.EventHandler clicked;
         private void SetCommand(System.Windows.Input.ICommand command)
         {
             // Replaced when a Toggle is attached, and cleared when Toggle is set to null.

@@ -123,7 +123,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
                 // Caption and editor each bind IsVisible, so a hidden item hides both cells. Its
                 // Auto row then collapses.
                 title.SetBinding(View.IsVisibleProperty,
-                    new Binding { Source = item, Path = nameof(item.IsVisible), Converter = new VisibilityConverter() });
+                    new Binding { Source = item, Path = nameof(item.IsVisible), Converter = new Controls.VisibilityConverter() });
 
                 var editor = ObtainElement(item);
                 editor.BindingContext = item;
@@ -133,7 +133,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
                 MainGrid.Children.Add(editor);
 
                 editor.SetBinding(View.IsVisibleProperty, 
-                    new Binding { Source = item, Path = nameof(item.IsVisible), Converter = new VisibilityConverter()});
+                    new Binding { Source = item, Path = nameof(item.IsVisible), Converter = new Controls.VisibilityConverter()});
 
                 // A 5-unit top margin goes on every row except the first. This spaces the rows
                 // without a gap above the first one.
