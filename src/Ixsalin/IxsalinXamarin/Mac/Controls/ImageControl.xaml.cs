@@ -25,10 +25,10 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls{
 																								      // filter to the new one; imageFilter must still hold
 																								      // the old filter here, so it is reassigned only
 																								      // afterwards.
-																								      SmartHandler.Replace<IIxsalinBitmap, IImageFilter>(handler: imgControl.imageFilter,
-                                                                                                                                                              value: imgControl.ImageFilter,
-																								                                              simpleHandler: imgControl.OnBitmapUpdated,
-																								                                              newHandler: (i) => i.Bitmap);
+																								      SmartHandler.Replace<IIxsalinBitmap, IImageFilter>(oldHost: imgControl.imageFilter,
+                                                                                                                                                              newHost: imgControl.ImageFilter,
+																								                                              handler: imgControl.OnBitmapUpdated,
+																								                                              func: (i) => i.Bitmap);
 																								      imgControl.imageFilter = imgControl.ImageFilter;
 																							      }
 		                                                                                      });
@@ -45,18 +45,18 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls{
                                                                                           propertyChanged: (obj, newVal, oldVal) => {
 																						      if(obj is ImageControl imgControl){
 
-																								  SmartHandler.Replace<bool, IImageControlSettings>(handler:imgControl.settings, 
-																						                                                            value:imgControl.Settings, 
-																								                                                    simpleHandler: imgControl.AssertImageDirection, 
-																								                                                    newHandler: (i) => i.XFlip);
-																								  SmartHandler.Replace<bool, IImageControlSettings>(handler:imgControl.settings, 
-																						                                                            value:imgControl.Settings, 
-																								                                                    simpleHandler: imgControl.AssertImageDirection, 
-																								                                                    newHandler: (i) => i.YFlip);
-																								  SmartHandler.Replace<CrosshairMode, IImageControlSettings>(handler:imgControl.settings, 
-                                                                                                                                                              value:imgControl.Settings, 
-                                                                                                                                                              simpleHandler: imgControl.AssertShowCrossHairs, 
-                                                                                                                                                              newHandler: (i) => i.CrosshairMode);
+																								  SmartHandler.Replace<bool, IImageControlSettings>(oldHost:imgControl.settings, 
+																						                                                            newHost:imgControl.Settings, 
+																								                                                    handler: imgControl.AssertImageDirection, 
+																								                                                    func: (i) => i.XFlip);
+																								  SmartHandler.Replace<bool, IImageControlSettings>(oldHost:imgControl.settings, 
+																						                                                            newHost:imgControl.Settings, 
+																								                                                    handler: imgControl.AssertImageDirection, 
+																								                                                    func: (i) => i.YFlip);
+																								  SmartHandler.Replace<CrosshairMode, IImageControlSettings>(oldHost:imgControl.settings, 
+                                                                                                                                                              newHost:imgControl.Settings, 
+                                                                                                                                                              handler: imgControl.AssertShowCrossHairs, 
+                                                                                                                                                              func: (i) => i.CrosshairMode);
 																								  imgControl.settings = imgControl.Settings;
 																						      }
 		                                                                                  });
