@@ -7,7 +7,7 @@ namespace Dusk.DuskXamarin.Mac
 {
     public static class DuskPageExtensions
     {
-        public static NSViewController CreateDuskViewController(this Page view)
+        public static NSViewController CreateViewController(this Page view)
         {
             // Platform renderers need the Forms registrations made by Forms.Init(), so fail early
             // with a clear message instead of a renderer lookup error.

@@ -1,11 +1,7 @@
 using AppKit;
-using Ixsalin.Osx.Common.Interop;
 using CoreGraphics;
 using Dusk.Core;
-using Dusk.Core.Controllers;
 using Dusk.Core.VM;
-using Dusk.Osx.Common;
-using Dusk.Osx.Common.Interop;
 
 namespace Dusk.DuskXamarin.Mac
 {
