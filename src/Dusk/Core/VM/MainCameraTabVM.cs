@@ -1,6 +1,5 @@
 using Ixsalin.Core;
 using Ixsalin.Image;
-using Ixsalin.Core.Preferences;
 using static Dusk.Core.Model.PremadeStrings;
 
 

@@ -1,6 +1,5 @@
 using Ixsalin.Core;
 using Dusk.Model.Sequencing;
-using Ixsalin.Core.HardwareInterface;
 using Ixsalin.Image;
 
 namespace Dusk.Core.VM
