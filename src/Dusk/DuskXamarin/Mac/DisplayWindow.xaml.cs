@@ -5,7 +5,6 @@ using AppKit;
 
 namespace Dusk.DuskXamarin.Mac
 {
-    [XamlFilePath("Views/Windows/DisplayWindow.xaml")]
     public partial class DisplayWindow
     {
         NSWindow window;
