@@ -17,14 +17,9 @@ namespace Ixsalin.Mac
         readonly string file;
 
         public WindowPositionHelper(string dataDir, NSWindow window, string name = "main")
-            : this(window, Path.Combine(dataDir, "Settings", name + "WindowPosition.txt"))
-        {
-        }
-
-        internal WindowPositionHelper(NSWindow window, string file)
         {
             this.window = window;
-            this.file = file;
+            this.file = Path.Combine(dataDir, "Settings", name + "WindowPosition.txt");
             Restore();
         }
 
