@@ -1,6 +1,6 @@
+using static Ixsalin.Core.Performance;
 using System;
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
 
 namespace Ixsalin.Image
 {
@@ -27,7 +27,7 @@ namespace Ixsalin.Image
         private readonly StarExtractorBasic starExtractor;
 
         public AstroImageStacker(IImageAlignCalculator alignCalculator, IPixelListCombiner combiner, IIxsalinMemoryMappedFileFactory memoryMappedFileFactory = null)
-          : base(null)
+          : base((ITimingHelper)null)
         {
             this.alignCalculator = alignCalculator;
             this.stackedImage = new SmartHandler<IImage>();

@@ -1,9 +1,9 @@
+using static Ixsalin.Core.Performance;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
 using System.Threading;
 using ArtemisDLL.NET;
 

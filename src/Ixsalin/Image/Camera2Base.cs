@@ -1,8 +1,8 @@
+using static Ixsalin.Core.Performance;
 #region
 
 using System;
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
 
 #endregion
 

@@ -1,5 +1,5 @@
+using static Ixsalin.Core.Performance;
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
 
 namespace Ixsalin.Image
 {

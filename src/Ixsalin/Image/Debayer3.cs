@@ -1,6 +1,6 @@
+using static Ixsalin.Core.Performance;
 using System;
 using Ixsalin.Core;
-using Ixsalin.Core.Performance;
 
 namespace Ixsalin.Image
 {
