@@ -1,7 +1,6 @@
 using Dusk.Core.Model;
 using Ixsalin.Core;
 using Ixsalin.Image;
-using Ixsalin.Core.Preferences;
 using Ixsalin.Core.Control;
 
 namespace Dusk.Core.VM

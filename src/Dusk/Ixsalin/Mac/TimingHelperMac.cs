@@ -20,21 +20,6 @@ namespace Ixsalin.Mac
             public string Name;
         }
 
-        class EveryInterval : ITimingRepeat
-        {
-            readonly TimeSpan interval;
-
-            public EveryInterval(TimeSpan interval)
-            {
-                this.interval = interval;
-            }
-
-            public DateTime GenerateNext(DateTime current)
-            {
-                return current + interval;
-            }
-        }
-
         readonly int cycleMS;
         readonly object sync = new object();
         readonly List<RepeatItem> repeats = new List<RepeatItem>();
@@ -75,21 +60,6 @@ namespace Ixsalin.Mac
             {
                 repeats.RemoveAll(r => r.Action == action);
             }
-        }
-
-        public void AddRepeat(Action action, string name)
-        {
-            AddRepeat(action, new EveryInterval(TimeSpan.Zero), GetTime(), name);
-        }
-
-        public void AddRepeatMS(Action action, int ms, string name)
-        {
-            AddRepeat(action, new EveryInterval(TimeSpan.FromMilliseconds(ms)), GetTime(), name);
-        }
-
-        public void AddRepeat(Action action, TimeSpan repeatTime, DateTime startTime, string name)
-        {
-            AddRepeat(action, new EveryInterval(repeatTime), startTime, name);
         }
 
         public void AddRepeat(Action action, ITimingRepeat repeat, DateTime startTime, string name)
