@@ -169,7 +169,7 @@ namespace Dusk.Core.VM
         {
             get
             {
-                return deviceManager.FocuserManager.Type.Value != FocuserSource.ExternalAscom;
+                return deviceManager.FocuserManager.Type.Value != FocuserType.ExternalAscom;
             }
         }
 
