@@ -80,6 +80,11 @@ namespace Ixsalin.Core
 			FireUpdated();
 		}
 
+		public static implicit operator T(SmartSettableHandlerHolder<T> holder)
+		{
+			return holder.Value;
+		}
+
 		public override string ToString()
 		{
 			var value = Value;
