@@ -34,9 +34,9 @@ namespace Ixsalin.Core
 			AddListen(updatable, () => FireChanges(propertyNames));
 		}
 
-		protected void AddFireChange<T>(ISimpleUpdatable updatable, Expression<Func<T>> property)
+		protected void AddFireChange<T>(ISimpleUpdatable updatable, params Expression<Func<T>>[] properties)
 		{
-			AddFireChange(updatable, Tools.GetPropertyName(property));
+			AddFireChange(updatable, Array.ConvertAll(properties, Tools.GetPropertyName));
 		}
 
 		protected bool UpdateStruct<T>(ref T current, T newValue, string propertyName) where T : struct
@@ -61,9 +61,12 @@ namespace Ixsalin.Core
 			return true;
 		}
 
-		protected ISetableSmartHandler<T> CreateSmartHandler<T>(T value, string propertyName)
+		protected SmartHandler<T> CreateSmartHandler<T>(T value, string propertyName)
 		{
-			return CreateSmartHandler(value, () => FireChange(propertyName));
+			var handler = AddChild(new SmartHandler<T>(value));
+			clearableHandlers.Add(handler);
+			AddListen(handler, () => FireChange(propertyName));
+			return handler;
 		}
 
 		protected SmartHandlerHolder<T> CreateSmartHandlerHolder<T>(T nullValue, Expression<Func<T>> property)

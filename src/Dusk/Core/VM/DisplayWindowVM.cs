@@ -17,7 +17,7 @@ namespace Dusk.Core.VM
 
         private ISetableSmartHandler<bool> showPixelValue;
 
-        private SmartHandler<bool> hasColour;
+        private ISetableSmartHandler<bool> hasColour;
 
         public DisplayWindowVM(string name, IImager imager, IImageSettings imageSettings, IImageFilter imageFilter, IHistogramSettings histSettings, IButtonImageManager imageManager, string title)
             : base(name)

@@ -169,7 +169,7 @@ namespace Dusk.Core.VM
         {
             get
             {
-                return deviceManager.FocuserManager.Type.Value != FocuserType.ExternalAscom;
+                return deviceManager.FocuserManager.Type.Value != FocuserType.Other;
             }
         }
 

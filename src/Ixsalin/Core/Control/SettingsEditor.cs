@@ -289,7 +289,7 @@ namespace Ixsalin.Core.Control
 			AddChild( new SmartVisibilityAsserter( item , isVisible ? SmartHandler.AlwaysTrue : SmartHandler.AlwaysFalse ) );
 		}
 		
-		public void SetVisibilityFunction<T>( Expression<Func<T>> expression , bool isVisible )
+		public void SetVisibilityFunction<T>( Expression<Func<T>> expression , bool isVisible = false )
 		{
 			string id = Tools.GetPropertyName( expression );
 			var item = items.FirstOrDefault( a => a.ID == id );

@@ -30,7 +30,7 @@ namespace Ixsalin.Core.Graph
 		/// Replaces the data with a fresh empty set rather than clearing the old one, so callers
 		/// holding the old set keep its points.
 		/// </summary>
-		public void Reset(bool fireUpdate)
+		public void Reset(bool fireUpdate = true)
 		{
 			data = new DataSet();
 			if (fireUpdate)

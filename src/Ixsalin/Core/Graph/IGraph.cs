@@ -61,7 +61,7 @@ namespace Ixsalin.Core.Graph
         /// Passing fireUpdated as false lets several changes be batched, then one FireUpdated call
         /// announces them together.
         /// </summary>
-        void Reset(bool fireUpdated);
+        void Reset(bool fireUpdated = true);
 
         /// <summary>
         /// By default a data change raises no event, so callers must call FireUpdated or pass true
