@@ -12,6 +12,12 @@ namespace Ixsalin.Image
     {
         public static unsafe IImageStarStats Calculate(IPixelList pixels, IUShortPointer pointer, IImageStar star)
         {
+            // Under one pixel in radius is a hot pixel, as HotPixelFinder counts it, not a star.
+            if (star.Radius < 1.0)
+            {
+                return ImageStarStats.Invalid;
+            }
+
             int width = pixels.Width;
             int height = pixels.Height;
             var p = pointer.Pointer;
