@@ -1,7 +1,6 @@
 using static Ixsalin.Core.Performance;
 using System;
 using Ixsalin.Core;
-using static Ixsalin.Core.Performance;
 
 namespace Ixsalin.Image
 {
