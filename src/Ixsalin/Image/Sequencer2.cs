@@ -60,6 +60,7 @@ namespace Ixsalin.Image
 			AddListen (camera.ImageGenerated, OnImageGenerated);
 			AddListen (camera.Connection.IsConnected, AssertCanRunSequence);
 			AddListen (sequence.Rows, AssertCanRunSequence);
+			AssertCanRunSequence ();
 
 			// A finished run hands the toggles back to Start without acting again.
 			AddCallback (Sequencer2State.Finished, () =>
