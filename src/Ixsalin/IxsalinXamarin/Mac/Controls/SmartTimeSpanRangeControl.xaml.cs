@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 
 namespace Ixsalin.IxsalinXamarin.Mac.Controls
 {
-    [XamlFilePath("Controls/SmartTimeSpanRangeControl.xaml")]
     public partial class SmartTimeSpanRangeControl : ContentView
     {
         public static readonly BindableProperty SmartRangeTimeSpanProperty = BindableProperty.Create(nameof(SmartRangeTimeSpan), typeof(ISmartRangeTimeSpan), typeof(SmartTimeSpanRangeControl), default(ISmartRangeTimeSpan), BindingMode.TwoWay, null, OnSmartRangeIntChanged);
@@ -46,6 +45,18 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
         {
             get { return (Style)GetValue(RightArrowButtonStyleProperty); }
             set { SetValue(RightArrowButtonStyleProperty, value); }
+        }
+
+        public SmartTimeSpanRangeControl()
+        {
+            InitializeComponent();
+            if (rangeHolder == null) rangeHolder = new SmartRangeTimeSpanHolder();
+
+            upButton.Action = rangeHolder.GoForward;
+            downButton.Action = rangeHolder.GoBack;
+            rangeHolder.Value.Updated += Assert;
+            Assert();
+            AssertIsEnabled();
         }
 
         private static void OnSmartRangeIntChanged(BindableObject obj, object odlValue, object newValue)
