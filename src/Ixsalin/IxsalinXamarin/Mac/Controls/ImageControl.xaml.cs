@@ -159,6 +159,9 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls{
 
 			currentImageIsSub = false;
 
+			// This control has no magnification of its own, so resetting it does nothing.
+			resetMagnification = SmartAction.Empty;
+
 			crosshairs = new CrossHairsControl(canvasView: MainCanvas);
 			if (settings != null){
 				crosshairs.CrosshairMode = settings.CrosshairMode.Value;
