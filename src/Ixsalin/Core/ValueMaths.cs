@@ -36,15 +36,18 @@ namespace Ixsalin.Core
                 return subtract(value, toSubtract);
             }
 
+            /// <summary>
+            /// Min wins over max, so a range whose limits cross still gives one steady value.
+            /// </summary>
             public T Bound(T value, T min, T max)
             {
-                if (IsLessThan(value, min))
-                {
-                    return min;
-                }
                 if (IsMoreThan(value, max))
                 {
-                    return max;
+                    value = max;
+                }
+                if (IsLessThan(value, min))
+                {
+                    value = min;
                 }
                 return value;
             }

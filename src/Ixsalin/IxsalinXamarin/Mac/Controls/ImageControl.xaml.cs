@@ -151,8 +151,8 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls{
             defaultImageLocation = new Vec2<float>();
 			fullFrameScaled = new Vec2<float>();
 
-			fullBitmap = new SKBitmap();
-			subBitmap = new SKBitmap();
+			fullBitmap = new SKBitmap(1, 1);
+			subBitmap = new SKBitmap(1, 1);
 
 			lastDrag = new Point();
 			imageLocation = new SKRect();
