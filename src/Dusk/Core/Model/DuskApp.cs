@@ -30,6 +30,7 @@ namespace Dusk.Core.Model
             // image saver is created. Objects built between the two lines see 16.
             PixelStretcher.BlackLevelDefault = 16;
 
+            InitDebug();
             DebugReporter.WriteMessage("Hello From Dusk");
             // The camera library handle is kept for the app's lifetime and shut down in
             // DoShutdown.
