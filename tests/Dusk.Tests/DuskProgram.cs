@@ -8,6 +8,7 @@ using System.Threading;
 using AppKit;
 using Dusk.Core.VM;
 using Dusk.DuskXamarin.Mac;
+using Ixsalin.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.MacOS;
 
@@ -19,7 +20,7 @@ namespace Dusk.Tests
     /// NSApplication.Main runs the registered app delegate, whose DidFinishLaunching builds
     /// MainPage), with its data folder in a folder of its own instead of the user's. Stop quits it
     /// as a real quit does: the pages disappear, so settings and window positions are written.
-    /// Use one program at a time.
+    /// Use one program at a time (xunit.runner.json runs the tests one after another).
     /// </summary>
     public sealed class DuskProgram
     {
@@ -33,10 +34,12 @@ namespace Dusk.Tests
         {
             DataFolder = dataFolder;
 
-            // The program's folders (Tools.GetDataDir, the pictures folder) follow these.
+            // The program's data folder (Tools.GetDataDir) and pictures folder follow these. Mono
+            // reads HOME (the documents folder) once per process: Dusk.Tests.runsettings sets it.
             Environment.SetEnvironmentVariable("HOME", dataFolder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(dataFolder, ".local", "share"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(dataFolder, ".config"));
+            Environment.SetEnvironmentVariable("XDG_PICTURES_DIR", Path.Combine(dataFolder, "Pictures"));
 
             // A new launch: NSApplication.Main makes a new app delegate when none is set.
             NSApplication.SharedApplication.Delegate = null;
@@ -153,6 +156,10 @@ namespace Dusk.Tests
             Device.BeginInvokeOnMainThread(() =>
             {
                 appDelegate.WillTerminate(null);
+                // The process would end here; its timing helper, which runs on the main loop
+                // shared with the next start, ends with it.
+                typeof(MainPage).GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Select(f => f.GetValue(MainPage)).OfType<ITimingHelperManager>().Single().Stop();
                 throw new Quit();
             });
             if (!mainThread.Join(StartTimeout))
@@ -200,9 +207,10 @@ namespace Dusk.Tests
                         done.Set();
                     }
                 });
-                if (!done.Wait(StartTimeout))
+                WaitFor(() => done.IsSet || !mainThread.IsAlive, StartTimeout);
+                if (!done.IsSet)
                 {
-                    throw new TimeoutException("The main loop did not run the action.");
+                    throw new InvalidOperationException("The program's main loop has ended.", failure);
                 }
             }
 
