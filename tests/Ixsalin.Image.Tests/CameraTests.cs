@@ -7,7 +7,8 @@ using Xunit;
 namespace Ixsalin.Image.Tests
 {
     /// <summary>
-    /// The camera job through the program's own classes, down to the stand-in camera driver.
+    /// The camera job through the program's own classes: the imager's camera manager, the camera
+    /// holder, the camera, the driver wrapper and the stand-in camera driver.
     /// </summary>
     public class CameraTests : IDisposable
     {
@@ -27,26 +28,37 @@ namespace Ixsalin.Image.Tests
         public void Dispose()
         {
             imager.CameraManager.ConnectDisconnectToggle.DoOff();
+            imager.Shutdown();
             Directory.Delete(dir, true);
         }
 
-        private IDevice FindCamera()
+        private ICamera2 Connect(string name)
         {
             timing.Cycle();
-            return imager.CameraManager.FirstOrDefault(d => d.Name != "None" && d.Name != "MockGuideCamera");
+            IDeviceManagerCamera manager = imager.CameraManager;
+            manager.SelectedDevice.Value = manager.First(d => d.Name == name);
+            manager.ConnectDisconnectToggle.DoOn();
+            Assert.True(timing.CycleUntil(() => imager.Camera.Status.Value == CameraStatus.Standby));
+            return imager.Camera;
+        }
+
+        private ICamera2 ConnectStandIn()
+        {
+            timing.Cycle();
+            IDevice device = imager.CameraManager.ElementAt(1);
+            Assert.Equal("None", imager.CameraManager.First().Name);
+            return Connect(device.Name);
+        }
+
+        private static bool HasStarNear(IArray<IImageStar> stars, double x, double y)
+        {
+            return stars.Any(s => Math.Abs(s.Position.X - x) < 2 && Math.Abs(s.Position.Y - y) < 2);
         }
 
         [Fact]
         public void TakesSubframeImageBinnedTwoWithStars()
         {
-            IDevice device = FindCamera();
-            Assert.NotNull(device);
-            Assert.Equal("None", imager.CameraManager.First().Name);
-
-            imager.CameraManager.SelectedDevice.Value = device;
-            imager.CameraManager.ConnectDisconnectToggle.DoOn();
-            ICamera2 camera = imager.Camera;
-            Assert.True(timing.CycleUntil(() => camera.Status.Value == CameraStatus.Standby));
+            ICamera2 camera = ConnectStandIn();
             Assert.True(camera.Connection.IsConnected());
 
             camera.XBin.Value.Value = 2;
@@ -68,6 +80,108 @@ namespace Ixsalin.Image.Tests
             Assert.Equal(300, raw.Details.Height);
             Assert.Equal(2, raw.Details.XBin);
             Assert.Equal(400 * 300, raw.Pixels.NmrPixel);
+
+            // The frame goes on through the processor and the display filter to the histogram;
+            // its brightest stars sit where the subframe and binning put them.
+            Assert.True(timing.CycleUntil(() => shown != null && imager.ImageFilter.Bitmap.Value != null));
+            Assert.Equal(400, shown.Image.Details.Width);
+            IArray<IImageStar> stars = new StarExtractorBasic().ExtractStars(shown.Image);
+            Assert.True(HasStarNear(stars, 190.4, 156.4));
+            Assert.True(HasStarNear(stars, 210.0, 35.4));
+            Assert.True(HasStarNear(stars, 320.0, 149.0));
+        }
+
+        [Fact]
+        public void ReadsCameraInfo()
+        {
+            ICamera2 camera = ConnectStandIn();
+
+            Assert.Equal(1392, camera.NmrPixelsX.Value);
+            Assert.Equal(1040, camera.NmrPixelsY.Value);
+            Assert.Equal(6.45, camera.PixelMicronsX.Value, 2);
+            Assert.Equal("12345", camera.SerialNumber.Value);
+            Assert.Equal(CameraColourType.Mono, camera.ColourType.Value);
+        }
+
+        [Fact]
+        public void CoolingMovesTemperatureTowardSetPoint()
+        {
+            ICamera2 camera = ConnectStandIn();
+            ICoolingControl cooling = camera.CoolingControl;
+            Assert.True(cooling.HasCooling.Value);
+            double start = cooling.Temperature.Value;
+            Assert.InRange(start, -20.0, 20.5);
+
+            cooling.StartCooling(-10);
+            Assert.True(timing.CycleUntil(() => cooling.Temperature.Value < start - 0.2));
+            Assert.Equal(ArtemisCoolingStatus.Cooling, cooling.Status.Value);
+
+            cooling.WarmUp();
+        }
+
+        [Fact]
+        public void InternalFilterWheelMovesToTarget()
+        {
+            ICamera2 camera = ConnectStandIn();
+            IFilterWheel wheel = camera.FilterWheel;
+            Assert.True(wheel.Connection.IsConnected());
+            Assert.Equal(5, wheel.NmrPosition.Value);
+
+            int next = (wheel.Position.Value + 1) % 5;
+            wheel.Target.Value = next;
+            Assert.True(timing.CycleUntil(() => wheel.Position.Value == next && wheel.State.Value == FilterWheelState.Idle));
+        }
+
+        [Fact]
+        public void MockGuideCameraGivesFrames()
+        {
+            imager.CameraManager.AllowMockGuider.Value = true;
+            ICamera2 camera = Connect("MockGuideCamera");
+            Assert.Equal("Mock Guide Camera", camera.Name.Value);
+
+            camera.ExposureTime.Value.Value = TimeSpan.FromMilliseconds(50);
+            IRawImage raw = null;
+            camera.ImageGenerated.Updated += image => raw = image;
+            camera.StartStopImage.DoOn();
+            Assert.True(timing.CycleUntil(() => raw != null));
+            Assert.Equal(640, raw.Details.Width);
+        }
+
+        [Fact]
+        public void ConnectWithNoneSelectedDoesNothing()
+        {
+            timing.Cycle();
+            imager.CameraManager.SelectedDevice.Value = imager.CameraManager.First();
+            imager.CameraManager.ConnectDisconnectToggle.DoOn();
+            timing.Cycle();
+
+            Assert.Equal("No Camera", imager.Camera.Name.Value);
+            Assert.False(imager.Camera.Connection.IsConnected());
+        }
+
+        [Fact]
+        public void DisconnectedCameraTakesNoImage()
+        {
+            ICamera2 camera = ConnectStandIn();
+            camera.ExposureTime.Value.Value = TimeSpan.FromMilliseconds(10);
+            camera.Disconnect();
+            Assert.False(camera.Connection.IsConnected());
+
+            IRawImage raw = null;
+            camera.ImageGenerated.Updated += image => raw = image;
+            camera.StartStopImage.DoOn();
+            Assert.False(timing.CycleUntil(() => raw != null, 500));
+        }
+
+        [Fact]
+        public void FirmwareAndEEPROMPasswordRefused()
+        {
+            ICamera2 camera = ConnectStandIn();
+
+            ArtemisError error;
+            Assert.False(camera.FirmwareUploader.UploadFirmware(Path.Combine(dir, "firmware.bin"), out error));
+            Assert.Equal(ArtemisError.InvalidPassword, error);
+            Assert.Equal(ArtemisError.InvalidPassword, camera.EEPDevice.WriteToEEPROM(0, new SimpleArray<byte>()));
         }
     }
 }
