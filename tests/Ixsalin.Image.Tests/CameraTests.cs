@@ -99,7 +99,9 @@ namespace Ixsalin.Image.Tests
             Assert.Equal(1392, camera.NmrPixelsX.Value);
             Assert.Equal(1040, camera.NmrPixelsY.Value);
             Assert.Equal(6.45, camera.PixelMicronsX.Value, 2);
+            Assert.Equal("Ixsalin 414ex Sim", camera.Name.Value);
             Assert.Equal("12345", camera.SerialNumber.Value);
+            Assert.Equal("Ixsalin", camera.Manufacturer.Value);
             Assert.Equal(CameraColourType.Mono, camera.ColourType.Value);
         }
 
@@ -123,13 +125,15 @@ namespace Ixsalin.Image.Tests
         public void InternalFilterWheelMovesToTarget()
         {
             ICamera2 camera = ConnectStandIn();
-            IFilterWheel wheel = camera.FilterWheel;
+            imager.FilterWheelManager.Type.Value = FilterWheelSource.Internal;
+            IFilterWheel wheel = imager.FilterWheel;
             Assert.True(wheel.Connection.IsConnected());
             Assert.Equal(5, wheel.NmrPosition.Value);
 
             int next = (wheel.Position.Value + 1) % 5;
             wheel.Target.Value = next;
             Assert.True(timing.CycleUntil(() => wheel.Position.Value == next && wheel.State.Value == FilterWheelState.Idle));
+            Assert.Equal((ushort)next, camera.Filter.Value);
         }
 
         [Fact]
