@@ -63,10 +63,7 @@ namespace Ixsalin.Image.Tests
 
             camera.XBin.Value.Value = 2;
             camera.YBin.Value.Value = 2;
-            camera.Subframe.X.Value.Value = 100;
-            camera.Subframe.Y.Value.Value = 50;
-            camera.Subframe.Width.Value.Value = 800;
-            camera.Subframe.Height.Value.Value = 600;
+            camera.SetSubFrame(100, 50, 800, 600);
             camera.ExposureTime.Value.Value = TimeSpan.FromMilliseconds(100);
 
             IRawImage raw = null;
@@ -79,6 +76,8 @@ namespace Ixsalin.Image.Tests
             Assert.Equal(400, raw.Details.Width);
             Assert.Equal(300, raw.Details.Height);
             Assert.Equal(2, raw.Details.XBin);
+            Assert.Equal(100, raw.Details.X);
+            Assert.Equal(TimeSpan.FromMilliseconds(100), raw.Details.ExposureTime);
             Assert.Equal(400 * 300, raw.Pixels.NmrPixel);
 
             // The frame goes on through the processor and the display filter to the histogram;
