@@ -27,7 +27,7 @@ namespace Ixsalin.Image.Tests
 
         public void Dispose()
         {
-            imager.CameraManager.ConnectDisconnectToggle.DoOff();
+            imager.Connection.ConnectToggle.DoOff();
             imager.Shutdown();
             Directory.Delete(dir, true);
         }
@@ -37,8 +37,11 @@ namespace Ixsalin.Image.Tests
             timing.Cycle();
             IDeviceManagerCamera manager = imager.CameraManager;
             manager.SelectedDevice.Value = manager.First(d => d.Name == name);
-            manager.ConnectDisconnectToggle.DoOn();
+            // The imager connects its camera through the camera manager, with the other parts
+            // set to none.
+            imager.Connection.ConnectToggle.DoOn();
             Assert.True(timing.CycleUntil(() => imager.Camera.Status.Value == CameraStatus.Standby));
+            Assert.True(imager.Connection.IsConnected());
             return imager.Camera;
         }
 
@@ -70,7 +73,7 @@ namespace Ixsalin.Image.Tests
             IPreFilteredImage shown = null;
             camera.ImageGenerated.Updated += image => raw = image;
             imager.ImageHistogram.Image.Updated += image => shown = image;
-            camera.StartStopImage.DoOn();
+            camera.StartStopImage.Toggle.Perform();
             Assert.True(timing.CycleUntil(() => raw != null));
 
             Assert.Equal(400, raw.Details.Width);
@@ -145,7 +148,7 @@ namespace Ixsalin.Image.Tests
             camera.ExposureTime.Value.Value = TimeSpan.FromMilliseconds(50);
             IRawImage raw = null;
             camera.ImageGenerated.Updated += image => raw = image;
-            camera.StartStopImage.DoOn();
+            camera.StartStopImage.Toggle.Perform();
             Assert.True(timing.CycleUntil(() => raw != null));
             Assert.Equal(640, raw.Details.Width);
         }
@@ -172,7 +175,7 @@ namespace Ixsalin.Image.Tests
 
             IRawImage raw = null;
             camera.ImageGenerated.Updated += image => raw = image;
-            camera.StartStopImage.DoOn();
+            camera.StartStopImage.Toggle.Perform();
             Assert.False(timing.CycleUntil(() => raw != null, 500));
         }
 
