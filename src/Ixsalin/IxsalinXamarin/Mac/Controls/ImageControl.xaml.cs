@@ -151,13 +151,16 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls{
             defaultImageLocation = new Vec2<float>();
 			fullFrameScaled = new Vec2<float>();
 
-			fullBitmap = new SKBitmap();
-			subBitmap = new SKBitmap();
+			fullBitmap = new SKBitmap(1, 1);
+			subBitmap = new SKBitmap(1, 1);
 
 			lastDrag = new Point();
 			imageLocation = new SKRect();
 
 			currentImageIsSub = false;
+
+			// This control has no magnification of its own, so resetting it does nothing.
+			resetMagnification = SmartAction.Empty;
 
 			crosshairs = new CrossHairsControl(canvasView: MainCanvas);
 			if (settings != null){
