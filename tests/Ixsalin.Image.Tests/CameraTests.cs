@@ -83,8 +83,9 @@ namespace Ixsalin.Image.Tests
             Assert.Equal(TimeSpan.FromMilliseconds(100), raw.Details.ExposureTime);
             Assert.Equal(400 * 300, raw.Pixels.NmrPixel);
 
-            // The frame goes on through the processor and the display filter to the histogram;
-            // its brightest stars sit where the subframe and binning put them.
+            // The frame goes on through the processor and the display filter to the histogram.
+            // Three bright stars of the stand-in's fixed field, at sensor (480.8, 362.8),
+            // (520, 120.8) and (740, 348), are found where the subframe and binning put them.
             Assert.True(timing.CycleUntil(() => shown != null && imager.ImageFilter.Bitmap.Value != null));
             Assert.Equal(400, shown.Image.Details.Width);
             IArray<IImageStar> stars = new StarExtractorBasic().ExtractStars(shown.Image);
