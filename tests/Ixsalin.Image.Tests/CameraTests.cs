@@ -71,8 +71,13 @@ namespace Ixsalin.Image.Tests
 
             IRawImage raw = null;
             IPreFilteredImage shown = null;
+            int shownCount = 0;
             camera.ImageGenerated.Updated += image => raw = image;
-            imager.ImageHistogram.Image.Updated += image => shown = image;
+            imager.ImageHistogram.Image.Updated += image =>
+            {
+                shown = image;
+                shownCount++;
+            };
             camera.StartStopImage.Toggle.Perform();
             Assert.True(timing.CycleUntil(() => raw != null));
 
@@ -88,6 +93,8 @@ namespace Ixsalin.Image.Tests
             // (520, 120.8) and (740, 348), are found where the subframe and binning put them.
             Assert.True(timing.CycleUntil(() => shown != null && imager.ImageFilter.Bitmap.Value != null));
             Assert.Equal(400, shown.Image.Details.Width);
+            timing.CycleUntil(() => false, 100);
+            Assert.Equal(1, shownCount);
             IArray<IImageStar> stars = new StarExtractorBasic().ExtractStars(shown.Image);
             Assert.True(HasStarNear(stars, 190.4, 156.4));
             Assert.True(HasStarNear(stars, 210.0, 35.4));

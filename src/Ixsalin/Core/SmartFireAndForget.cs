@@ -5,7 +5,7 @@ namespace Ixsalin.Core
 {
 	/// <summary>
 	/// Two buffers for data made on one thread and used on others: the producer fills the edit
-	/// buffer, Commit swaps it with the latest one, and Fire raises Updated with the latest.
+	/// buffer, Commit swaps it with the latest one, and Fire raises Updated with the latest once per Commit.
 	/// PerformOnLatest runs under the lock, so the latest buffer is not swapped while it is used.
 	/// </summary>
 	[Obfuscation(Exclude = true, Feature = "renaming")]
@@ -14,6 +14,7 @@ namespace Ixsalin.Core
 		private readonly object padlock = new object();
 		private T edit;
 		private T latest;
+		private bool committed;
 
 		public ThreadSafeSmartFireAndForget(T edit, T latest)
 		{
@@ -33,11 +34,21 @@ namespace Ixsalin.Core
 				T swap = latest;
 				latest = edit;
 				edit = swap;
+				committed = true;
 			}
 		}
 
 		public void Fire()
 		{
+			// Only a buffer committed since the last Fire is raised.
+			lock (padlock)
+			{
+				if (!committed)
+				{
+					return;
+				}
+				committed = false;
+			}
 			PerformOnLatest(t => FireUpdated(t));
 		}
 
