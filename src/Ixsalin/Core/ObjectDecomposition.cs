@@ -8,7 +8,7 @@ namespace Ixsalin.Core
 {
     /// <summary>
     /// The saveable properties of a type, each with the property holder that writes it to XML or
-    /// bytes and reads it back. Plain values need a setter (a public one unless saveAll); smart
+    /// bytes and reads it back. Plain values need a setter, public or not; smart
     /// handlers, smart ranges and range controls are written through their Value; other classes are
     /// decomposed in turn by their declared type. Properties marked IxsalinStopXML are left out.
     /// </summary>
@@ -80,7 +80,7 @@ namespace Ixsalin.Core
                 return null;
             }
             Type type = property.PropertyType;
-            bool canSet = property.GetSetMethod(saveAll) != null;
+            bool canSet = property.GetSetMethod(true) != null;
 
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(ISetableSmartHandler<>))
             {

@@ -369,12 +369,12 @@ namespace Ixsalin.Image
 
 		public ISmartHandler<bool> HasOffset
 		{
-			get { return cameraSpecificOptions.CustomGain.HasOption; }
+			get { return cameraSpecificOptions.CustomOffset.HasOption; }
 		}
 
 		public ISmartRangeInt Offset
 		{
-			get { return cameraSpecificOptions.CustomGain.Value; }
+			get { return cameraSpecificOptions.CustomOffset.Value; }
 		}
 
 		public ISmartHandler<bool> HasPreview
