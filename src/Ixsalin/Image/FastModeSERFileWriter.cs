@@ -139,8 +139,7 @@ namespace Ixsalin.Image
 
         public void StartStreaming(int nMaxImage, int nPixel, ICamera2 camera, string filepath, string filename)
         {
-            // The path is joined with a backslash on every platform.
-            string full = string.Format("{0}\\{1}.ser", filepath, filename);
+            string full = System.IO.Path.Combine(filepath, filename + ".ser");
 
             this.width = camera.Subframe.Width.Value.Value;
             this.height = camera.Subframe.Height.Value.Value;

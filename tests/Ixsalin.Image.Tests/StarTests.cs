@@ -1,0 +1,89 @@
+using System;
+using Ixsalin.Core;
+using Ixsalin.Image;
+using Xunit;
+
+namespace Ixsalin.Image.Tests
+{
+    public class StarTests
+    {
+        private const int Size = TestFrames.Size;
+
+        [Fact]
+        public void ExtractorFindsASyntheticStarAndFwhmAndHfrFollowItsWidth()
+        {
+            const double sigma = 2.0;
+            var pixels = TestFrames.StarField(Size, Size, 500, sigma, 20000, 32.3, 30.7);
+            var image = new MonoImage(TestFrames.Details(), new PixelList(pixels, Size, Size));
+
+            var stars = new StarExtractorBasic().ExtractStars(image.Pixels);
+            Assert.Equal(1, stars.Count);
+            Assert.InRange(stars[0].Position.X, 31.3, 33.3);
+            Assert.InRange(stars[0].Position.Y, 29.7, 31.7);
+
+            var fwhm = new FWHMCalculator().Calculate(image, stars);
+            Assert.InRange(fwhm, 2.355 * sigma - 0.7, 2.355 * sigma + 0.7);
+
+            var mmfFactory = new IxsalinMemoryMappedFileFactory("ImageTests");
+            try
+            {
+                var hfr = new HFRCalculator(mmfFactory).CalculateForStarImage(image, out var centre);
+                Assert.InRange(hfr, 0.5 * sigma, 2 * sigma);
+                Assert.InRange(centre.X, 31.8, 32.8);
+                Assert.InRange(centre.Y, 30.2, 31.2);
+
+                var wider = new MonoImage(TestFrames.Details(), new PixelList(TestFrames.StarField(Size, Size, 500, 2 * sigma, 20000, 32.3, 30.7), Size, Size));
+                Assert.True(new HFRCalculator(mmfFactory).CalculateForStarImage(wider) > hfr);
+                Assert.True(new FWHMCalculator().Calculate(wider, new StarExtractorBasic().ExtractStars(wider.Pixels)) > fwhm);
+            }
+            finally
+            {
+                mmfFactory.Shutdown();
+            }
+        }
+
+        [Fact]
+        public void StackerAlignsTwoShiftedFrames()
+        {
+            var timing = new ManualTiming();
+            var stacker = new AstroImageStacker2(timing);
+            try
+            {
+                stacker.StackImage.Value = true;
+                var centres = new[] { 14.0, 12.0, 48.0, 15.0, 30.0, 28.0, 20.0, 44.0, 46.0, 47.0, 36.0, 16.0 };
+                var shifted = new double[centres.Length];
+                for (var i = 0; i < centres.Length; i += 2)
+                {
+                    shifted[i] = centres[i] + 3;
+                    shifted[i + 1] = centres[i + 1] + 2;
+                }
+
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, centres));
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, shifted));
+
+                Assert.Equal(2, stacker.Stats.NmrImages);
+                Assert.Equal(0, stacker.Stats.NmrNotStacked);
+                var stacked = (IMonoImage)stacker.StackedImage.Value;
+                // Aligned, the stars stay whole at the first frame's places and leave no copy
+                // where the second frame had them.
+                Assert.InRange(stacked.Pixels[30, 28], 18000, 21000);
+                Assert.InRange(stacked.Pixels[33, 30], 400, 1500);
+            }
+            finally
+            {
+                stacker.Shutdown();
+            }
+        }
+
+        private static void Stack(AstroImageStacker2 stacker, ManualTiming timing, ushort[] pixels)
+        {
+            var before = stacker.StackedImage.Value;
+            stacker.Update(RawImage.CreateMono(TestFrames.Details(), pixels, BinningInfo.Standard));
+            Assert.True(TestFrames.WaitUntil(() =>
+            {
+                timing.Cycle();
+                return stacker.StackedImage.Value != null && stacker.StackedImage.Value != before;
+            }));
+        }
+    }
+}
