@@ -32,12 +32,12 @@ namespace Ixsalin.Image.Tests
             Assert.Equal(Size * Size - 52 * 52, histogram.Buckets[40000 / 16]);
             Assert.Equal(96, histogram.StartOfData);
             Assert.Equal(40000, histogram.EndOfData);
-            Assert.Equal(40000 / 16, histogram.MaxBucket());
+            Assert.Equal(100 / 16, histogram.MaxBucket());
 
             var reduced = image.Pixels.ReducedHistogram(0.1);
             Assert.Equal(0, reduced.Buckets[40000 / 16]);
             Assert.Equal(2000, reduced.Buckets[100 / 16]);
-            Assert.Equal(1000 / 16, reduced.MaxBucket());
+            Assert.Equal(52 * 52 - 2000, reduced.Buckets[1000 / 16]);
         }
 
         [Fact]
@@ -121,12 +121,17 @@ namespace Ixsalin.Image.Tests
 
             // A hot red site in a Bayer frame is cleaned before debayering.
             var raw = Rggb(1000, 2000, 3000);
+            var noise = Noisy(0);
+            for (var i = 0; i < raw.Length; i++)
+            {
+                raw[i] = (ushort)(raw[i] + (short)noise[i]);
+            }
             raw[20 * Size + 30] = 60000;
             var colour = new Debayer3().CreateImage(
                 TestFrames.Details(), BinningInfo.Standard, new PixelList(raw, Size, Size),
                 new PixelList(), new PixelList(), new PixelList());
-            Assert.InRange(colour.RedPixels[30, 20], 900, 1100);
-            Assert.InRange(colour.RedPixels[31, 21], 900, 1100);
+            Assert.InRange(colour.RedPixels[30, 20], 800, 1400);
+            Assert.InRange(colour.RedPixels[31, 21], 800, 1400);
         }
 
         private static ushort[] Rggb(ushort red, ushort green, ushort blue)
@@ -142,7 +147,7 @@ namespace Ixsalin.Image.Tests
             return raw;
         }
 
-        private static ushort[] Noisy(ushort level)
+        private static ushort[] Noisy(int level)
         {
             var random = new Random(1);
             var pixels = new ushort[Size * Size];

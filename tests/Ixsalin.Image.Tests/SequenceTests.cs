@@ -63,8 +63,9 @@ namespace Ixsalin.Image.Tests
             var dir = TestFrames.TempDir();
             var timing = new ManualTiming();
             var camera = new GuideCameraMock(timing, dir);
-            camera.Connect();
             var sequence = new Sequence("Run", dir);
+            var sequencer = new Sequencer2(timing, camera, new FilterWheelEmpty(), sequence);
+            camera.Connect();
             sequence.ImageSaveLocation.Path.Value = dir;
             sequence.TotalRepeats.Value.Value = 2;
             foreach (var name in new[] { "A", "B", "C" })
@@ -74,7 +75,6 @@ namespace Ixsalin.Image.Tests
                 sequence.Rows[sequence.Rows.Count - 1].ExposureTime.Value.Value = TimeSpan.FromMilliseconds(1);
             }
             sequence.Rows[1].On.Value = false;
-            var sequencer = new Sequencer2(timing, camera, new FilterWheelEmpty(), sequence);
             try
             {
                 sequence.SeqType.Value = SequenceType.Grouped;

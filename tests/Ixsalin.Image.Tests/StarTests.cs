@@ -46,7 +46,8 @@ namespace Ixsalin.Image.Tests
         public void StackerAlignsTwoShiftedFrames()
         {
             var timing = new ManualTiming();
-            var stacker = new AstroImageStacker2(timing);
+            var mmfFactory = new IxsalinMemoryMappedFileFactory("ImageTests");
+            var stacker = new AstroImageStacker2(timing, mmfFactory);
             try
             {
                 stacker.StackImage.Value = true;
@@ -72,6 +73,7 @@ namespace Ixsalin.Image.Tests
             finally
             {
                 stacker.Shutdown();
+                mmfFactory.Shutdown();
             }
         }
 

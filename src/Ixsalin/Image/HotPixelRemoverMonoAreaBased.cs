@@ -4,8 +4,8 @@ namespace Ixsalin.Image
 {
     /// <summary>
     /// Compares each pixel with the mean of its eight neighbours; a pixel that stands more than
-    /// NmrSD image standard deviations above that mean, while its brightest neighbour does not,
-    /// takes the neighbour mean.
+    /// NmrSD image standard deviations above that mean, while its brightest neighbour does not
+    /// stand that far above the image mean, takes the neighbour mean.
     /// </summary>
     public class HotPixelRemoverMonoAreaBased : IHotPixelRemoverMono
     {
@@ -20,7 +20,8 @@ namespace Ixsalin.Image
 
             int width = image.Width;
             int height = image.Height;
-            double limit = NmrSD * image.Stats.SD;
+            var stats = image.Stats;
+            double limit = NmrSD * stats.SD;
             var offsets = new[] { -width - 1, -width, -width + 1, -1, 1, width - 1, width, width + 1 };
             using (var pointer = image.CreatePixelPointer())
             {
@@ -43,7 +44,7 @@ namespace Ixsalin.Image
                         }
 
                         double mean = sum / 8.0;
-                        if (p[i] - mean > limit && max - mean < limit)
+                        if (p[i] - mean > limit && max - stats.Mean < limit)
                         {
                             p[i] = (ushort)mean;
                         }
