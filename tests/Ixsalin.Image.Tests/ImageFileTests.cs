@@ -80,12 +80,17 @@ namespace Ixsalin.Image.Tests
             try
             {
                 writer.StartStreaming(2, width * height, camera, dir, "frames");
-                foreach (var frame in frames)
+                for (var k = 0; k < frames.Length; k++)
                 {
-                    var handle = GCHandle.Alloc(frame, GCHandleType.Pinned);
+                    var handle = GCHandle.Alloc(frames[k], GCHandleType.Pinned);
                     writer.AddImage(handle.AddrOfPinnedObject());
                     handle.Free();
-                    System.Threading.Thread.Sleep(300);
+                    var written = 50.0 * (k + 1);
+                    Assert.True(TestFrames.WaitUntil(() =>
+                    {
+                        timing.Cycle();
+                        return writer.Progress.ProgressPercent.Value >= written;
+                    }));
                 }
 
                 var file = Path.Combine(dir, "frames.ser");
