@@ -40,6 +40,9 @@ namespace Ixsalin.Image.Tests
                 saver.Save.Perform();
 
                 Assert.Equal(ImageSaveType.FIT, saver.FileType.Value);
+                var bytes = File.ReadAllBytes(file);
+                Assert.Equal(0, bytes.Length % 2880);
+                Assert.Equal("SIMPLE  =                    T", Encoding.ASCII.GetString(bytes, 0, 30));
                 Assert.True(FITSParser.GetImageDetails(file, out var read, out var readPixels, out var type));
                 Assert.Equal(pixels, readPixels);
                 Assert.Equal(ImageType.Mono, type);
@@ -59,6 +62,7 @@ namespace Ixsalin.Image.Tests
                 imageFilter.Shutdown();
                 saver.Shutdown();
                 mmfFactory.Shutdown();
+                Directory.Delete(dir, true);
             }
         }
 
@@ -114,6 +118,7 @@ namespace Ixsalin.Image.Tests
             {
                 writer.Shutdown();
                 camera.Shutdown();
+                Directory.Delete(dir, true);
             }
         }
     }

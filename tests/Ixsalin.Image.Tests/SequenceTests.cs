@@ -55,6 +55,7 @@ namespace Ixsalin.Image.Tests
             Assert.Equal(16, back.Binning.Value.Value);
             Assert.Equal(4, back.FilterWheel.Value.Value);
             Assert.Equal(row.ExposureTime.Value.Value, back.ExposureTime.Value.Value);
+            Directory.Delete(dir, true);
         }
 
         [Fact]
@@ -100,6 +101,7 @@ namespace Ixsalin.Image.Tests
             {
                 sequencer.Shutdown();
                 camera.Shutdown();
+                Directory.Delete(dir, true);
             }
         }
     }
