@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Ixsalin.Core;
 using Ixsalin.Image;
 using Xunit;
@@ -112,7 +113,7 @@ namespace Ixsalin.Image.Tests
         {
             foreach (var remover in new[] { HotPixelRemoversMono.AreaBased, HotPixelRemoversMono.WalkingGrid, HotPixelRemoversMono.FindPeaks })
             {
-                var pixels = Noisy(1000);
+                var pixels = WithNoise(Enumerable.Repeat((ushort)1000, Size * Size).ToArray());
                 pixels[20 * Size + 30] = 60000;
                 var image = new MonoImage(TestFrames.Details(), new PixelList(pixels, Size, Size), remover);
                 Assert.InRange(image.Pixels[30, 20], 950, 1050);
@@ -120,12 +121,7 @@ namespace Ixsalin.Image.Tests
             }
 
             // A hot red site in a Bayer frame is cleaned before debayering.
-            var raw = Rggb(1000, 2000, 3000);
-            var noise = Noisy(0);
-            for (var i = 0; i < raw.Length; i++)
-            {
-                raw[i] = (ushort)(raw[i] + (short)noise[i]);
-            }
+            var raw = WithNoise(Rggb(1000, 2000, 3000));
             raw[20 * Size + 30] = 60000;
             var colour = new Debayer3().CreateImage(
                 TestFrames.Details(), BinningInfo.Standard, new PixelList(raw, Size, Size),
@@ -147,13 +143,12 @@ namespace Ixsalin.Image.Tests
             return raw;
         }
 
-        private static ushort[] Noisy(int level)
+        private static ushort[] WithNoise(ushort[] pixels)
         {
             var random = new Random(1);
-            var pixels = new ushort[Size * Size];
             for (var i = 0; i < pixels.Length; i++)
             {
-                pixels[i] = (ushort)(level + random.Next(-20, 21));
+                pixels[i] = (ushort)(pixels[i] + random.Next(-20, 21));
             }
             return pixels;
         }
