@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using Ixsalin.Core;
@@ -56,6 +57,24 @@ namespace Ixsalin.Image.Tests
                 Assert.Equal(details.Filter, read.Filter);
                 Assert.Equal(details.SetTemp, read.SetTemp);
                 Assert.Equal(details.CCDTemp, read.CCDTemp);
+
+                // A colour image goes back to its Bayer mosaic and reads back with its colours.
+                var colourDetails = new ImageDetails(details) { XBayerOffset = 1 };
+                var plane = new Func<ushort, PixelList>(v => new PixelList(Enumerable.Repeat(v, pixels.Length).ToArray(), TestFrames.Size, TestFrames.Size));
+                imageFilter.Update(new ColourImage(colourDetails, plane(1000), plane(2000), plane(3000)));
+                Assert.True(TestFrames.WaitUntil(() =>
+                {
+                    timing.Cycle();
+                    return imageFilter.PreFilterImage.PerformOnLatest(p => p.Image is IColourImage);
+                }));
+                var colourFile = Path.Combine(dir, "colour.fit");
+                saver.FileName.Value = colourFile;
+                saver.Save.Perform();
+                var colour = (IColourImage)new FITSReader(HotPixelRemoversMono.None, Debayer.Standard).ReadImage(colourFile, ref readPixels);
+                Assert.Equal(1, colour.Details.XBayerOffset);
+                Assert.Equal(1000, colour.RedPixels[20, 20]);
+                Assert.Equal(2000, colour.GreenPixels[20, 20]);
+                Assert.Equal(3000, colour.BluePixels[20, 20]);
             }
             finally
             {

@@ -186,7 +186,7 @@ namespace Ixsalin.Image
 				var header = new FITSHeader(Details, imageIsColour: true);
 				if (rawPixels == null)
 				{
-					rawPixels = PixelListHelper.CreateMono(red, green, blue);
+					rawPixels = PixelListHelper.CreateMono(red, green, blue, Details.XBayerOffset, Details.YBayerOffset);
 				}
 				FITSParser.SaveFitsFile(path, header, rawPixels, red.NmrPixel, false);
 			}
@@ -203,7 +203,7 @@ namespace Ixsalin.Image
 				var header = new FITSHeader(Details, imageIsColour: true);
 				if (rawPixels == null)
 				{
-					rawPixels = PixelListHelper.CreateMono(red, green, blue);
+					rawPixels = PixelListHelper.CreateMono(red, green, blue, Details.XBayerOffset, Details.YBayerOffset);
 				}
 				FITSParser.SaveFitsFile(outStream, header, rawPixels, red.NmrPixel, false);
 			}

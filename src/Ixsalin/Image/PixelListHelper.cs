@@ -43,9 +43,9 @@ namespace Ixsalin.Image
 
         /// <summary>
         /// Puts the three planes back into one Bayer mosaic (red at even x and y, blue at odd x and
-        /// y, green elsewhere), the layout a colour frame is read in.
+        /// y, green elsewhere, after the Bayer offsets), the layout a colour frame is read in.
         /// </summary>
-        public static ushort[] CreateMono(IPixelList red, IPixelList green, IPixelList blue)
+        public static ushort[] CreateMono(IPixelList red, IPixelList green, IPixelList blue, int xBayerOffset = 0, int yBayerOffset = 0)
         {
             var width = red.Width;
             var height = red.Height;
@@ -58,8 +58,8 @@ namespace Ixsalin.Image
                 for (var x = 0; x < width; x++)
                 {
                     var i = y * width + x;
-                    var odd = (x & 1) + (y & 1);
-                    mosaic[i] = odd == 1 ? g[i] : (y & 1) == 0 ? r[i] : b[i];
+                    var odd = ((x + xBayerOffset) & 1) + ((y + yBayerOffset) & 1);
+                    mosaic[i] = odd == 1 ? g[i] : ((y + yBayerOffset) & 1) == 0 ? r[i] : b[i];
                 }
             }
             return mosaic;
