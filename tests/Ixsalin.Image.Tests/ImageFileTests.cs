@@ -16,7 +16,7 @@ namespace Ixsalin.Image.Tests
         public void FitsSavedByImageSaverReadsBackWithItsPixelsAndHeader()
         {
             var dir = TestFrames.TempDir();
-            var timing = new ManualTiming();
+            var timing = new TestTimingHelper();
             var mmfFactory = new IxsalinMemoryMappedFileFactory("ImageTests");
             var imageFilter = new ImageFilter(timing, new OSHelperImageStandard(), null, mmfFactory);
             var saver = new ImageSaver("ImageTests", dir, imageFilter, mmfFactory);
@@ -29,11 +29,7 @@ namespace Ixsalin.Image.Tests
                 }
                 var details = TestFrames.Details();
                 imageFilter.Update(new MonoImage(details, new PixelList((ushort[])pixels.Clone(), TestFrames.Size, TestFrames.Size)));
-                Assert.True(TestFrames.WaitUntil(() =>
-                {
-                    timing.Cycle();
-                    return saver.Save.CanPerform.Value;
-                }));
+                Assert.True(timing.CycleUntil(() => saver.Save.CanPerform.Value, 10000));
 
                 var file = Path.Combine(dir, "saved.fit");
                 saver.ShowDialog.Value = false;
@@ -62,11 +58,7 @@ namespace Ixsalin.Image.Tests
                 var colourDetails = new ImageDetails(details) { XBayerOffset = 1 };
                 var plane = new Func<ushort, PixelList>(v => new PixelList(Enumerable.Repeat(v, pixels.Length).ToArray(), TestFrames.Size, TestFrames.Size));
                 imageFilter.Update(new ColourImage(colourDetails, plane(1000), plane(2000), plane(3000)));
-                Assert.True(TestFrames.WaitUntil(() =>
-                {
-                    timing.Cycle();
-                    return imageFilter.PreFilterImage.PerformOnLatest(p => p.Image is IColourImage);
-                }));
+                Assert.True(timing.CycleUntil(() => imageFilter.PreFilterImage.PerformOnLatest(p => p.Image is IColourImage), 10000));
                 var colourFile = Path.Combine(dir, "colour.fit");
                 saver.FileName.Value = colourFile;
                 saver.Save.Perform();
@@ -89,7 +81,7 @@ namespace Ixsalin.Image.Tests
         public void SerWriterWritesHeaderFramesAndTimestamps()
         {
             var dir = TestFrames.TempDir();
-            var timing = new ManualTiming();
+            var timing = new TestTimingHelper();
             var camera = new GuideCameraMock(timing, dir);
             camera.Connect();
             var writer = new FastModeSERFileWriter(timing);
@@ -109,17 +101,13 @@ namespace Ixsalin.Image.Tests
                     writer.AddImage(handle.AddrOfPinnedObject());
                     handle.Free();
                     var written = 50.0 * (k + 1);
-                    Assert.True(TestFrames.WaitUntil(() =>
-                    {
-                        timing.Cycle();
-                        return writer.Progress.ProgressPercent.Value >= written;
-                    }));
+                    Assert.True(timing.CycleUntil(() => writer.Progress.ProgressPercent.Value >= written, 10000));
                 }
 
                 var file = Path.Combine(dir, "frames.ser");
                 var frameBytes = 2 * width * height;
                 var expectedLength = 178 + 2 * frameBytes + 2 * 8;
-                Assert.True(TestFrames.WaitUntil(() => File.Exists(file) && new FileInfo(file).Length == expectedLength));
+                Assert.True(timing.CycleUntil(() => File.Exists(file) && new FileInfo(file).Length == expectedLength, 10000));
 
                 var bytes = File.ReadAllBytes(file);
                 Assert.Equal("LUCAM-RECORDER", Encoding.ASCII.GetString(bytes, 0, 14));

@@ -62,7 +62,7 @@ namespace Ixsalin.Image.Tests
         public void SequencerTakesRowsInSequenceOrderSkipsRowsThatAreOffAndSavesEachImage()
         {
             var dir = TestFrames.TempDir();
-            var timing = new ManualTiming();
+            var timing = new TestTimingHelper();
             var camera = new GuideCameraMock(timing, dir);
             var sequence = new Sequence("Run", dir);
             var sequencer = new Sequencer2(timing, camera, new FilterWheelEmpty(), sequence);
@@ -86,11 +86,7 @@ namespace Ixsalin.Image.Tests
                 sequence.SeqType.Value = SequenceType.Sequential;
                 sequencer.StartStopToggle.Toggle.Perform();
                 Assert.Equal(new[] { "A_1", "C_3", "A_1", "C_3" }, sequencer.ToDoList.Select(r => r.Filename).ToArray());
-                Assert.True(TestFrames.WaitUntil(() =>
-                {
-                    timing.Cycle();
-                    return !sequencer.StartStopToggle.IsOn.Value;
-                }, 20000));
+                Assert.True(timing.CycleUntil(() => !sequencer.StartStopToggle.IsOn.Value, 20000));
 
                 var files = Directory.GetFiles(dir, "*.fit").Select(Path.GetFileName).OrderBy(f => f).ToArray();
                 Assert.Equal(new[] { "A_1_1_1_of_2.fit", "A_1_1_2_of_2.fit", "C_3_3_1_of_2.fit", "C_3_3_2_of_2.fit" }, files);

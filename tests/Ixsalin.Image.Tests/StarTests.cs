@@ -45,7 +45,7 @@ namespace Ixsalin.Image.Tests
         [Fact]
         public void StackerAlignsTwoShiftedFrames()
         {
-            var timing = new ManualTiming();
+            var timing = new TestTimingHelper();
             var mmfFactory = new IxsalinMemoryMappedFileFactory("ImageTests");
             var stacker = new AstroImageStacker2(timing, mmfFactory);
             try
@@ -77,15 +77,11 @@ namespace Ixsalin.Image.Tests
             }
         }
 
-        private static void Stack(AstroImageStacker2 stacker, ManualTiming timing, ushort[] pixels)
+        private static void Stack(AstroImageStacker2 stacker, TestTimingHelper timing, ushort[] pixels)
         {
             var before = stacker.StackedImage.Value;
             stacker.Update(RawImage.CreateMono(TestFrames.Details(), pixels, BinningInfo.Standard));
-            Assert.True(TestFrames.WaitUntil(() =>
-            {
-                timing.Cycle();
-                return stacker.StackedImage.Value != null && stacker.StackedImage.Value != before;
-            }));
+            Assert.True(timing.CycleUntil(() => stacker.StackedImage.Value != null && stacker.StackedImage.Value != before, 10000));
         }
     }
 }

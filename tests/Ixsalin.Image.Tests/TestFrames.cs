@@ -1,14 +1,12 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using Ixsalin.Core;
 using Ixsalin.Image;
 
 namespace Ixsalin.Image.Tests
 {
     /// <summary>
-    /// Synthetic frames and a hand-driven clock for the image tests.
+    /// Synthetic frames and temporary folders for the image tests.
     /// </summary>
     internal static class TestFrames
     {
@@ -48,93 +46,6 @@ namespace Ixsalin.Image.Tests
             var dir = Path.Combine(Path.GetTempPath(), "IxsalinImageTests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
-        }
-
-        public static bool WaitUntil(Func<bool> condition, int timeoutMs = 10000)
-        {
-            var end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-            while (DateTime.UtcNow < end)
-            {
-                if (condition())
-                {
-                    return true;
-                }
-                Thread.Sleep(20);
-            }
-            return condition();
-        }
-    }
-
-    /// <summary>
-    /// Timing that runs its repeats and next-cycle calls only when Cycle is called.
-    /// </summary>
-    internal class ManualTiming : ITimingHelper
-    {
-        private readonly List<Action> repeats = new List<Action>();
-        private readonly List<Action> next = new List<Action>();
-
-        public DateTime GetTime()
-        {
-            return DateTime.Now;
-        }
-
-        public void Remove(Action action)
-        {
-            lock (repeats)
-            {
-                repeats.Remove(action);
-            }
-        }
-
-        public void AddRepeat(Action action, ITimingRepeat repeat, DateTime startTime, string name)
-        {
-            lock (repeats)
-            {
-                if (!repeats.Contains(action))
-                {
-                    repeats.Add(action);
-                }
-            }
-        }
-
-        public void CallNextCycle(Action action)
-        {
-            lock (next)
-            {
-                next.Add(action);
-            }
-        }
-
-        public void CallNextCycle<T>(Action<T> action, T t)
-        {
-            CallNextCycle(() => action(t));
-        }
-
-        public void CallNextCycle<T1, T2>(Action<T1, T2> action, T1 t1, T2 t2)
-        {
-            CallNextCycle(() => action(t1, t2));
-        }
-
-        public void Cycle()
-        {
-            Action[] toRun;
-            lock (next)
-            {
-                toRun = next.ToArray();
-                next.Clear();
-            }
-            foreach (var action in toRun)
-            {
-                action();
-            }
-            lock (repeats)
-            {
-                toRun = repeats.ToArray();
-            }
-            foreach (var action in toRun)
-            {
-                action();
-            }
         }
     }
 }
