@@ -164,7 +164,7 @@ namespace Ixsalin.Image
             this.height = camera.Subframe.Height.Value.Value;
 
             // The path is joined with a backslash whatever the platform.
-            string full = string.Format("{0}\\{1}.avi", filepath, filename);
+            string full = System.IO.Path.Combine(filepath, filename + ".avi");
             // The last argument is passed as 1 for every session.
             creator.Open(full, width, height, 1);
 

@@ -109,7 +109,7 @@ namespace Ixsalin.Image
 
                             // File names are path\name followed by the frame index, for example
                             // "dir\cap0.fit", "dir\cap1.fit".
-                            FITSParser.SaveFitsFile(string.Format("{0}\\{1}{2}.fit", filepath, filename, fitNum), fitsHeader, intermediate, false);
+                            FITSParser.SaveFitsFile(System.IO.Path.Combine(filepath, string.Format("{0}{1}.fit", filename, fitNum)), fitsHeader, intermediate, false);
                         
                             fitNum++;
 

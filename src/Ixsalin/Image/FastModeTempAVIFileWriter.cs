@@ -83,7 +83,7 @@ namespace Ixsalin.Image
 			}
 			this.camera = camera;
 			// The path is joined with a backslash.
-			aviFilename = string.Format("{0}\\{1}.avi", filepath, filename);
+			aviFilename = System.IO.Path.Combine(filepath, filename + ".avi");
 			// Closes any writer left open without decoding, so a fresh temp file can be created
 			// below.
 			StopStreaming(false);

@@ -217,7 +217,7 @@ namespace Ixsalin.Image
 									fitsHeader.DateObs = start.AddMilliseconds(nTicks);
 									// Files are named by frame number with no padding, for example
 									// name0.fit, name1.fit and so on.
-									FITSParser.SaveFitsFile(string.Format("{0}\\{1}{2}.fit", filepath, filename, nImage), fitsHeader, tempResult, false);
+									FITSParser.SaveFitsFile(System.IO.Path.Combine(filepath, string.Format("{0}{1}.fit", filename, nImage)), fitsHeader, tempResult, false);
 									nImage++;
 								}
 							}
