@@ -19,7 +19,7 @@ namespace Ixsalin.Image
 			Sequences = new ObservableCollection<ISequence>();
 
 			// rebuild the list every time the sequences array changes
-			AddListen(manager, UpdateSequences);
+			AddListen(manager, UpdateSequences, true);
 
 			canEdit = new SmartHandler<bool>(true);
 

@@ -1,0 +1,178 @@
+using System;
+using System.IO;
+using System.Linq;
+using Dusk.Core.VM;
+using Ixsalin.Core;
+using Ixsalin.Image;
+using Xunit;
+
+namespace Dusk.Tests
+{
+    /// <summary>
+    /// The Sequencer tab of the Camera window, through the view models MainPage builds, with the
+    /// camera driver stand-in as main camera.
+    /// </summary>
+    public class SequencerTests
+    {
+        static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+
+        [Fact]
+        public void TwoRowSequenceIsEditedSavedLoadedRunAndSavesItsImages()
+        {
+            DuskProgram program = DuskProgram.Start();
+            string saveDir = Path.Combine(program.DataFolder, "SequenceImages");
+            try
+            {
+                SequencerTabVM tab = program.ViewModel.CameraWindowVM.SequencerTabVM;
+                ConnectMainCamera(program);
+
+                string file = program.RunOnMainLoop(() =>
+                {
+                    program.ViewModel.CameraWindowVM.GoSequencerTab.Toggle.Perform();
+                    ISequence sequence = tab.SequenceRowsVM.Sequence;
+                    sequence.ClearRows.Perform();
+                    sequence.ImageSaveLocation.Path.Value = saveDir;
+                    Directory.CreateDirectory(saveDir);
+
+                    // Add three rows, delete the middle one, edit the two left.
+                    tab.AddRow.Perform();
+                    tab.AddRow.Perform();
+                    tab.AddRow.Perform();
+                    Assert.Equal(3, tab.SequenceRowsVM.Rows.Count);
+                    tab.SequenceRowsVM.Rows[1].Delete.Perform();
+                    Assert.Equal(2, tab.SequenceRowsVM.Rows.Count);
+
+                    SequenceRowVM first = tab.SequenceRowsVM.Rows[0];
+                    first.Filename = "Lum";
+                    first.ExposureTime.Value.Value = TimeSpan.FromMilliseconds(100);
+                    first.Binning.Value.Value = 2;
+                    first.FilterWheel.Value.Value = 1;
+                    SequenceRowVM second = tab.SequenceRowsVM.Rows[1];
+                    second.Filename = "Red";
+                    second.ExposureTime.Value.Value = TimeSpan.FromMilliseconds(50);
+                    second.Binning.Value.Value = 1;
+                    second.FilterWheel.Value.Value = 2;
+
+                    sequence.Name.Value = "Night";
+                    sequence.Save.Perform();
+                    return Path.Combine(program.SettingsFolder, "Equipment", "MainImager", "Sequences", "Night_" + sequence.ID.Value + ".xml");
+                });
+                Assert.True(File.Exists(file));
+
+                SequencerVM sequencer = tab.SequencerVM;
+                program.RunOnMainLoop(() =>
+                {
+                    Assert.True(sequencer.ToggleSequencer.Toggle.CanPerform.Value);
+                    sequencer.ToggleSequencer.Toggle.Perform();
+                    Assert.True(tab.SequencerIsRunning);
+                    Assert.True(sequencer.ShowProgress);
+                });
+
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => !tab.SequencerIsRunning), Timeout);
+                program.RunOnMainLoop(() =>
+                {
+                    Assert.Equal("2 / 2", sequencer.ProgressString);
+                    Assert.False(sequencer.ToggleSequencer.IsOn.Value);
+                    Assert.Equal(1.0, sequencer.Progress);
+                });
+
+                string[] images = Directory.GetFiles(saveDir, "*.fit").Select(Path.GetFileName).OrderBy(n => n).ToArray();
+                Assert.Equal(new[] { "Lum_1_1_of_1.fit", "Red_2_1_of_1.fit" }, images);
+                // Each image was taken with its row's binning and exposure.
+                IImageDetails lum = Details(Path.Combine(saveDir, images[0]));
+                IImageDetails red = Details(Path.Combine(saveDir, images[1]));
+                Assert.Equal(red.Width / 2, lum.Width);
+                Assert.Equal(TimeSpan.FromMilliseconds(100), lum.ExposureTime);
+                Assert.Equal(TimeSpan.FromMilliseconds(50), red.ExposureTime);
+
+                // A run of longer exposures shows its state and stops when told.
+                program.RunOnMainLoop(() =>
+                {
+                    tab.SequenceRowsVM.Rows[0].ExposureTime.Value.Value = TimeSpan.FromSeconds(5);
+                    sequencer.ToggleSequencer.Toggle.Perform();
+                });
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => sequencer.CurrentState == "Wait For Image"), Timeout);
+                program.RunOnMainLoop(() =>
+                {
+                    Assert.Equal("1 / 2", sequencer.ProgressString);
+                    sequencer.ToggleSequencer.Toggle.Perform();
+                    Assert.False(tab.SequencerIsRunning);
+                    Assert.False(sequencer.ShowProgress);
+                });
+                Assert.Equal(2, Directory.GetFiles(saveDir, "*.fit").Length);
+            }
+            finally
+            {
+                program.Stop();
+            }
+
+            // The next start's sequence manager loads the saved sequence.
+            DuskProgram again = DuskProgram.Start(program.DataFolder);
+            try
+            {
+                again.RunOnMainLoop(() =>
+                {
+                    SequencerTabVM tab = again.ViewModel.CameraWindowVM.SequencerTabVM;
+                    ISequence loaded = Assert.Single(tab.SequenceManagerVM.Sequences);
+                    Assert.Equal("Night", loaded.Name.Value);
+                    Assert.Equal(new[] { "Lum", "Red" }, tab.SequenceRowsVM.Rows.Select(r => r.Filename).ToArray());
+                    Assert.Equal(TimeSpan.FromMilliseconds(50), tab.SequenceRowsVM.Rows[1].ExposureTime.Value.Value);
+                    Assert.Equal(2, tab.SequenceRowsVM.Rows[0].Binning.Value.Value);
+                    Assert.Equal(2, tab.SequenceRowsVM.Rows[1].FilterWheel.Value.Value);
+                });
+            }
+            finally
+            {
+                again.Stop();
+            }
+        }
+
+        [Fact]
+        public void SequenceWithNoRowsCannotStart()
+        {
+            DuskProgram program = DuskProgram.Start();
+            try
+            {
+                SequencerTabVM tab = program.ViewModel.CameraWindowVM.SequencerTabVM;
+                ConnectMainCamera(program);
+                program.RunOnMainLoop(() =>
+                {
+                    tab.SequenceRowsVM.Sequence.ClearRows.Perform();
+                    Assert.Empty(tab.SequenceRowsVM.Rows);
+                    Assert.False(tab.SequencerVM.ToggleSequencer.Toggle.CanPerform.Value);
+                    tab.SequencerVM.ToggleSequencer.Toggle.Perform();
+                    Assert.False(tab.SequencerIsRunning);
+                    Assert.False(tab.SequencerVM.ToggleSequencer.IsOn.Value);
+                });
+            }
+            finally
+            {
+                program.Stop();
+            }
+        }
+
+        static IImageDetails Details(string file)
+        {
+            IImageDetails details;
+            ushort[] pixels;
+            ImageType? type;
+            Assert.True(FITSParser.GetImageDetails(file, out details, out pixels, out type));
+            return details;
+        }
+
+        /// <summary>
+        /// Chooses the stand-in camera in the Setup tab and connects the equipment there.
+        /// </summary>
+        static void ConnectMainCamera(DuskProgram program)
+        {
+            ImagerManagerVM main = program.ViewModel.CameraWindowVM.SetupTab.MainCameraImagerManagerVM;
+            DuskProgram.WaitFor(() => program.RunOnMainLoop(() => main.CameraDevices.Count > 1), Timeout);
+            program.RunOnMainLoop(() =>
+            {
+                main.SelectedCamera = main.CameraDevices.First(d => d.Name != "None");
+                program.ViewModel.CameraWindowVM.SetupTab.ConnectDisconnectToggle.Toggle.Perform();
+            });
+            DuskProgram.WaitFor(() => program.RunOnMainLoop(() => program.ViewModel.Camera.Status.Value == CameraStatus.Standby), Timeout);
+        }
+    }
+}
