@@ -222,7 +222,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.IxsalinINDI
 
                             double number;
                             if (optionChild.Name.ToString().ToLower() == "onenumber") {
-                                if (double.TryParse(optionChild.Value, out number)) {
+                                if (double.TryParse(optionChild.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out number)) {
                                     Thread_Update(device,element.Attribute("name").Value, optionChild.Attribute("name").Value, number);
                                 }
                             }
