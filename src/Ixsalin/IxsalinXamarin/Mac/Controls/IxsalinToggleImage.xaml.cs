@@ -90,11 +90,13 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 		}
 
 		/// <summary>
-		/// Shows DisabledImage while disabled, otherwise OnImage or OffImage as Toggled says.
+		/// Shows DisabledImage while disabled, otherwise OnImage or OffImage as the bound toggle is
+		/// on or off (as Toggled says while no toggle is bound).
 		/// </summary>
 		private void AssertImage()
 		{
-			Source = !IsEnabled ? DisabledImage : (Toggled ? OnImage : OffImage);
+			bool isOn = toggle == null ? Toggled : toggle.IsOn.Value;
+			Source = !IsEnabled ? DisabledImage : (isOn ? OnImage : OffImage);
 		}
 
 		public bool Toggled
@@ -123,6 +125,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 			{
 				// Detach from the previous toggle so its CanPerform stops driving IsEnabled.
 				toggle.Toggle.CanPerform.Updated -= OnCanPerformChanged;
+				toggle.IsOn.Updated -= AssertImage;
 			}
 			toggle = toSet;
 			if (toggle == null)
@@ -139,6 +142,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 					Toggled = !Toggled;
 				});
 				toggle.Toggle.CanPerform.Updated += OnCanPerformChanged;
+				toggle.IsOn.Updated += AssertImage;
 			}
 			// Sets the enabled state straight away from the newly bound toggle.
 			OnCanPerformChanged();
