@@ -175,11 +175,11 @@ namespace Ixsalin.Image
 			// When no fit is found the focuser goes back to the starting position and HFR reads
 			// zero.
 			if(vCurveCalculator.TryCalculateResult(vCurveInfo, out result)) {
-				SetPosition(Equation.ClosestInt(result));
+				// The stop that follows Finished makes the one move, here to the best position.
+				initialPosition = Equation.ClosestInt(result);
 				hfr.Value = vCurveInfo.Last.Value;
 			}
 			else {
-				SetPosition(initialPosition);
 				hfr.Value = 0;
 			}
 		}

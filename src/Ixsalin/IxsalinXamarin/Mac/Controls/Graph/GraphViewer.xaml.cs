@@ -305,7 +305,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Graph
         /// </summary>
         private static void GetAxisValues(double range, double min, out int start, out int increment)
         {
-            int calculatedIncrement = Equation.ClosestInt(range / 5);
+            int calculatedIncrement = Math.Max(1, Equation.ClosestInt(range / 5));
             int closestPower = Equation.ClosestInt(Math.Log10(calculatedIncrement));
             double powerIncrement = Math.Pow(10, closestPower);
             int factor = Equation.ClosestInt(calculatedIncrement / powerIncrement);
