@@ -79,6 +79,16 @@ namespace Dusk.Tests
                 });
                 DuskProgram.WaitFor(() => program.RunOnMainLoop(() => focuser.Position.Value) == to, Timeout);
                 program.RunOnMainLoop(() => Assert.Equal(to.ToString(), Label(focuserVM.Settings, "Position")));
+
+                // Disconnect from the server in the Camera window.
+                CameraWindow page = (CameraWindow)DuskProgram.PageOf(program.Window("Camera"));
+                program.RunOnMainLoop(() =>
+                {
+                    Button connect = ConnectButton(page);
+                    ((IButtonController)connect).SendClicked();
+                    Assert.Equal("Connect", connect.Text);
+                    Assert.Equal("Disconnected", page.FindByName<Label>("INDIClientError").Text);
+                });
             }
             finally
             {
@@ -222,7 +232,7 @@ namespace Dusk.Tests
         /// <summary>
         /// Types the port into the Camera window's INDI row and clicks Connect.
         /// </summary>
-        static void ConnectIndi(DuskProgram program, string port)
+        internal static void ConnectIndi(DuskProgram program, string port)
         {
             CameraWindow page = (CameraWindow)DuskProgram.PageOf(program.Window("Camera"));
             Button connect = ConnectButton(page);
@@ -235,7 +245,7 @@ namespace Dusk.Tests
             });
         }
 
-        static Button ConnectButton(CameraWindow page)
+        internal static Button ConnectButton(CameraWindow page)
         {
             Entry port = page.FindByName<Entry>("INDIPort");
             return ((StackLayout)port.Parent).Children.OfType<Button>().Single();
@@ -274,7 +284,7 @@ namespace Dusk.Tests
             DuskProgram.WaitFor(() => program.RunOnMainLoop(() => program.ViewModel.Camera.Status.Value == CameraStatus.Standby), Timeout);
         }
 
-        static ISmartRangeInt Range(SettingsEditor editor, string id)
+        internal static ISmartRangeInt Range(SettingsEditor editor, string id)
         {
             return editor.Items.OfType<ISettingsEditorSmartRangeIntValueItem>().Single(i => i.ID == id).Range;
         }
