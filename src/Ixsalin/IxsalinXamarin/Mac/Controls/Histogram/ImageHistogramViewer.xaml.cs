@@ -259,7 +259,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Histogram
 
             // Assumes imageHistogramControl is set, so SetImageHistogram must have run first. In a
             // colour mode colourBalance must also be non-null.
-            if (imageHistogramControl.Mode.Value == ImageHistogramViewerMode.None)
+            if (imageHistogramControl.Mode.Value == ImageHistogramViewerMode.BlackWhite)
             {
                 // Mode None hides the adjuster, which hands mouse input back to the black, gray
                 // and white markers in OnTouchEffectAction.

@@ -1,0 +1,84 @@
+using System.Linq;
+using Ixsalin.Core;
+using Ixsalin.Image;
+using Ixsalin.IxsalinXamarin.Mac.Controls;
+using Ixsalin.IxsalinXamarin.Mac.Controls.Histogram;
+using Ixsalin.Mac;
+using SkiaSharp.Views.Forms;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Ixsalin.IxsalinXamarin.Mac.Tests
+{
+    public class HistogramTests
+    {
+        /// <summary>
+        /// The image filter and its histogram, joined as the imager manager joins them.
+        /// </summary>
+        static ImageHistogram CreateHistogram(out TimingHelperMac timing)
+        {
+            FormsHost.Start();
+            timing = new TimingHelperMac(10);
+            var filter = new ImageFilter(timing, new OSHelperImageStandard(), null, new IxsalinMemoryMappedFileFactory("DuskControlTests"), BitmapType.WritableBitmap);
+            return new ImageHistogram(filter);
+        }
+
+        [Fact]
+        public void DraggingTheBlackLineSetsTheBlackLevel()
+        {
+            IImageHistogram histogram = CreateHistogram(out _);
+            var viewer = FormsHost.Show(new ImageHistogramViewer(), 400, 100);
+            viewer.ImageHistogram = histogram;
+            FormsHost.RunUntil(() => true);
+
+            var grid = viewer.FindByName<Grid>("MainGrid");
+            var canvas = viewer.FindByName<SKCanvasView>("MainCanvas");
+            var touch = grid.Effects.OfType<TouchEffect>().Single();
+            // Pointer positions in the grid, three quarters and then nine tenths of the way
+            // across the histogram, half way up.
+            double left = viewer.X + canvas.X + viewer.Margin.Left + canvas.Margin.Left + 17;
+            double y = viewer.Height - canvas.Y - grid.Height / 2;
+            int black = histogram.PixelStretcher.Black.Value.Value;
+            int white = histogram.PixelStretcher.White.Value.Value;
+
+            touch.OnTouchAction(grid, new TouchActionEventArgs(TouchActionType.LeftPressed, new Point(left + canvas.Width * 0.75, y)));
+            int pressed = histogram.PixelStretcher.Black.Value.Value;
+            touch.OnTouchAction(grid, new TouchActionEventArgs(TouchActionType.LeftMoved, new Point(left + canvas.Width * 0.9, y)));
+            touch.OnTouchAction(grid, new TouchActionEventArgs(TouchActionType.LeftReleased, new Point(left + canvas.Width * 0.9, y)));
+            int moved = histogram.PixelStretcher.Black.Value.Value;
+            touch.OnTouchAction(grid, new TouchActionEventArgs(TouchActionType.LeftMoved, new Point(left + canvas.Width * 0.5, y)));
+
+            Assert.True(pressed > black, $"black {black} -> {pressed} on press");
+            Assert.True(moved > pressed, $"black {pressed} -> {moved} on drag");
+            Assert.Equal(moved, histogram.PixelStretcher.Black.Value.Value);
+            Assert.Equal(white, histogram.PixelStretcher.White.Value.Value);
+        }
+
+        [Fact]
+        public void FineControlStepsTheChosenLevel()
+        {
+            IImageHistogram histogram = CreateHistogram(out _);
+            var fine = FormsHost.Show(new ImageHistogramFineControl(), 200, 100);
+            fine.PixelStretcher = histogram.PixelStretcher;
+            IPixelStretcher stretcher = histogram.PixelStretcher;
+            int black = stretcher.Black.Value.Value;
+            int white = stretcher.White.Value.Value;
+
+            var range = fine.FindByName<SmartRangeIntControl>("rangeControl");
+            Tap(range.FindByName<IxsalinButtonImage>("upButton"));
+            Assert.Equal(black + 1, stretcher.Black.Value.Value);
+
+            ((IButtonController)fine.FindByName<IxsalinToggleImage>("white")).SendClicked();
+            Tap(range.FindByName<IxsalinButtonImage>("downButton"));
+            Tap(range.FindByName<IxsalinButtonImage>("downButton"));
+            Assert.Equal(white - 2, stretcher.White.Value.Value);
+            Assert.Equal(black + 1, stretcher.Black.Value.Value);
+        }
+
+        static void Tap(IxsalinButtonImage button)
+        {
+            var image = button.Find<ImageButton>();
+            image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image);
+        }
+    }
+}
