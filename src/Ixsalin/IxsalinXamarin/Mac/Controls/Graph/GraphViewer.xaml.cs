@@ -177,10 +177,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Graph
                     }
                 }
 
-                foreach (SKPoint point in points)
-                {
-                    path.path.LineTo(point);
-                }
+                path.path.AddPoly(points.ToArray(), false);
 
                 graphLines.Add(graphLine.ID, new GraphLineInfo(graphLine, path));
 
@@ -433,10 +430,10 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Graph
             // repainted on each invalidation.
             canvas.Clear();
 
-            // Scale is applied before Translate, so drawn points map to scale times (point plus
-            // translate).
-            canvas.Scale(scale);
+            // Translate is applied before Scale, so drawn points map to (scale times point) plus
+            // translate, the offset in scaled units that AssertGraphParam gives.
             canvas.Translate(translate);
+            canvas.Scale(scale);
 
             canvas.DrawIxsalinPath(path);
 
