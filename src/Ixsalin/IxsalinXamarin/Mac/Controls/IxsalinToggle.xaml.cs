@@ -8,7 +8,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
     {
         ISmartToggle toggle = null;
 
-        public static BindableProperty ToggleProperty = BindableProperty.Create(nameof(Toggle), typeof(ISmartToggle), typeof(IxsalinToggle), null, BindingMode.OneWayToSource, null, (BindableObject obj, object oldValue, object newValue) => { if (obj is IxsalinToggle ixsalinToggle) { ixsalinToggle.SetToggle(ixsalinToggle.Toggle); } }, null, null, null);
+        public static BindableProperty ToggleProperty = BindableProperty.Create(nameof(Toggle), typeof(ISmartToggle), typeof(IxsalinToggle), null, BindingMode.OneWay, null, (BindableObject obj, object oldValue, object newValue) => { if (obj is IxsalinToggle ixsalinToggle) { ixsalinToggle.SetToggle(ixsalinToggle.Toggle); } }, null, null, null);
         public ISmartToggle Toggle { get => (ISmartToggle)GetValue(ToggleProperty); set => SetValue(ToggleProperty, value); }
         public static BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(IxsalinToggle), Color.White, BindingMode.OneWayToSource, null, (BindableObject obj, object oldValue, object newValue) => { if (obj is IxsalinToggle ixsalinToggle) { ixsalinToggle.SetTextColor(ixsalinToggle.TextColor); } }, null, null, null);
         public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }

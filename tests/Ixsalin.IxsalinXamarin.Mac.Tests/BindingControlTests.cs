@@ -1,0 +1,81 @@
+using System.Linq;
+using Ixsalin.Core;
+using Ixsalin.Core.Control;
+using Ixsalin.Core.VM;
+using Ixsalin.Image;
+using Ixsalin.Image.Mock;
+using Ixsalin.IxsalinXamarin.Mac.Controls;
+using Ixsalin.Mac;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Ixsalin.IxsalinXamarin.Mac.Tests
+{
+    public class BindingControlTests
+    {
+        [Fact]
+        public void SettingsEditorSwitchSetsItsHandlerAndFollowsIt()
+        {
+            // The display window's editor of the image control settings.
+            var settings = new ImageControlSettings();
+            var editor = new SettingsEditor(settings, true);
+            var viewer = FormsHost.Show(new SettingsEditorViewer(), 400, 300);
+            viewer.BindingContext = new { SettingsEditor = editor };
+            viewer.SetBinding(SettingsEditorViewer.SettingsProperty, "SettingsEditor");
+
+            ISettingsEditorItem xFlip = editor.Items.First(i => i.ID == "XFlip");
+            Switch flipSwitch = viewer.Descendants().OfType<SettingsEditorBoolItemView>().Single(v => v.BindingContext == xFlip).Find<Switch>();
+
+            flipSwitch.IsToggled = true;
+            Assert.True(settings.XFlip.Value);
+            Assert.False(settings.YFlip.Value);
+
+            settings.XFlip.Value = false;
+            Assert.False(flipSwitch.IsToggled);
+        }
+
+        [Fact]
+        public void SettingsEditorRangeArrowStepsTheCamerasBinning()
+        {
+            // The exposure settings of a camera, shown by the exposure settings view.
+            FormsHost.Start();
+            var camera = new GuideCameraMock(new TimingHelperMac(10), string.Empty);
+            var view = FormsHost.Show(new ExposureSettingsView(), 400, 600);
+            view.BindingContext = new ExposureSettingsVM(camera);
+
+            SmartRangeIntControl binning = view.Descendants().OfType<SettingsEditorSmartRangeIntItemView>()
+                .Single(v => ((ISettingsEditorItem)v.BindingContext).ID == "Binning").RangeControl;
+            int bin = camera.XBin.Value.Value;
+
+            Tap(binning.FindByName<IxsalinButtonImage>("upButton"));
+            Assert.Equal(bin + 1, camera.XBin.Value.Value);
+            Assert.Equal(bin + 1, camera.YBin.Value.Value);
+            Assert.Equal((bin + 1).ToString(), binning.FindByName<Editor>("RangeValue").Text);
+
+            binning.FindByName<Editor>("RangeValue").Text = "4";
+            Assert.Equal(4, camera.XBin.Value.Value);
+        }
+
+        [Fact]
+        public void ToggleFlipsTheToggleItIsBoundTo()
+        {
+            // A window's show/hide toggle, as the guide tab binds ShowGuideWindow.
+            var window = new IxsalinWindowVMBase("Guide", null, false);
+            var toggle = FormsHost.Show(new IxsalinToggle(), 200, 50);
+            toggle.BindingContext = window;
+            toggle.SetBinding(IxsalinToggle.ToggleProperty, "ShowHideToggle");
+            var button = (IButtonController)toggle.FindByName<Button>("TheButton");
+
+            button.SendClicked();
+            Assert.True(window.ShowHideToggle.IsOn.Value);
+            button.SendClicked();
+            Assert.False(window.ShowHideToggle.IsOn.Value);
+        }
+
+        static void Tap(IxsalinButtonImage button)
+        {
+            var image = button.Find<ImageButton>();
+            image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image);
+        }
+    }
+}
