@@ -72,6 +72,26 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             Assert.False(window.ShowHideToggle.IsOn.Value);
         }
 
+        [Fact]
+        public void ToggleClickPerformsTheActionOnce()
+        {
+            int starts = 0, stops = 0;
+            var startStop = new SmartToggle(() => starts++, "Start", () => stops++, "Stop");
+            var toggle = FormsHost.Show(new IxsalinToggle(), 200, 50);
+            toggle.Toggle = startStop;
+            var button = toggle.FindByName<Button>("TheButton");
+
+            ((IButtonController)button).SendClicked();
+            Assert.Equal(1, starts);
+            Assert.Equal(0, stops);
+            Assert.Equal("Stop", button.Text);
+
+            ((IButtonController)button).SendClicked();
+            Assert.Equal(1, starts);
+            Assert.Equal(1, stops);
+            Assert.Equal("Start", button.Text);
+        }
+
         static void Tap(IxsalinButtonImage button)
         {
             var image = button.Find<ImageButton>();

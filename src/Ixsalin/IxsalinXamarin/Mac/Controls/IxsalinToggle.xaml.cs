@@ -75,9 +75,9 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
             }
             else
             {
-                // One press calls Perform and then flips Toggled. The flip triggers the Toggled
-                // handler, so the same toggle also receives DoOn or DoOff.
-                TheButton.Command = new SimpleCommand(() => { toggle.Toggle.Perform(); Toggled = !Toggled; });
+                // One press calls Perform once; Toggled is left alone, as its handler would
+                // perform the toggle's On or Off action a second time.
+                TheButton.Command = new SimpleCommand(() => { toggle.Toggle.Perform(); });
                 toggle.Toggle.CanPerform.Updated += OnCanPerformChanged;
                 toggle.Text.Updated += OnTextUpdated;
             }
