@@ -7,6 +7,7 @@ using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
 using Xunit;
+using System.Linq;
 
 namespace Ixsalin.IxsalinXamarin.Mac.Tests
 {
@@ -60,5 +61,44 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             Assert.Equal(new SKColor(255, 255, 255, 255), right);
             timing.Stop();
         }
-    }
+    
+        [Fact]
+        public void RightDragSelectsTheCamerasSubframe()
+        {
+            FormsHost.Start();
+            var timing = new TimingHelperMac(10);
+            var camera = new GuideCameraMock(timing, string.Empty);
+
+            // As the main page lays it out: the image over the histogram strip.
+            var control = new ImageControl();
+            var histGrid = new Grid { HeightRequest = 50 };
+            var page = new Grid { RowSpacing = 0 };
+            page.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            page.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            page.Children.Add(control, 0, 0);
+            page.Children.Add(histGrid, 0, 1);
+            FormsHost.Show(page, 646, 530);
+            control.histGrid = histGrid;
+            control.buttonFrame = new Frame();
+            control.Camera = camera;
+            camera.Connect();
+
+            var touch = control.FindByName<Grid>("BackgroundGrid").Children[1].Effects.OfType<TouchEffect>().Single();
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightPressed, new Point(100, 130)));
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightMoved, new Point(300, 230)));
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightReleased, new Point(300, 230)));
+
+            // The 640x480 canvas shows the 640x480 sensor: one view point is one sensor pixel.
+            Assert.False(camera.Subframe.IsFullFrame.Value);
+            Assert.Equal(100, camera.Subframe.X.Value.Value);
+            Assert.Equal(200, camera.Subframe.Width.Value.Value);
+            Assert.Equal(100, camera.Subframe.Height.Value.Value);
+
+            // A selection off the image goes back to the full frame.
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightPressed, new Point(700, 600)));
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightMoved, new Point(800, 700)));
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightReleased, new Point(800, 700)));
+            Assert.True(camera.Subframe.IsFullFrame.Value);
+        }
+}
 }
