@@ -13,22 +13,31 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
 {
     public class ImageControlTests
     {
-        [Fact]
-        public void PaintsTheImageFiltersImageIntoItsCanvas()
+        TimingHelperMac timing;
+        GuideCameraMock camera;
+        ImageControl control;
+        SKBitmap painted;
+        System.EventHandler<SKPaintSurfaceEventArgs> watched;
+
+        /// <summary>
+        /// An image control on the main page's bindings: a connected camera, and an image filter
+        /// given the camera's 640x480 frame, its left half dark and its right half bright.
+        /// </summary>
+        void ShowImage()
         {
             FormsHost.Start();
-            var timing = new TimingHelperMac(10);
+            timing = new TimingHelperMac(10);
             timing.Start();
-            var mmf = new IxsalinMemoryMappedFileFactory("DuskControlTests");
-            var filter = new ImageFilter(timing, new OSHelperImageStandard(), null, mmf, BitmapType.WritableBitmap);
-            var camera = new GuideCameraMock(timing, string.Empty);
+            var filter = new ImageFilter(timing, new OSHelperImageStandard(), null, new IxsalinMemoryMappedFileFactory("DuskControlTests"), BitmapType.WritableBitmap);
+            camera = new GuideCameraMock(timing, string.Empty);
 
-            var control = FormsHost.Show(new ImageControl(), 640, 480);
+            control = FormsHost.Show(new ImageControl(), 640, 480);
+            control.buttonFrame = new Frame();
+            control.Settings = new ImageControlSettings();
             control.Camera = camera;
             control.ImageFilter = filter;
             camera.Connect();
 
-            // The sensor's 640x480 frame: its left half dark, its right half bright.
             int width = camera.NmrPixelsX.Value, height = camera.NmrPixelsY.Value;
             var pixels = new ushort[width * height];
             for (int i = 0; i < pixels.Length; i++)
@@ -39,29 +48,94 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             var details = new ImageDetails(0, 0, width, height, 1, 1, 5.2, 5.2, System.TimeSpan.FromSeconds(1), timing.GetTime(), 0, 0);
             filter.Update(new MonoImage(details, new PixelList(pixels, width, height)));
 
-            var canvas = control.FindByName<SKCanvasView>("MainCanvas");
-            SKBitmap painted = null;
-            canvas.PaintSurface += (sender, e) =>
+            Watch("MainCanvas");
+            // A quarter and three quarters of the way across, half way down the canvas.
+            Assert.True(PaintedUntil(() => Pixel(0.25, 0.5).Alpha == 255 && Pixel(0.75, 0.5).Red == 255), "the image was not painted");
+        }
+
+        /// <summary>
+        /// Keeps what the named canvas paints from now on (and no longer what another one does).
+        /// </summary>
+        void Watch(string canvasName)
+        {
+            foreach (SKCanvasView canvas in control.Descendants().OfType<SKCanvasView>())
+            {
+                canvas.PaintSurface -= watched;
+            }
+
+            painted = null;
+            watched = (sender, e) =>
             {
                 using (SKImage image = e.Surface.Snapshot())
                 {
                     painted = SKBitmap.FromImage(image);
                 }
             };
+            control.FindByName<SKCanvasView>(canvasName).PaintSurface += watched;
+        }
 
-            // A quarter and three quarters of the way across, half way down the canvas.
-            bool drawn = FormsHost.RunUntil(() => painted != null
-                && painted.GetPixel(painted.Width / 4, painted.Height / 2).Alpha == 255
-                && painted.GetPixel(painted.Width * 3 / 4, painted.Height / 2).Red == 255);
+        bool PaintedUntil(System.Func<bool> done)
+        {
+            return FormsHost.RunUntil(() => painted != null && done());
+        }
 
-            Assert.True(drawn, "the image was not painted");
-            SKColor left = painted.GetPixel(painted.Width / 4, painted.Height / 2);
-            SKColor right = painted.GetPixel(painted.Width * 3 / 4, painted.Height / 2);
-            Assert.Equal(new SKColor(0, 0, 0, 255), left);
-            Assert.Equal(new SKColor(255, 255, 255, 255), right);
+        SKColor Pixel(double x, double y)
+        {
+            return painted.GetPixel((int)(painted.Width * x), (int)(painted.Height * y));
+        }
+
+        [Fact]
+        public void PaintsTheImageFiltersImageIntoItsCanvas()
+        {
+            ShowImage();
+
+            Assert.Equal(new SKColor(0, 0, 0, 255), Pixel(0.25, 0.5));
+            Assert.Equal(new SKColor(255, 255, 255, 255), Pixel(0.75, 0.5));
             timing.Stop();
         }
-    
+
+        [Fact]
+        public void LeftDragPansTheImage()
+        {
+            ShowImage();
+            var touch = control.FindByName<Grid>("BackgroundGrid").Children[1].Effects.OfType<TouchEffect>().Single();
+
+            // Dragged a sixth of the way right: the dark half now reaches past the middle and
+            // the left edge is bare.
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.LeftPressed, new Point(200, 200)));
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.LeftMoved, new Point(200 + painted.Width / 6, 200)));
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.LeftReleased, new Point(200 + painted.Width / 6, 200)));
+
+            Assert.True(PaintedUntil(() => Pixel(0.05, 0.5).Alpha == 0), "the image did not move");
+            Assert.Equal(new SKColor(0, 0, 0, 255), Pixel(0.6, 0.5));
+            Assert.Equal(new SKColor(255, 255, 255, 255), Pixel(0.9, 0.5));
+            Assert.True(control.buttonFrame.IsVisible);
+            timing.Stop();
+        }
+
+        [Fact]
+        public void ShowsTheCrosshairTheSettingsAskFor()
+        {
+            ShowImage();
+            SKColor red = new SKColor(255, 0, 0, 255);
+
+            // On the screen: drawn on the overlay canvas, at its centre.
+            Watch("CrosshairCanvas");
+            control.Settings.CrosshairMode.Value = CrosshairMode.Screen;
+            Assert.True(PaintedUntil(() => Pixel(0.5, 0.25) == red), "no screen crosshair");
+            Assert.Equal(red, Pixel(0.25, 0.5));
+
+            // On the image: drawn over the image, on the bright half too.
+            Watch("MainCanvas");
+            control.Settings.CrosshairMode.Value = CrosshairMode.Image;
+            Assert.True(PaintedUntil(() => Pixel(0.75, 0.5) == red), "no image crosshair");
+            Assert.Equal(red, Pixel(0.5, 0.25));
+
+            control.Settings.CrosshairMode.Value = CrosshairMode.None;
+            Assert.True(PaintedUntil(() => Pixel(0.75, 0.5) != red), "the crosshair stayed");
+            timing.Stop();
+        }
+
         [Fact]
         public void RightDragSelectsTheCamerasSubframe()
         {
