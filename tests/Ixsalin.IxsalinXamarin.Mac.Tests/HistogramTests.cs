@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using SkiaSharp;
 using Ixsalin.Core;
 using Ixsalin.Image;
 using Ixsalin.IxsalinXamarin.Mac.Controls;
@@ -15,12 +17,47 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
         /// <summary>
         /// The image filter and its histogram, joined as the imager manager joins them.
         /// </summary>
-        static ImageHistogram CreateHistogram(out TimingHelperMac timing)
+        static ImageHistogram CreateHistogram(out ImageFilter filter)
         {
             FormsHost.Start();
-            timing = new TimingHelperMac(10);
-            var filter = new ImageFilter(timing, new OSHelperImageStandard(), null, new IxsalinMemoryMappedFileFactory("DuskControlTests"), BitmapType.WritableBitmap);
+            var timing = new TimingHelperMac(10);
+            timing.Start();
+            filter = new ImageFilter(timing, new OSHelperImageStandard(), null, new IxsalinMemoryMappedFileFactory("DuskControlTests"), BitmapType.WritableBitmap);
             return new ImageHistogram(filter);
+        }
+
+        [Fact]
+        public void DrawsTheHistogramOfTheFiltersImage()
+        {
+            IImageHistogram histogram = CreateHistogram(out ImageFilter filter);
+            var viewer = FormsHost.Show(new ImageHistogramViewer(), 400, 100);
+            viewer.ImageHistogram = histogram;
+            SKBitmap painted = null;
+            viewer.FindByName<SKCanvasView>("MainCanvas").PaintSurface += (sender, e) =>
+            {
+                using (SKImage image = e.Surface.Snapshot())
+                {
+                    painted = SKBitmap.FromImage(image);
+                }
+            };
+
+            // Every pixel at 5000: one peak, on the log axis from 200 to 65535 a little past the
+            // middle ((ln 5000 - ln 200) / (ln 65535 - ln 200) = 0.56).
+            var pixels = new ushort[64 * 48];
+            for (int i = 0; i < pixels.Length; i++)
+            {
+                pixels[i] = 5000;
+            }
+
+            var details = new ImageDetails(0, 0, 64, 48, 1, 1, 5.2, 5.2, TimeSpan.FromSeconds(1), DateTime.Now, 0, 0);
+            filter.Update(new MonoImage(details, new PixelList(pixels, 64, 48)));
+
+            SKColor curve = SKColors.White;
+            Func<double, bool> peakAt = (from) => Enumerable.Range((int)(painted.Width * from), painted.Width / 10)
+                .Any(x => painted.GetPixel(x, 1) == curve);
+            Assert.True(FormsHost.RunUntil(() => painted != null && peakAt(0.5)), "no peak drawn");
+            Assert.False(peakAt(0.2));
+            Assert.False(peakAt(0.7));
         }
 
         [Fact]
