@@ -3,6 +3,7 @@ using System.Linq;
 using SkiaSharp;
 using Ixsalin.Core;
 using Ixsalin.Image;
+using Ixsalin.Image.Control;
 using Ixsalin.IxsalinXamarin.Mac.Controls;
 using Ixsalin.IxsalinXamarin.Mac.Controls.Histogram;
 using Ixsalin.Mac;
@@ -110,6 +111,27 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             Tap(range.FindByName<IxsalinButtonImage>("downButton"));
             Assert.Equal(white - 2, stretcher.White.Value.Value);
             Assert.Equal(black + 1, stretcher.Black.Value.Value);
+        }
+
+        [Fact]
+        public void ControlViewAdjustsTheChosenColourChannel()
+        {
+            IImageHistogram histogram = CreateHistogram(out _);
+            var view = FormsHost.Show(new ImageHistogramViewerControlView(), 400, 100);
+            view.BindingContext = new Dusk.Core.VM.ImageHistogramViewerControlVM(histogram.ImageHistogramControl);
+            IColourBalance balance = histogram.ColourBalance;
+
+            ((IButtonController)view.FindByName<IxsalinToggleImage>("Green")).SendClicked();
+            var offset = view.Descendants().OfType<SmartRangeDoubleControl>().First();
+            var stretch = view.Descendants().OfType<SmartRangeDoubleControl>().Last();
+            Tap(offset.FindByName<IxsalinButtonImage>("upButton"));
+            Tap(stretch.FindByName<IxsalinButtonImage>("downButton"));
+
+            Assert.Equal(ImageHistogramViewerMode.Green, histogram.ImageHistogramControl.Mode.Value);
+            Assert.Equal(2, balance.GreenOffset.Value.Value);
+            Assert.Equal(0.99, balance.GreenStretch.Value.Value, 6);
+            Assert.Equal(0, balance.RedOffset.Value.Value);
+            Assert.Equal(1, balance.BlueStretch.Value.Value);
         }
 
         static void Tap(IxsalinButtonImage button)
