@@ -57,6 +57,28 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
         }
 
         [Fact]
+        public void SubframeViewNarrowsTheSubframeAndItsButtonRestoresTheFullFrame()
+        {
+            // The camera tab's subframe view of the camera's subframe.
+            FormsHost.Start();
+            var camera = new GuideCameraMock(new TimingHelperMac(10), string.Empty);
+            camera.Connect();
+            var view = FormsHost.Show(new SubframeView(), 400, 400);
+            view.BindingContext = new SubframeVM(camera.Subframe);
+            int width = camera.Subframe.Width.Value.Value;
+
+            SmartRangeIntControl widthControl = view.Descendants().OfType<SettingsEditorSmartRangeIntItemView>()
+                .Single(v => ((ISettingsEditorItem)v.BindingContext).ID == "Width").RangeControl;
+            Tap(widthControl.FindByName<IxsalinButtonImage>("downButton"));
+            Assert.Equal(width - 1, camera.Subframe.Width.Value.Value);
+            Assert.False(camera.Subframe.IsFullFrame.Value);
+
+            Tap(view.Descendants().OfType<IxsalinButtonImage>().Single(b => b.Text == "Set Full Frame"));
+            Assert.Equal(width, camera.Subframe.Width.Value.Value);
+            Assert.True(camera.Subframe.IsFullFrame.Value);
+        }
+
+        [Fact]
         public void ToggleFlipsTheToggleItIsBoundTo()
         {
             // A window's show/hide toggle, as the guide tab binds ShowGuideWindow.
