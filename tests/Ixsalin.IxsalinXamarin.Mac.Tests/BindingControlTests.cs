@@ -47,7 +47,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
                 .Single(v => ((ISettingsEditorItem)v.BindingContext).ID == "Binning").RangeControl;
             int bin = camera.XBin.Value.Value;
 
-            Tap(binning.FindByName<IxsalinButtonImage>("upButton"));
+            binning.FindByName<IxsalinButtonImage>("upButton").Tap();
             Assert.Equal(bin + 1, camera.XBin.Value.Value);
             Assert.Equal(bin + 1, camera.YBin.Value.Value);
             Assert.Equal((bin + 1).ToString(), binning.FindByName<Editor>("RangeValue").Text);
@@ -69,11 +69,11 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
 
             SmartRangeIntControl widthControl = view.Descendants().OfType<SettingsEditorSmartRangeIntItemView>()
                 .Single(v => ((ISettingsEditorItem)v.BindingContext).ID == "Width").RangeControl;
-            Tap(widthControl.FindByName<IxsalinButtonImage>("downButton"));
+            widthControl.FindByName<IxsalinButtonImage>("downButton").Tap();
             Assert.Equal(width - 1, camera.Subframe.Width.Value.Value);
             Assert.False(camera.Subframe.IsFullFrame.Value);
 
-            Tap(view.Descendants().OfType<IxsalinButtonImage>().Single(b => b.Text == "Set Full Frame"));
+            view.Descendants().OfType<IxsalinButtonImage>().Single(b => b.Text == "Set Full Frame").Tap();
             Assert.Equal(width, camera.Subframe.Width.Value.Value);
             Assert.True(camera.Subframe.IsFullFrame.Value);
         }
@@ -112,12 +112,6 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             Assert.Equal(1, starts);
             Assert.Equal(1, stops);
             Assert.Equal("Start", button.Text);
-        }
-
-        static void Tap(IxsalinButtonImage button)
-        {
-            var image = button.Find<ImageButton>();
-            image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image);
         }
     }
 }

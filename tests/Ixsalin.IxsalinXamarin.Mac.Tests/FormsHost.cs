@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AppKit;
 using CoreGraphics;
+using Ixsalin.IxsalinXamarin.Mac.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.MacOS;
 using Xunit;
@@ -80,6 +81,15 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
         public static T Find<T>(this Element element) where T : Element
         {
             return element.Descendants().OfType<T>().First();
+        }
+
+        /// <summary>
+        /// A click on the button's image, as the platform reports it.
+        /// </summary>
+        public static void Tap(this IxsalinButtonImage button)
+        {
+            var image = button.Find<ImageButton>();
+            image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image);
         }
     }
 }

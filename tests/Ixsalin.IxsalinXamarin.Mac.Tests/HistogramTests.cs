@@ -13,18 +13,27 @@ using Xunit;
 
 namespace Ixsalin.IxsalinXamarin.Mac.Tests
 {
-    public class HistogramTests
+    public class HistogramTests : IDisposable
     {
+        TimingHelperMac timing;
+        ImageFilter imageFilter;
+
         /// <summary>
         /// The image filter and its histogram, joined as the imager manager joins them.
         /// </summary>
-        static ImageHistogram CreateHistogram(out ImageFilter filter)
+        ImageHistogram CreateHistogram(out ImageFilter filter)
         {
             FormsHost.Start();
-            var timing = new TimingHelperMac(10);
+            timing = new TimingHelperMac(10);
             timing.Start();
-            filter = new ImageFilter(timing, new OSHelperImageStandard(), null, new IxsalinMemoryMappedFileFactory("DuskControlTests"), BitmapType.WritableBitmap);
+            filter = imageFilter = new ImageFilter(timing, new OSHelperImageStandard(), null, new IxsalinMemoryMappedFileFactory("DuskControlTests"), BitmapType.WritableBitmap);
             return new ImageHistogram(filter);
+        }
+
+        public void Dispose()
+        {
+            timing?.Stop();
+            imageFilter?.Shutdown();
         }
 
         [Fact]
@@ -103,12 +112,12 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             int white = stretcher.White.Value.Value;
 
             var range = fine.FindByName<SmartRangeIntControl>("rangeControl");
-            Tap(range.FindByName<IxsalinButtonImage>("upButton"));
+            range.FindByName<IxsalinButtonImage>("upButton").Tap();
             Assert.Equal(black + 1, stretcher.Black.Value.Value);
 
             ((IButtonController)fine.FindByName<IxsalinToggleImage>("white")).SendClicked();
-            Tap(range.FindByName<IxsalinButtonImage>("downButton"));
-            Tap(range.FindByName<IxsalinButtonImage>("downButton"));
+            range.FindByName<IxsalinButtonImage>("downButton").Tap();
+            range.FindByName<IxsalinButtonImage>("downButton").Tap();
             Assert.Equal(white - 2, stretcher.White.Value.Value);
             Assert.Equal(black + 1, stretcher.Black.Value.Value);
         }
@@ -124,20 +133,14 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             ((IButtonController)view.FindByName<IxsalinToggleImage>("Green")).SendClicked();
             var offset = view.Descendants().OfType<SmartRangeDoubleControl>().First();
             var stretch = view.Descendants().OfType<SmartRangeDoubleControl>().Last();
-            Tap(offset.FindByName<IxsalinButtonImage>("upButton"));
-            Tap(stretch.FindByName<IxsalinButtonImage>("downButton"));
+            offset.FindByName<IxsalinButtonImage>("upButton").Tap();
+            stretch.FindByName<IxsalinButtonImage>("downButton").Tap();
 
             Assert.Equal(ImageHistogramViewerMode.Green, histogram.ImageHistogramControl.Mode.Value);
             Assert.Equal(2, balance.GreenOffset.Value.Value);
             Assert.Equal(0.99, balance.GreenStretch.Value.Value, 6);
             Assert.Equal(0, balance.RedOffset.Value.Value);
             Assert.Equal(1, balance.BlueStretch.Value.Value);
-        }
-
-        static void Tap(IxsalinButtonImage button)
-        {
-            var image = button.Find<ImageButton>();
-            image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image);
         }
     }
 }

@@ -11,9 +11,10 @@ using System.Linq;
 
 namespace Ixsalin.IxsalinXamarin.Mac.Tests
 {
-    public class ImageControlTests
+    public class ImageControlTests : System.IDisposable
     {
         TimingHelperMac timing;
+        ImageFilter filter;
         GuideCameraMock camera;
         ImageControl control;
         SKBitmap painted;
@@ -28,7 +29,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             FormsHost.Start();
             timing = new TimingHelperMac(10);
             timing.Start();
-            var filter = new ImageFilter(timing, new OSHelperImageStandard(), null, new IxsalinMemoryMappedFileFactory("DuskControlTests"), BitmapType.WritableBitmap);
+            filter = new ImageFilter(timing, new OSHelperImageStandard(), null, new IxsalinMemoryMappedFileFactory("DuskControlTests"), BitmapType.WritableBitmap);
             camera = new GuideCameraMock(timing, string.Empty);
 
             control = FormsHost.Show(new ImageControl(), 640, 480);
@@ -56,6 +57,12 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
         /// <summary>
         /// Keeps what the named canvas paints from now on (and no longer what another one does).
         /// </summary>
+        public void Dispose()
+        {
+            timing?.Stop();
+            filter?.Shutdown();
+        }
+
         void Watch(string canvasName)
         {
             foreach (SKCanvasView canvas in control.Descendants().OfType<SKCanvasView>())
@@ -91,7 +98,6 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
 
             Assert.Equal(new SKColor(0, 0, 0, 255), Pixel(0.25, 0.5));
             Assert.Equal(new SKColor(255, 255, 255, 255), Pixel(0.75, 0.5));
-            timing.Stop();
         }
 
         [Fact]
@@ -110,7 +116,6 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             Assert.Equal(new SKColor(0, 0, 0, 255), Pixel(0.6, 0.5));
             Assert.Equal(new SKColor(255, 255, 255, 255), Pixel(0.9, 0.5));
             Assert.True(control.buttonFrame.IsVisible);
-            timing.Stop();
         }
 
         [Fact]
@@ -133,18 +138,16 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
 
             control.Settings.CrosshairMode.Value = CrosshairMode.None;
             Assert.True(PaintedUntil(() => Pixel(0.75, 0.5) != red), "the crosshair stayed");
-            timing.Stop();
         }
 
         [Fact]
         public void RightDragSelectsTheCamerasSubframe()
         {
             FormsHost.Start();
-            var timing = new TimingHelperMac(10);
-            var camera = new GuideCameraMock(timing, string.Empty);
+            camera = new GuideCameraMock(new TimingHelperMac(10), string.Empty);
 
             // As the main page lays it out: the image over the histogram strip.
-            var control = new ImageControl();
+            control = new ImageControl();
             var histGrid = new Grid { HeightRequest = 50 };
             var page = new Grid { RowSpacing = 0 };
             page.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
@@ -174,5 +177,5 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightReleased, new Point(800, 700)));
             Assert.True(camera.Subframe.IsFullFrame.Value);
         }
-}
+    }
 }
