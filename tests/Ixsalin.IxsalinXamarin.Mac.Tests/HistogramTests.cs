@@ -81,8 +81,9 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             var grid = viewer.FindByName<Grid>("MainGrid");
             var canvas = viewer.FindByName<SKCanvasView>("MainCanvas");
             var touch = grid.Effects.OfType<TouchEffect>().Single();
-            // Pointer positions in the grid, three quarters and then nine tenths of the way
-            // across the histogram, half way up.
+            // Pointer positions three quarters and then nine tenths of the way across the
+            // histogram, half way up, given as the viewer takes them (from its own and its
+            // canvas's offsets and margins, and its 17-point axis margin).
             double left = viewer.X + canvas.X + viewer.Margin.Left + canvas.Margin.Left + 17;
             double y = viewer.Height - canvas.Y - grid.Height / 2;
             int black = histogram.PixelStretcher.Black.Value.Value;
@@ -97,6 +98,9 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
 
             Assert.True(pressed > black, $"black {black} -> {pressed} on press");
             Assert.True(moved > pressed, $"black {pressed} -> {moved} on drag");
+            // The level under the pointer on the log axis from 200 to 65535.
+            double expected = 200 * Math.Pow(65535 / 200.0, 0.9);
+            Assert.InRange(moved, expected * 0.99, expected * 1.01);
             Assert.Equal(moved, histogram.PixelStretcher.Black.Value.Value);
             Assert.Equal(white, histogram.PixelStretcher.White.Value.Value);
         }
