@@ -261,8 +261,8 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Histogram
             // colour mode colourBalance must also be non-null.
             if (imageHistogramControl.Mode.Value == ImageHistogramViewerMode.BlackWhite)
             {
-                // Mode None hides the adjuster, which hands mouse input back to the black, gray
-                // and white markers in OnTouchEffectAction.
+                // The black and white mode hides the adjuster, which hands mouse input back to the
+                // black, gray and white markers in OnTouchEffectAction.
                 colourAdjuster.Visibility = false;
             }
             else
