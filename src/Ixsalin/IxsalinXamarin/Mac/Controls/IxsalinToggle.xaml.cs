@@ -8,7 +8,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
     {
         ISmartToggle toggle = null;
 
-        public static BindableProperty ToggleProperty = BindableProperty.Create(nameof(Toggle), typeof(ISmartToggle), typeof(IxsalinToggle), null, BindingMode.OneWayToSource, null, (BindableObject obj, object oldValue, object newValue) => { if (obj is IxsalinToggle ixsalinToggle) { ixsalinToggle.SetToggle(ixsalinToggle.Toggle); } }, null, null, null);
+        public static BindableProperty ToggleProperty = BindableProperty.Create(nameof(Toggle), typeof(ISmartToggle), typeof(IxsalinToggle), null, BindingMode.OneWay, null, (BindableObject obj, object oldValue, object newValue) => { if (obj is IxsalinToggle ixsalinToggle) { ixsalinToggle.SetToggle(ixsalinToggle.Toggle); } }, null, null, null);
         public ISmartToggle Toggle { get => (ISmartToggle)GetValue(ToggleProperty); set => SetValue(ToggleProperty, value); }
         public static BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(IxsalinToggle), Color.White, BindingMode.OneWayToSource, null, (BindableObject obj, object oldValue, object newValue) => { if (obj is IxsalinToggle ixsalinToggle) { ixsalinToggle.SetTextColor(ixsalinToggle.TextColor); } }, null, null, null);
         public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
@@ -75,9 +75,9 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
             }
             else
             {
-                // One press calls Perform and then flips Toggled. The flip triggers the Toggled
-                // handler, so the same toggle also receives DoOn or DoOff.
-                TheButton.Command = new SimpleCommand(() => { toggle.Toggle.Perform(); Toggled = !Toggled; });
+                // One press calls Perform once; Toggled is left alone, as its handler would
+                // perform the toggle's On or Off action a second time.
+                TheButton.Command = new SimpleCommand(() => { toggle.Toggle.Perform(); });
                 toggle.Toggle.CanPerform.Updated += OnCanPerformChanged;
                 toggle.Text.Updated += OnTextUpdated;
             }
