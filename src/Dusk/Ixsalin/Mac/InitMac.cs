@@ -1,3 +1,6 @@
+using Ixsalin.Core;
+using Ixsalin.Image;
+
 namespace Ixsalin.Mac
 {
     /// <summary>
@@ -7,6 +10,8 @@ namespace Ixsalin.Mac
     {
         public static void Init()
         {
+            IxsalinFileSelector.Set(new FileSelectorMac());
+            BitmapSaver.SetPerformer(new BitmapSaverPerformerMac());
         }
     }
 }
