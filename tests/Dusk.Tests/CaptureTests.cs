@@ -206,6 +206,97 @@ namespace Dusk.Tests
             }
         }
 
+        [Fact]
+        public void CoolingSetPointAndCoolerOnOffShowTemperatureAndPower()
+        {
+            DuskProgram program = DuskProgram.Start();
+            try
+            {
+                CoolingControlVM cooling = program.ViewModel.CameraWindowVM.MainCameraTab.Cooling;
+                Assert.False(program.RunOnMainLoop(() => cooling.HasCooling));
+                Connect(program);
+                ICoolingControl control = program.ViewModel.Camera.CoolingControl;
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => cooling.HasCooling && control.Status.Value == ArtemisCoolingStatus.Off), Timeout);
+                double ambient = program.RunOnMainLoop(() => control.Temperature.Value);
+                Assert.InRange(ambient, 15, 25);
+
+                program.RunOnMainLoop(() =>
+                {
+                    Item<ISettingsEditorSmartRangeIntValueItem>(cooling.Settings, "SetPoint").Range.Value.Value = -10;
+                    cooling.OnOffToggle.On.Perform();
+                });
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => control.Status.Value == ArtemisCoolingStatus.Cooling && control.Temperature.Value < ambient - 0.5 && control.Power.Value > 0), Timeout);
+
+                program.RunOnMainLoop(() => cooling.OnOffToggle.Off.Perform());
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => control.Status.Value != ArtemisCoolingStatus.Cooling && control.Power.Value == 0), Timeout);
+            }
+            finally
+            {
+                program.Stop();
+            }
+        }
+
+        [Fact]
+        public void ChoosingAFilterMovesTheWheelAndTheCameraFilterFollows()
+        {
+            DuskProgram program = DuskProgram.Start();
+            try
+            {
+                ImagerManagerVM main = program.ViewModel.CameraWindowVM.SetupTab.MainCameraImagerManagerVM;
+                program.RunOnMainLoop(() =>
+                {
+                    Item<ISettingsEditorSimpleEnumItem>(main.FilterWheelSettings, "Type").Value = FilterWheelSource.Internal;
+                    Assert.False(main.ShowFilterWheelDevices);
+                });
+                Connect(program);
+                FilterWheelVM filterWheel = program.ViewModel.CameraWindowVM.MainCameraTab.FilterWheel;
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => filterWheel.HasFilterWheel), Timeout);
+                // The position row is bound as its view binds it: a list of choices and the chosen one.
+                ISettingsEditorItemManager position = program.RunOnMainLoop(() => filterWheel.Settings.Items.OfType<ISettingsEditorItemManager>().Single(i => i.ID == "Position"));
+                var choices = (System.Collections.IList)position.GetType().GetProperty("Choices").GetValue(position);
+                Assert.True(program.RunOnMainLoop(() => choices.Count) > 2);
+
+                program.RunOnMainLoop(() => position.GetType().GetProperty("Value").SetValue(position, choices[2]));
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => program.ViewModel.Camera.Filter.Value == 2), Timeout);
+            }
+            finally
+            {
+                program.Stop();
+            }
+        }
+
+        [Fact]
+        public void CameraInfoShowsTheMainAndGuideCameras()
+        {
+            DuskProgram program = DuskProgram.Start();
+            try
+            {
+                CameraInfoVM info = program.ViewModel.CameraWindowVM.CameraInfoVM;
+                program.RunOnMainLoop(() =>
+                {
+                    Assert.Equal("Not Connected", info.MainCameraInfoConnected);
+                    Assert.Equal("Status: Not Connected", info.MainCameraInfoStatus);
+                    Assert.Equal("Not Connected", info.GuideCameraInfoConnected);
+                });
+                Connect(program);
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => info.MainCameraInfoCoolerConnected == "Cooler Connected"), Timeout);
+                program.RunOnMainLoop(() =>
+                {
+                    Assert.Equal("Connected", info.MainCameraInfoConnected);
+                    Assert.Equal("Name: " + StandInCamera, info.MainCameraInfoName);
+                    Assert.Equal("Status: Standby", info.MainCameraInfoStatus);
+                    Assert.StartsWith("Sensor Temp: ", info.MainCameraInfoCoolerTemp);
+                    Assert.Equal("Sensor Temp: " + program.ViewModel.Camera.CoolingControl.Temperature.Value, info.MainCameraInfoCoolerTemp);
+                    // No guide camera is chosen.
+                    Assert.Equal("Not Connected", info.GuideCameraInfoConnected);
+                });
+            }
+            finally
+            {
+                program.Stop();
+            }
+        }
+
         /// <summary>
         /// Chooses the stand-in camera as the main camera on the Setup tab and connects.
         /// </summary>
