@@ -42,6 +42,51 @@ namespace Dusk.Tests
         }
 
         [Fact]
+        public void SetupTabFilterWheelFocuserAndGuiderChoicesShowTheirPickers()
+        {
+            DuskProgram program = DuskProgram.Start();
+            try
+            {
+                ImagerManagerVM main = program.ViewModel.CameraWindowVM.SetupTab.MainCameraImagerManagerVM;
+                ImagerManagerVM guide = program.ViewModel.CameraWindowVM.SetupTab.GuideCameraImagerManagerVM;
+                program.RunOnMainLoop(() =>
+                {
+                    Assert.False(main.ShowGuider);
+                    Assert.True(guide.ShowGuider);
+
+                    Item<ISettingsEditorSimpleEnumItem>(main.FilterWheelSettings, "Type").Value = FilterWheelSource.External;
+                    Assert.True(main.ShowFilterWheelDevices);
+                    Item<ISettingsEditorSimpleEnumItem>(main.FilterWheelSettings, "Type").Value = FilterWheelSource.Internal;
+                    Assert.False(main.ShowFilterWheelDevices);
+
+                    Item<ISettingsEditorSimpleEnumItem>(main.FocuserSettings, "Type").Value = FocuserType.Other;
+                    Assert.False(main.ShowChooseFocuser);
+                    Item<ISettingsEditorSimpleEnumItem>(main.FocuserSettings, "Type").Value = FocuserType.None;
+                    Assert.True(main.ShowChooseFocuser);
+
+                    Item<ISettingsEditorSimpleEnumItem>(guide.GuiderSettings, "Type").Value = GuiderControlSource.Telescope;
+                    Assert.True(guide.ShowChooseGuider);
+                    Item<ISettingsEditorSimpleEnumItem>(guide.GuiderSettings, "Type").Value = GuiderControlSource.None;
+                    Assert.False(guide.ShowChooseGuider);
+                });
+
+                // Connected with the camera's own filter wheel, the devices can no longer change.
+                Connect(program);
+                program.RunOnMainLoop(() =>
+                {
+                    Assert.True(program.ViewModel.CameraWindowVM.SetupTab.ConnectDisconnectToggle.IsOn.Value);
+                    Assert.False(main.CanEdit);
+                    Assert.False(guide.CanEdit);
+                });
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => program.ViewModel.CameraWindowVM.MainCameraTab.FilterWheel.HasFilterWheel), Timeout);
+            }
+            finally
+            {
+                program.Stop();
+            }
+        }
+
+        [Fact]
         public void AutoConnectSettingConnectsOnTheNextStart()
         {
             DuskProgram program = DuskProgram.Start();
