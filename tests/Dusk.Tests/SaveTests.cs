@@ -50,7 +50,25 @@ namespace Dusk.Tests
                 string png8 = Path.Combine(folder, "Image8.png");
                 SaveAs(program, png8);
                 Assert.Equal(8, File.ReadAllBytes(png8)[24]);
+                ushort[] raw = program.RunOnMainLoop(() =>
+                {
+                    ushort[] pixels = null;
+                    program.ViewModel.MainImageFilter.PreFilterImage.PerformOnLatest(i => pixels = ((IMonoImage)i.Image).Pixels.RawArray);
+                    return pixels;
+                });
+                using (SKBitmap decoded = SKBitmap.Decode(png8))
+                {
+                    int x = decoded.Width / 3, y = decoded.Height / 2;
+                    Assert.Equal(raw[y * decoded.Width + x] >> 8, decoded.GetPixel(x, y).Red);
+                }
                 Assert.Equal(16, File.ReadAllBytes(Path.Combine(folder, "Image.png"))[24]);
+
+                // The image as shown, stretched, where the format allows it.
+                Assert.True(program.RunOnMainLoop(() => Item<ISettingsEditorSimpleEnumItem>(save, "Mode").IsVisible));
+                program.RunOnMainLoop(() => Item<ISettingsEditorSimpleEnumItem>(save, "Mode").Value = ImageSaverMode.Standard);
+                string shown = Path.Combine(folder, "Shown.jpg");
+                SaveAs(program, shown);
+                AssertFormat(shown, ImageSaveType.JPEG);
             }
             finally
             {

@@ -7,6 +7,8 @@ using Ixsalin.Core;
 using Ixsalin.Core.Control;
 using Ixsalin.Core.VM;
 using Ixsalin.Image;
+using Ixsalin.IxsalinXamarin.Mac.Controls;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Dusk.Tests
@@ -34,25 +36,30 @@ namespace Dusk.Tests
                     program.RunOnMainLoop(() =>
                     {
                         ISmartToggle toggle = windowVM.ShowHideToggle;
+                        IxsalinToggleImage button = program.MainPage.LogicalChildrenAndSelf().OfType<IxsalinToggleImage>().Single(b => b.Toggle == toggle);
+                        Assert.True(button.IsEnabled);
                         Assert.Equal(toggle.IsOn.Value, window.IsVisible);
                         if (toggle.IsOn.Value)
                         {
-                            toggle.Toggle.Perform();
+                            button.Command.Execute(null);
                         }
                         Assert.False(window.IsVisible);
+                        Assert.Equal(button.OffImage, ((FileImageSource)button.Source).File);
 
-                        toggle.Toggle.Perform();
+                        button.Command.Execute(null);
                         Assert.True(toggle.IsOn.Value);
                         Assert.True(window.IsVisible);
+                        Assert.Equal(button.OnImage, ((FileImageSource)button.Source).File);
 
-                        toggle.Toggle.Perform();
+                        button.Command.Execute(null);
                         Assert.False(toggle.IsOn.Value);
                         Assert.False(window.IsVisible);
 
-                        toggle.Toggle.Perform();
+                        button.Command.Execute(null);
                         window.Close();
                         Assert.False(toggle.IsOn.Value);
                         Assert.False(window.IsVisible);
+                        Assert.Equal(button.OffImage, ((FileImageSource)button.Source).File);
                     });
                 }
             }

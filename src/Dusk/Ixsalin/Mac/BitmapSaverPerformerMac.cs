@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using BitMiracle.LibTiff.Classic;
 using Ixsalin.Core;
@@ -63,6 +64,7 @@ namespace Ixsalin.Mac
         {
             int width = planes[0].Width;
             int height = planes[0].Height;
+            ushort[][] pixels = planes.Select(p => p.RawArray).ToArray();
             bool isGrey = is8Bit && planes.Length == 1;
             SKColorType colorType = isGrey ? SKColorType.Gray8 : is8Bit ? SKColorType.Rgba8888 : SKColorType.RgbaF16;
             var info = new SKImageInfo(width, height, colorType, SKAlphaType.Opaque);
@@ -75,7 +77,7 @@ namespace Ixsalin.Mac
                 {
                     for (int c = 0; c < samples; c++)
                     {
-                        ushort value = c == 3 ? ushort.MaxValue : planes[planes.Length == 1 ? 0 : c][x, y];
+                        ushort value = c == 3 ? ushort.MaxValue : pixels[pixels.Length == 1 ? 0 : c][y * width + x];
                         if (is8Bit)
                         {
                             n = WriteSample(bytes, n, value, 1, true);
@@ -132,6 +134,7 @@ namespace Ixsalin.Mac
             int width = planes[0].Width;
             int height = planes[0].Height;
             int bytesPerSample = is8Bit ? 1 : 2;
+            ushort[][] pixels = planes.Select(p => p.RawArray).ToArray();
             var memory = new MemoryStream();
             using (Tiff tiff = Tiff.ClientOpen("image", "w", memory, new TiffStream()))
             {
@@ -155,11 +158,11 @@ namespace Ixsalin.Mac
                     int n = 0;
                     for (int x = 0; x < width; x++)
                     {
-                        foreach (IPixelList plane in planes)
+                        foreach (ushort[] plane in pixels)
                         {
                             // LibTiff writes the samples in the machine's byte order and says so
                             // in the header.
-                            n = WriteSample(row, n, plane[x, y], bytesPerSample, BitConverter.IsLittleEndian);
+                            n = WriteSample(row, n, plane[y * width + x], bytesPerSample, BitConverter.IsLittleEndian);
                         }
                     }
                     if (!tiff.WriteScanline(row, y))
