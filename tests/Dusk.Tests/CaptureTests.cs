@@ -126,8 +126,11 @@ namespace Dusk.Tests
                 {
                     Item<ISettingsEditorSmartRangeTimeSpanValueItem>(tab.ExposureSettings.Settings, "ExposureTime").Range.Value.Value = TimeSpan.FromMilliseconds(100);
                     Item<ISettingsEditorSmartRangeIntValueItem>(tab.ExposureSettings.Settings, "Binning").Range.Value.Value = 2;
-                    ISubframe subframe = program.ViewModel.Camera.Subframe;
-                    subframe.Set(100, 50, 400, 300);
+                    foreach (var (id, value) in new[] { ("Width", 400), ("Height", 300), ("X", 100), ("Y", 50) })
+                    {
+                        Item<ISettingsEditorSmartRangeIntValueItem>(tab.Subframe.Settings, id).Range.Value.Value = value;
+                    }
+                    Assert.False(program.ViewModel.Camera.Subframe.IsFullFrame.Value);
                     program.ViewModel.Camera.ImageGenerated.Updated += images.Add;
                     tab.TakeImage.On.Perform();
                 });
@@ -143,6 +146,10 @@ namespace Dusk.Tests
                     Assert.Equal(CameraStatus.Standby, program.ViewModel.Camera.Status.Value);
                     Assert.Equal("Standby", program.ViewModel.DownloadPercent);
                     Assert.Equal(0, program.ViewModel.ExposurePercent);
+
+                    tab.Subframe.SetFullFrame.Perform();
+                    Assert.True(program.ViewModel.Camera.Subframe.IsFullFrame.Value);
+                    Assert.Equal(program.ViewModel.Camera.NmrPixelsX.Value, program.ViewModel.Camera.Subframe.Width.Value.Value);
                 });
             }
             finally
@@ -161,24 +168,37 @@ namespace Dusk.Tests
                 DuskAppVM vm = program.ViewModel;
                 var percents = new List<double>();
                 var texts = new List<string>();
+                var bars = new List<double>();
                 program.RunOnMainLoop(() =>
                 {
+                    // The main window's exposure progress bar and download text.
+                    Xamarin.Forms.ProgressBar bar = program.MainPage.LogicalChildrenAndSelf().OfType<Xamarin.Forms.ProgressBar>().Single();
+                    bar.PropertyChanged += (s, e) =>
+                    {
+                        if (e.PropertyName == nameof(Xamarin.Forms.ProgressBar.Progress)) bars.Add(bar.Progress);
+                    };
+                    Xamarin.Forms.Label download = program.MainPage.LogicalChildrenAndSelf().OfType<Xamarin.Forms.Label>().Single(l => l.Text == vm.DownloadPercent);
+                    download.PropertyChanged += (s, e) =>
+                    {
+                        if (e.PropertyName == nameof(Xamarin.Forms.Label.Text)) texts.Add(download.Text);
+                    };
                     Item<ISettingsEditorSmartRangeTimeSpanValueItem>(vm.CameraWindowVM.MainCameraTab.ExposureSettings.Settings, "ExposureTime").Range.Value.Value = TimeSpan.FromSeconds(1);
                     vm.PropertyChanged += (s, e) =>
                     {
                         if (e.PropertyName == nameof(DuskAppVM.ExposurePercent)) percents.Add(vm.ExposurePercent);
-                        if (e.PropertyName == nameof(DuskAppVM.DownloadPercent)) texts.Add(vm.DownloadPercent);
                     };
                     vm.CameraWindowVM.MainCameraTab.TakeImage.On.Perform();
                 });
 
-                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => percents.Any(p => p > 0 && p < 1)), Timeout);
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => percents.Any(p => p > 0 && p < 1) && bars.Any(p => p > 0 && p < 1)), Timeout);
                 DuskProgram.WaitFor(() => program.RunOnMainLoop(() => !vm.CameraWindowVM.MainCameraTab.TakeImage.IsOn.Value && vm.Camera.Status.Value == CameraStatus.Standby), Timeout);
                 program.RunOnMainLoop(() =>
                 {
                     Assert.Contains(texts, t => t.StartsWith("Downloading"));
                     Assert.Equal("Standby", vm.DownloadPercent);
+                    Assert.Equal("Standby", texts.Last());
                     Assert.Equal(0, vm.ExposurePercent);
+                    Assert.Equal(0, bars.Last());
                 });
             }
             finally
