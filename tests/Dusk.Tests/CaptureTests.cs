@@ -343,8 +343,13 @@ namespace Dusk.Tests
                     Assert.Equal("Status: Not Connected", info.MainCameraInfoStatus);
                     Assert.Equal("Not Connected", info.GuideCameraInfoConnected);
                 });
+                // The mock guide camera of the hidden settings as the guide camera.
+                program.RunOnMainLoop(() => Item<ISettingsEditorBoolItem>(program.ViewModel.HiddenSettingsVM.Settings, "AllowMockGuideCamera").Value = true);
+                ImagerManagerVM guide = program.ViewModel.CameraWindowVM.SetupTab.GuideCameraImagerManagerVM;
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => guide.CameraDevices.Any(d => d.Name == "MockGuideCamera")), Timeout);
+                program.RunOnMainLoop(() => guide.SelectedCamera = guide.CameraDevices.Single(d => d.Name == "MockGuideCamera"));
                 Connect(program);
-                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => info.MainCameraInfoCoolerConnected == "Cooler Connected"), Timeout);
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => info.MainCameraInfoCoolerConnected == "Cooler Connected" && info.GuideCameraInfoConnected == "Connected"), Timeout);
                 program.RunOnMainLoop(() =>
                 {
                     Assert.Equal("Connected", info.MainCameraInfoConnected);
@@ -352,8 +357,11 @@ namespace Dusk.Tests
                     Assert.Equal("Status: Standby", info.MainCameraInfoStatus);
                     Assert.StartsWith("Sensor Temp: ", info.MainCameraInfoCoolerTemp);
                     Assert.Equal("Sensor Temp: " + program.ViewModel.Camera.CoolingControl.Temperature.Value, info.MainCameraInfoCoolerTemp);
-                    // No guide camera is chosen.
-                    Assert.Equal("Not Connected", info.GuideCameraInfoConnected);
+                    Assert.Equal("Name: " + program.ViewModel.CameraWindowVM.CameraInfoVM.GuideCamera.Name.Value, info.GuideCameraInfoName);
+                    Assert.NotEqual("Name: ", info.GuideCameraInfoName);
+                    Assert.NotEqual(info.MainCameraInfoName, info.GuideCameraInfoName);
+                    Assert.Equal("Status: Standby", info.GuideCameraInfoStatus);
+                    Assert.Equal("No Cooler", info.GuideCameraInfoCoolerConnected);
                 });
             }
             finally
