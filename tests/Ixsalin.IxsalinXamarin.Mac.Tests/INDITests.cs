@@ -12,6 +12,7 @@ using Dusk.DuskXamarin.Mac;
 using Ixsalin.Core;
 using Ixsalin.Image;
 using Ixsalin.IxsalinXamarin.Mac.IxsalinINDI;
+using Ixsalin.Image.Tests;
 using Xunit;
 
 namespace Ixsalin.IxsalinXamarin.Mac.Tests
@@ -26,7 +27,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
     {
         static readonly int Port = int.TryParse(Environment.GetEnvironmentVariable("INDI_PORT"), out int port) ? port : 7624;
 
-        readonly CycledTiming timing = new CycledTiming();
+        readonly TestTimingHelper timing = new TestTimingHelper();
         readonly IxsalinINDIClient client;
         readonly ComponentFactoryMac factory;
 
@@ -147,102 +148,6 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
         /// Timing helper whose cycles the test runs, as the program's timer runs them: each cycle runs
         /// the actions queued for it, then every repeat whose time has come.
         /// </summary>
-        class CycledTiming : ITimingHelper
-        {
-            class Repeat
-            {
-                public Action Action;
-                public ITimingRepeat Timing;
-                public DateTime Next;
-            }
-
-            readonly List<Repeat> repeats = new List<Repeat>();
-            readonly Queue<Action> nextCycle = new Queue<Action>();
-            readonly object sync = new object();
-
-            public DateTime GetTime()
-            {
-                return DateTime.Now;
-            }
-
-            public void Remove(Action action)
-            {
-                lock (sync)
-                {
-                    repeats.RemoveAll(r => r.Action == action);
-                }
-            }
-
-            public void AddRepeat(Action action, ITimingRepeat repeat, DateTime startTime, string name)
-            {
-                lock (sync)
-                {
-                    repeats.RemoveAll(r => r.Action == action);
-                    repeats.Add(new Repeat { Action = action, Timing = repeat, Next = startTime });
-                }
-            }
-
-            public void CallNextCycle(Action action)
-            {
-                lock (sync)
-                {
-                    nextCycle.Enqueue(action);
-                }
-            }
-
-            public void CallNextCycle<T>(Action<T> action, T t)
-            {
-                CallNextCycle(() => action(t));
-            }
-
-            public void CallNextCycle<T1, T2>(Action<T1, T2> action, T1 t1, T2 t2)
-            {
-                CallNextCycle(() => action(t1, t2));
-            }
-
-            void Cycle()
-            {
-                List<Action> due = new List<Action>();
-                DateTime now = GetTime();
-                lock (sync)
-                {
-                    due.AddRange(nextCycle);
-                    nextCycle.Clear();
-                    foreach (Repeat r in repeats)
-                    {
-                        if (r.Next <= now)
-                        {
-                            due.Add(r.Action);
-                            DateTime next = r.Timing.GenerateNext(r.Next);
-                            r.Next = next > now ? next : now;
-                        }
-                    }
-                }
-                foreach (Action a in due)
-                {
-                    a();
-                }
-            }
-
-            public bool CycleUntil(Func<bool> done, int timeoutMS)
-            {
-                Stopwatch sw = Stopwatch.StartNew();
-                while (true)
-                {
-                    Cycle();
-                    if (done())
-                    {
-                        return true;
-                    }
-                    if (sw.ElapsedMilliseconds > timeoutMS)
-                    {
-                        return false;
-                    }
-                    Thread.Sleep(10);
-                }
-            }
-        }
-
         /// <summary>
         /// A second connection to the server that keeps what the server sends, to see the server's
         /// answers to what the client sent.
