@@ -80,7 +80,8 @@ namespace Dusk.Tests
                 DuskProgram.WaitFor(() => program.RunOnMainLoop(() => focuser.Position.Value) == to, Timeout);
                 program.RunOnMainLoop(() => Assert.Equal(to.ToString(), Label(focuserVM.Settings, "Position")));
 
-                // Disconnect from the server in the Camera window.
+                // Disconnect from the server in the Camera window, and connect again: the
+                // focuser is told to disconnect through the server as the program quits.
                 CameraWindow page = (CameraWindow)DuskProgram.PageOf(program.Window("Camera"));
                 program.RunOnMainLoop(() =>
                 {
@@ -89,6 +90,7 @@ namespace Dusk.Tests
                     Assert.Equal("Connect", connect.Text);
                     Assert.Equal("Disconnected", page.FindByName<Label>("INDIClientError").Text);
                 });
+                ConnectIndi(program, "7624");
             }
             finally
             {

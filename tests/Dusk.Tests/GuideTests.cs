@@ -118,7 +118,7 @@ namespace Dusk.Tests
                         }
 
                         Assert.True(program.Window("Guide Pulse").IsVisible);
-                        FocusTests.Range(pulse.Settings, "ManualPulseMS").Value.Value = 200;
+                        FocusTests.Range(pulse.Settings, "ManualPulseMS").Value.Value = 700;
                         Assert.True(pulse.PulseNorth.Toggle.CanPerform.Value);
                         pulse.PulseNorth.Toggle.Perform();
                         Assert.True(pulse.PulseNorth.IsOn.Value);
@@ -127,9 +127,9 @@ namespace Dusk.Tests
                     program.RunOnMainLoop(() => pulse.PulseWest.Toggle.Perform());
                     DuskProgram.WaitFor(() => program.RunOnMainLoop(() => !pulse.PulseWest.IsOn.Value), Timeout);
 
-                    DuskProgram.WaitFor(() => server.Pulses.Contains("TIMED_GUIDE_W"), Timeout);
-                    Assert.Equal(new[] { "TIMED_GUIDE_N", "TIMED_GUIDE_W" }, server.Pulses.ToArray());
-                    Assert.Equal(new[] { 200.0, 200.0 }, server.PulseLengths.ToArray());
+                    // The server is shared: other clients' pulses may show too.
+                    DuskProgram.WaitFor(() => Sent(server).Contains("TIMED_GUIDE_W 700"), Timeout);
+                    Assert.Contains("TIMED_GUIDE_N 700", Sent(server));
                 }
                 finally
                 {
@@ -168,6 +168,11 @@ namespace Dusk.Tests
                 program.ViewModel.CameraWindowVM.GuideTab.HasGuideCamera &&
                 program.ViewModel.GuideVM.Camera.Name.Value == "Mock Guide Camera" &&
                 guide.SelectedTelescope.Connection.IsConnected()), Timeout);
+        }
+
+        static string[] Sent(IndiWatcher server)
+        {
+            return server.Pulses.Zip(server.PulseLengths, (p, ms) => p + " " + ms).ToArray();
         }
 
         static int Points(Ixsalin.Core.Graph.IGraph graph)
