@@ -24,6 +24,10 @@ namespace Dusk.Tests
             try
             {
                 SequencerTabVM tab = program.ViewModel.CameraWindowVM.SequencerTabVM;
+                // The camera's internal filter wheel, chosen in the Setup tab.
+                program.RunOnMainLoop(() =>
+                    program.ViewModel.CameraWindowVM.SetupTab.MainCameraImagerManagerVM.FilterWheelSettings.Items
+                        .OfType<Ixsalin.Core.Control.ISettingsEditorSimpleEnumItem>().Single(i => i.ID == "Type").Value = FilterWheelSource.Internal);
                 ConnectMainCamera(program);
 
                 string file = program.RunOnMainLoop(() =>
@@ -84,6 +88,9 @@ namespace Dusk.Tests
                 Assert.Equal(red.Width / 2, lum.Width);
                 Assert.Equal(TimeSpan.FromMilliseconds(100), lum.ExposureTime);
                 Assert.Equal(TimeSpan.FromMilliseconds(50), red.ExposureTime);
+                // and its filter, numbered from 1 in the row and in the image.
+                Assert.Equal((ushort?)1, lum.Filter);
+                Assert.Equal((ushort?)2, red.Filter);
 
                 // A run of longer exposures shows its state and stops when told.
                 program.RunOnMainLoop(() =>
