@@ -156,8 +156,19 @@ namespace AppKit
         /// SIGINT and SIGTERM quit the application as Terminate does; a second one ends the
         /// process at once.
         /// </summary>
+        static bool watchingSignals;
+
+        /// <summary>
+        /// Starts the signal watcher once per process: Mono has room for only a few signal
+        /// handlers, and a later Main (in the same process) quits the application of that time.
+        /// </summary>
         static void WatchSignals()
         {
+            if (watchingSignals)
+            {
+                return;
+            }
+            watchingSignals = true;
             var signals = new[] { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) };
             var watcher = new Thread(() =>
             {
