@@ -151,7 +151,7 @@ namespace Dusk.Tests
         /// <summary>
         /// Grey levels of the pixels drawn in grey.
         /// </summary>
-        static int[] Greys(SKBitmap bitmap)
+        internal static int[] Greys(SKBitmap bitmap)
         {
             return bitmap.Pixels.Where(p => p.Alpha > 0 && p.Red == p.Green && p.Green == p.Blue).Select(p => (int)p.Red).DefaultIfEmpty(0).ToArray();
         }
@@ -187,7 +187,7 @@ namespace Dusk.Tests
         /// <summary>
         /// Keeps what a canvas view painted last, after the program's own painting.
         /// </summary>
-        sealed class Painted
+        internal sealed class Painted
         {
             readonly DuskProgram program;
             SKBitmap last;

@@ -8,6 +8,9 @@ using Dusk.Core.VM;
 using Ixsalin.Core;
 using Ixsalin.Core.Control;
 using Ixsalin.Image;
+using Ixsalin.IxsalinXamarin.Mac.Controls;
+using SkiaSharp.Views.Forms;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Dusk.Tests
@@ -49,9 +52,12 @@ namespace Dusk.Tests
                         tab.TakeImage.Toggle.Perform();
                     });
 
+                    var guideImage = new DisplayTests.Painted(program, DuskProgram.PageOf(program.Window("Guide")).FindByName<ImageControl>("GuideImageControl").FindByName<SKCanvasView>("MainCanvas"));
+
                     // The guide exposure is shown in the Guide window, and a guide star is picked.
                     DuskProgram.WaitFor(() => program.RunOnMainLoop(() => !tab.TakeImage.IsOn.Value), Timeout);
                     DuskProgram.WaitFor(() => program.RunOnMainLoop(() => program.ViewModel.GuideVM.ImageFilter.Bitmap.Value != null), Timeout);
+                    DuskProgram.WaitFor(() => guideImage.Read(b => DisplayTests.Greys(b).Count(g => g > 0)) > 1000, Timeout);
                     program.RunOnMainLoop(() =>
                     {
                         Assert.Equal(640, program.ViewModel.GuideVM.ImageFilter.PreFilter.Value.Width());
