@@ -375,11 +375,12 @@ namespace Dusk.Tests
         /// </summary>
         internal static void Connect(DuskProgram program)
         {
+            ImagerManagerVM main = program.ViewModel.CameraWindowVM.SetupTab.MainCameraImagerManagerVM;
+            DuskProgram.WaitFor(() => program.RunOnMainLoop(() => main.CameraDevices.Count > 1), Timeout);
             program.RunOnMainLoop(() =>
             {
-                SetupTabVM setup = program.ViewModel.CameraWindowVM.SetupTab;
-                setup.MainCameraImagerManagerVM.SelectedCamera = setup.MainCameraImagerManagerVM.CameraDevices.Single(d => d.Name == StandInCamera);
-                setup.ConnectDisconnectToggle.On.Perform();
+                main.SelectedCamera = main.CameraDevices.Single(d => d.Name == StandInCamera);
+                program.ViewModel.CameraWindowVM.SetupTab.ConnectDisconnectToggle.On.Perform();
             });
             DuskProgram.WaitFor(() => program.RunOnMainLoop(() => program.ViewModel.Camera.Status.Value == CameraStatus.Standby), Timeout);
         }

@@ -208,7 +208,7 @@ namespace Dusk.Tests
             try
             {
                 FocusTabVM tab = program.ViewModel.CameraWindowVM.MainFocusTab;
-                ConnectCamera(program);
+                CaptureTests.Connect(program);
                 program.RunOnMainLoop(() =>
                 {
                     tab.AutoFocuser.AutoFocusType.Value = AutoFocusType.Auto;
@@ -262,7 +262,7 @@ namespace Dusk.Tests
             ImagerManagerVM main = program.ViewModel.CameraWindowVM.SetupTab.MainCameraImagerManagerVM;
             DuskProgram.WaitFor(() => program.RunOnMainLoop(() => main.Focusers.Any(f => f.ToString() == FocuserName)), Timeout);
             program.RunOnMainLoop(() => main.SelectedFocuser = main.Focusers.First(f => f.ToString() == FocuserName));
-            ConnectCamera(program);
+            CaptureTests.Connect(program);
             IFocuser focuser = FocuserOf(program);
             // The focuser's position and limits come from the server once it is connected.
             DuskProgram.WaitFor(() => program.RunOnMainLoop(() => focuser.Connection.IsConnected() && focuser.TargetPosition.Max.Value > 1), Timeout);
@@ -272,18 +272,6 @@ namespace Dusk.Tests
         static IFocuser FocuserOf(DuskProgram program)
         {
             return program.ViewModel.CameraWindowVM.SetupTab.MainCameraImagerManagerVM.SelectedFocuser;
-        }
-
-        static void ConnectCamera(DuskProgram program)
-        {
-            ImagerManagerVM main = program.ViewModel.CameraWindowVM.SetupTab.MainCameraImagerManagerVM;
-            DuskProgram.WaitFor(() => program.RunOnMainLoop(() => main.CameraDevices.Count > 1), Timeout);
-            program.RunOnMainLoop(() =>
-            {
-                main.SelectedCamera = main.CameraDevices.First(d => d.Name != "None");
-                program.ViewModel.CameraWindowVM.SetupTab.ConnectDisconnectToggle.Toggle.Perform();
-            });
-            DuskProgram.WaitFor(() => program.RunOnMainLoop(() => program.ViewModel.Camera.Status.Value == CameraStatus.Standby), Timeout);
         }
 
         internal static ISmartRangeInt Range(SettingsEditor editor, string id)

@@ -28,7 +28,7 @@ namespace Dusk.Tests
                 program.RunOnMainLoop(() =>
                     program.ViewModel.CameraWindowVM.SetupTab.MainCameraImagerManagerVM.FilterWheelSettings.Items
                         .OfType<Ixsalin.Core.Control.ISettingsEditorSimpleEnumItem>().Single(i => i.ID == "Type").Value = FilterWheelSource.Internal);
-                ConnectMainCamera(program);
+                CaptureTests.Connect(program);
 
                 string file = program.RunOnMainLoop(() =>
                 {
@@ -141,7 +141,7 @@ namespace Dusk.Tests
             try
             {
                 SequencerTabVM tab = program.ViewModel.CameraWindowVM.SequencerTabVM;
-                ConnectMainCamera(program);
+                CaptureTests.Connect(program);
                 program.RunOnMainLoop(() =>
                 {
                     tab.SequenceRowsVM.Sequence.ClearRows.Perform();
@@ -165,21 +165,6 @@ namespace Dusk.Tests
             ImageType? type;
             Assert.True(FITSParser.GetImageDetails(file, out details, out pixels, out type));
             return details;
-        }
-
-        /// <summary>
-        /// Chooses the stand-in camera in the Setup tab and connects the equipment there.
-        /// </summary>
-        static void ConnectMainCamera(DuskProgram program)
-        {
-            ImagerManagerVM main = program.ViewModel.CameraWindowVM.SetupTab.MainCameraImagerManagerVM;
-            DuskProgram.WaitFor(() => program.RunOnMainLoop(() => main.CameraDevices.Count > 1), Timeout);
-            program.RunOnMainLoop(() =>
-            {
-                main.SelectedCamera = main.CameraDevices.First(d => d.Name != "None");
-                program.ViewModel.CameraWindowVM.SetupTab.ConnectDisconnectToggle.Toggle.Perform();
-            });
-            DuskProgram.WaitFor(() => program.RunOnMainLoop(() => program.ViewModel.Camera.Status.Value == CameraStatus.Standby), Timeout);
         }
     }
 }
