@@ -24,6 +24,11 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
         public static void Start()
         {
             NSApplication.Init();
+            if (NSApplication.SharedApplication.Delegate == null)
+            {
+                NSApplication.SharedApplication.Delegate = new NSApplicationDelegate();
+            }
+
             Forms.Init();
             if (Application.Current == null)
             {
@@ -40,12 +45,14 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             var page = new ContentPage { Content = view, Padding = 0 };
             window = new NSWindow(new CGRect(0, 0, width, height), NSWindowStyle.Titled, NSBackingStore.Buffered, false);
             window.ContentViewController = page.CreateViewController();
+            window.MakeKeyAndOrderFront(null);
             RunUntil(() => true);
             return view;
         }
 
         /// <summary>
-        /// Runs the main loop until the condition holds (checked every 10 ms) or 10 s pass.
+        /// Runs the main loop (NSApplication.Main on this thread) until the condition holds
+        /// (checked every 10 ms) or 10 s pass.
         /// </summary>
         public static bool RunUntil(Func<bool> done, double seconds = 10)
         {
@@ -56,13 +63,20 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
                 result = done();
                 if (result || DateTime.Now > end)
                 {
-                    NSApplication.SharedApplication.StopModal();
+                    Device.BeginInvokeOnMainThread(() => throw new StopLoop());
                     return false;
                 }
 
                 return true;
             });
-            NSApplication.SharedApplication.RunModalForWindow(window ?? new NSWindow(new CGRect(0, 0, 1, 1), NSWindowStyle.Titled, NSBackingStore.Buffered, false));
+            try
+            {
+                NSApplication.Main(new string[0]);
+            }
+            catch (StopLoop)
+            {
+            }
+
             return result;
         }
 
@@ -90,6 +104,13 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
         {
             var image = button.Find<ImageButton>();
             image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image);
+        }
+
+        /// <summary>
+        /// Ends NSApplication.Main, where the real program would exit.
+        /// </summary>
+        sealed class StopLoop : Exception
+        {
         }
     }
 }

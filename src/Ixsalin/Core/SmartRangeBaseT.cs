@@ -79,6 +79,14 @@ namespace Ixsalin.Core
             return array;
         }
 
+        /// <summary>
+        /// Sets a linear range keeping the current increment.
+        /// </summary>
+        public void SetLinear(T min, T max, T value)
+        {
+            SetLinear(min, max, value, increment);
+        }
+
         public void SetLinear(T min, T max, T value, T increment)
         {
             list = null;

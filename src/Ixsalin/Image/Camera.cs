@@ -1,4 +1,3 @@
-using static Ixsalin.Core.Performance;
 using System;
 using System.Collections.Generic;
 using System.Linq;

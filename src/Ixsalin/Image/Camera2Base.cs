@@ -1,4 +1,3 @@
-using static Ixsalin.Core.Performance;
 #region
 
 using System;
@@ -106,7 +105,7 @@ namespace Ixsalin.Image
             bayerOffsetY = new SmartHandler<int>(0);
 
             binningMode = new SmartHandler<BinningMode>(Ixsalin.Image.BinningMode.Normal);
-            // Square allows every whole bin factor from 1 to 16 on each axis. Any other range
+            // Linear allows every whole bin factor from 1 to 16 on each axis. Any other range
             // allows only powers of two up to 8.
             if (BinningRange == BinningRange.Linear)
             {

@@ -1,4 +1,5 @@
 using Ixsalin.Core;
+using Ixsalin.Image.CameraImage;
 namespace Ixsalin.Image
 {
     /// <summary>

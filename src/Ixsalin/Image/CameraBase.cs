@@ -1,4 +1,3 @@
-using static Ixsalin.Core.Performance;
 using Ixsalin.Core;
 using static Ixsalin.Core.Performance;
 

@@ -1,4 +1,3 @@
-using static Ixsalin.Core.Performance;
 using System;
 using System.Text;
 using Ixsalin.Core;

@@ -1,12 +1,9 @@
-using Ixsalin.Core;
-
 namespace Ixsalin.Image
 {
     /// <summary>
-    /// The star positions of both images that were matched to find the alignment.
+    /// What an alignment found on its way to the parameters; nothing is read from it.
     /// </summary>
     public interface IImageAlignCalculatorItermediateResults
     {
-        IArray<IPointPair> MatchedPoints { get; }
     }
 }

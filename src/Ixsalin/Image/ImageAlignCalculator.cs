@@ -24,7 +24,7 @@ namespace Ixsalin.Image
         public bool Calculate(IImage a, IImage b, out IImageAlignParameters parameters, out IImageAlignCalculatorItermediateResults intermediate, IArray<IImageStar> starsA, IArray<IImageStar> starsB)
         {
             parameters = new ImageAlignParameters(DPoint2D.Zero, 0, new Point2D(0, 0));
-            intermediate = new ImageAlignCalculatorItermediateResults(SimpleArray<IPointPair>.Empty);
+            intermediate = new ImageAlignCalculatorItermediateResults();
             return true;
         }
     }

@@ -17,7 +17,6 @@ namespace Ixsalin.Image
         private IStarExtractor starExtractor;
         private Point2D centre;
         private IImageAlignParameters result;
-        private IArray<IPointPair> matched;
 
         public ImageAlignCalculatorConvexHull(IStarExtractor starExtractor)
         {
@@ -28,7 +27,6 @@ namespace Ixsalin.Image
         public void Reset()
         {
             this.result = null;
-            this.matched = SimpleArray<IPointPair>.Empty;
         }
 
         public bool Calculate(IImage a, IImage b, out IImageAlignParameters parameters, out IImageAlignCalculatorItermediateResults intermediate, IArray<IImageStar> starsA, IArray<IImageStar> starsB)
@@ -43,7 +41,7 @@ namespace Ixsalin.Image
                 || PointsMatcher.MatchPoints(pointsA, pointsB, false, this);
 
             parameters = this.result;
-            intermediate = new ImageAlignCalculatorItermediateResults(this.matched);
+            intermediate = new ImageAlignCalculatorItermediateResults();
             return found;
         }
 
@@ -94,10 +92,6 @@ namespace Ixsalin.Image
             double cx = twoX - this.centre.X, cy = twoY - this.centre.Y;
             var shift = new DPoint2D(oneX - (cos * cx - sin * cy) - this.centre.X, oneY - (sin * cx + cos * cy) - this.centre.Y);
             this.result = new ImageAlignParameters(shift, angle, this.centre);
-
-            var copy = new SimpleArray<IPointPair>();
-            copy.AddRange(points);
-            this.matched = copy;
             return true;
         }
 

@@ -12,7 +12,7 @@ namespace Ixsalin.Image
         private IOverlappedExposureControl control;
 
 		public OverlappedExposureControlVM(IOverlappedExposureControl control)
-            : base(null)
+            : base()
 		{
             this.control = control;
 

@@ -100,8 +100,8 @@ namespace Ixsalin.Image
             // black 1000 gives gray 33268.
             double gPerc = (((double)(gray.Value.Value - prevBlack)) / ((double)(white.Value.Value - prevBlack)));
             int newGray = Equation.ClosestInt(newBlack + gPerc * (white.Value.Value - newBlack));
-            gray.SetLinear(newBlack + 1, white.Value.Value - 1, newGray, 1);
-            white.SetLinear(newBlack + 2, white.Max.Value, white.Value.Value, 1);
+            gray.SetLinear(newBlack + 1, white.Value.Value - 1, newGray);
+            white.SetLinear(newBlack + 2, white.Max.Value, white.Value.Value);
 
             isLocalUpdate = false;
 
@@ -128,8 +128,8 @@ namespace Ixsalin.Image
             int prevWhite = white.Prev;
             double gPerc = (((double)(gray.Value.Value - black.Value.Value)) / ((double)(prevWhite - black.Value.Value)));
             int newGray = Equation.ClosestUShort(black.Value.Value + gPerc * (white.Value.Value - black.Value.Value));
-            gray.SetLinear(black.Value.Value + 1, newWhite - 1, newGray, 1);
-            black.SetLinear(black.Min.Value, newWhite - 2, black.Value.Value, 1);
+            gray.SetLinear(black.Value.Value + 1, newWhite - 1, newGray);
+            black.SetLinear(black.Min.Value, newWhite - 2, black.Value.Value);
             
             isLocalUpdate = false;
 
@@ -217,9 +217,9 @@ namespace Ixsalin.Image
 
             // Each range is bounded by the other new levels so the ordering black < gray < white
             // holds.
-            black.SetLinear(BlackLevelDefault, wl - 2, bl, 1);
-            white.SetLinear(bl + 2, WhiteLevelDefault, wl, 1);
-            gray.SetLinear(bl + 1, wl - 1, gl, 1);
+            black.SetLinear(BlackLevelDefault, wl - 2, bl);
+            white.SetLinear(bl + 2, WhiteLevelDefault, wl);
+            gray.SetLinear(bl + 1, wl - 1, gl);
 
             isLocalUpdate = false;
 

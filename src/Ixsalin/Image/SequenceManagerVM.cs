@@ -12,7 +12,7 @@ namespace Ixsalin.Image
 		ISequenceManager manager;
 		SmartHandler<bool> canEdit;
 
-		public SequenceManagerVM(ISequenceManager manager, ISequencer2 sequencer) : base(null)
+		public SequenceManagerVM(ISequenceManager manager, ISequencer2 sequencer)
 		{
 			this.manager = manager;
 

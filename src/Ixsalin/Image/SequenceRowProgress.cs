@@ -20,7 +20,7 @@ namespace Ixsalin.Image
 
 			this.progress = new Progress ();
 			if (this.On)
-				this.progress.Start ();
+				this.progress.Start (0);
 
 			this.status = new SmartHandler<SequencerRowProgressStatus> (
 				this.On ? SequencerRowProgressStatus.Waiting : SequencerRowProgressStatus.Off

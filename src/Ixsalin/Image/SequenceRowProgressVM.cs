@@ -13,7 +13,7 @@ namespace Ixsalin.Image
 
 		ISequenceRowProgress row;
 
-		public SequenceRowProgressVM(ISequenceRowProgress row, int rowNumber) : base(null)
+		public SequenceRowProgressVM(ISequenceRowProgress row, int rowNumber)
 		{
 			this.row = row;
 

@@ -15,7 +15,7 @@ namespace Ixsalin.Image
 		ISetableSmartHandler<bool> on;
 		ISetableSmartHandler<string> script;
 
-		public SequenceRowVM(ISequenceRow row, ISequence sequence, int rowNumber) : base(null)
+		public SequenceRowVM(ISequenceRow row, ISequence sequence, int rowNumber)
 		{
 			this.row = row;
 			this.sequence = sequence;

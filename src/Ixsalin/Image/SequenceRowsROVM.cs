@@ -12,7 +12,7 @@ namespace Ixsalin.Image
 		ISequence sequence;
 		ISequencer2 sequencer;
 
-		public SequenceRowsROVM(ISequence sequence, ISequencer2 sequencer) : base(null)
+		public SequenceRowsROVM(ISequence sequence, ISequencer2 sequencer)
 		{
 			this.sequence = sequence;
 			this.sequencer = sequencer;

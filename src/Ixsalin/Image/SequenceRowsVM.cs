@@ -11,7 +11,7 @@ namespace Ixsalin.Image
 		ISequence sequence;
 		ISequencer2 sequencer;
 
-		public SequenceRowsVM(ISequence sequence, ISequencer2 sequencer) : base(null)
+		public SequenceRowsVM(ISequence sequence, ISequencer2 sequencer)
 		{
 			this.sequence = sequence;
 			this.sequencer = sequencer;

@@ -10,7 +10,7 @@ namespace Ixsalin.Image
 	/// </summary>
 	public class SequenceVM : VMBaseCore
 	{
-		public SequenceVM(ISequence sequence, ISequencer2 sequencer) : base(null)
+		public SequenceVM(ISequence sequence, ISequencer2 sequencer)
 		{
 			// Each settings class exposes only the properties its editor should show; the editor
 			// works from those property names.

@@ -98,7 +98,7 @@ namespace Ixsalin.Image
 			int repeats = sequence.TotalRepeats.Value.Value;
 			int size = sequence.Rows.Count;
 
-			progress.Start ();
+			progress.Start (0);
 
 			// Reload progress rows
 			progressRows.Clear (false);

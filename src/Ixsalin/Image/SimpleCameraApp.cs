@@ -2,6 +2,8 @@ using Ixsalin.Core;
 using System;
 using System.Linq;
 
+using Ixsalin.Core.Collections;
+using Ixsalin.Core.Framework;
 using System.IO;
 using Ixsalin.Core.DORVILIA;
 
@@ -47,7 +49,7 @@ namespace Ixsalin.Image
 		{
 			if (artemisDLL == null)
 			{
-				artemisDLL = Ixsalin.Core.ArtemisDLL.Direct;
+				artemisDLL = ArtemisDLL.Direct;
 			}
 
 			if (dorviliaDLL == null)

@@ -1,12 +1,10 @@
 // Stand-in for AppKit.NSApplication (Xamarin.Mac, macOS only): the headless application. Main
 // makes the registered app delegate, runs its DidFinishLaunching on the main run loop and keeps
 // the process running until Terminate or SIGINT/SIGTERM; then the delegate's WillTerminate runs
-// and the process exits, as a quit on macOS does. Modal runs pump the same loop.
+// and the process exits, as a quit on macOS does.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using Foundation;
 using Mono.Unix;
@@ -17,14 +15,7 @@ namespace AppKit
 {
     public class NSApplication : NSObject
     {
-        /// <summary>
-        /// The answer of a modal run ended by StopModal (NSModalResponseStop).
-        /// </summary>
-        const int ModalStopped = -1000;
-
         static readonly NSApplication sharedApplication = new NSApplication();
-
-        readonly Stack<StrongBox<int?>> modalRuns = new Stack<StrongBox<int?>>();
 
         NSApplication()
         {
@@ -92,47 +83,10 @@ namespace AppKit
         }
 
         /// <summary>
-        /// Shows the window and runs the main loop until StopModal or StopModalWithCode; returns
-        /// the code given there.
-        /// </summary>
-        public int RunModalForWindow(NSWindow theWindow)
-        {
-            var run = new StrongBox<int?>();
-            lock (modalRuns)
-            {
-                modalRuns.Push(run);
-            }
-
-            theWindow.MakeKeyAndOrderFront(this);
-            NSRunLoop.Main.RunUntil(() => { lock (modalRuns) { return run.Value.HasValue; } });
-
-            lock (modalRuns)
-            {
-                modalRuns.Pop();
-                return run.Value.Value;
-            }
-        }
-
-        public void StopModal()
-        {
-            StopModalWithCode(ModalStopped);
-        }
-
-        /// <summary>
-        /// Ends the innermost modal run with <paramref name="returnCode"/>; without one it does
-        /// nothing.
+        /// Ends a modal run; nothing runs modally in the headless host, so it does nothing.
         /// </summary>
         public void StopModalWithCode(int returnCode)
         {
-            lock (modalRuns)
-            {
-                if (modalRuns.Count > 0)
-                {
-                    modalRuns.Peek().Value = returnCode;
-                }
-            }
-
-            NSRunLoop.Main.Wake();
         }
 
         static Type FindDelegateType()

@@ -82,11 +82,6 @@ namespace AppKit
 
         public NSWindow ParentWindow { get; private set; }
 
-        public NSWindow[] ChildWindows
-        {
-            get { return childWindows.ToArray(); }
-        }
-
         public void SetFrame(CGRect frameRect, bool display)
         {
             frame = frameRect;
@@ -118,11 +113,6 @@ namespace AppKit
         public void MakeKeyAndOrderFront(NSObject sender)
         {
             Show();
-        }
-
-        public void OrderOut(NSObject sender)
-        {
-            Hide();
         }
 
         /// <summary>

@@ -84,7 +84,7 @@ namespace Foundation
 
         /// <summary>
         /// Runs queued actions on the calling thread until the condition holds. The condition is
-        /// checked after each action; Wake lets it be checked when nothing else is queued.
+        /// checked after each action.
         /// </summary>
         internal void RunUntil(Func<bool> done)
         {
@@ -98,11 +98,6 @@ namespace Foundation
                 Action action = queue.Take();
                 action();
             }
-        }
-
-        internal void Wake()
-        {
-            Post(() => { });
         }
     }
 }

@@ -1,5 +1,6 @@
 using Ixsalin.Core;
 using Dusk.Model.Sequencing;
+using Ixsalin.Core.HardwareInterface;
 using Ixsalin.Image;
 
 namespace Dusk.Core.VM

@@ -3,12 +3,12 @@ using Xamarin.Forms.Xaml;
 
 namespace Dusk.DuskXamarin.Mac.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class DuskFilterWheelView : ContentView
-    {
-        public DuskFilterWheelView()
-        {
-            InitializeComponent();
-        }
-    }
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class DuskFilterWheelView : ContentView
+	{
+		public DuskFilterWheelView()
+		{
+			InitializeComponent();
+		}
+	}
 }
