@@ -5,6 +5,8 @@ using Dusk.Core.VM;
 using Ixsalin.Core;
 using Ixsalin.Core.Control;
 using Ixsalin.Image;
+using Ixsalin.IxsalinXamarin.Mac.Controls;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Dusk.Tests
@@ -285,14 +287,17 @@ namespace Dusk.Tests
                 double ambient = program.RunOnMainLoop(() => control.Temperature.Value);
                 Assert.InRange(ambient, 15, 25);
 
+                // The Main Camera tab's cooling panel: its toggle switches the cooler.
+                var onOff = program.RunOnMainLoop(() => (IButtonController)DuskProgram.PageOf(program.Window("Camera")).LogicalChildrenAndSelf()
+                    .OfType<CoolingControlView>().Single(v => v.BindingContext == cooling).LogicalChildrenAndSelf().OfType<IxsalinToggle>().Single().FindByName<Button>("TheButton"));
                 program.RunOnMainLoop(() =>
                 {
                     Item<ISettingsEditorSmartRangeIntValueItem>(cooling.Settings, "SetPoint").Range.Value.Value = -10;
-                    cooling.OnOffToggle.On.Perform();
+                    onOff.SendClicked();
                 });
                 DuskProgram.WaitFor(() => program.RunOnMainLoop(() => control.Status.Value == ArtemisCoolingStatus.Cooling && control.Temperature.Value < ambient - 0.5 && control.Power.Value > 0), Timeout);
 
-                program.RunOnMainLoop(() => cooling.OnOffToggle.Off.Perform());
+                program.RunOnMainLoop(() => onOff.SendClicked());
                 DuskProgram.WaitFor(() => program.RunOnMainLoop(() => control.Status.Value != ArtemisCoolingStatus.Cooling && control.Power.Value == 0), Timeout);
             }
             finally
@@ -337,12 +342,26 @@ namespace Dusk.Tests
             try
             {
                 CameraInfoVM info = program.ViewModel.CameraWindowVM.CameraInfoVM;
+                // The labels of the Setup tab's camera info, main camera then guide camera.
+                Func<List<string>> labels = () => DuskProgram.PageOf(program.Window("Camera")).LogicalChildrenAndSelf()
+                    .OfType<Label>().Where(l => l.BindingContext == info).Select(l => l.Text).ToList();
                 program.RunOnMainLoop(() =>
                 {
                     Assert.Equal("Not Connected", info.MainCameraInfoConnected);
                     Assert.Equal("Status: Not Connected", info.MainCameraInfoStatus);
                     Assert.Equal("Not Connected", info.GuideCameraInfoConnected);
                 });
+
+                // Connected alone, the main camera shows in its column and the guide camera not.
+                Connect(program);
+                program.RunOnMainLoop(() =>
+                {
+                    Assert.Equal(new[] { "Connected", "Name: " + StandInCamera, "Status: Standby" }, labels().Take(3));
+                    Assert.Equal("Not Connected", labels()[5]);
+                    program.ViewModel.CameraWindowVM.SetupTab.ConnectDisconnectToggle.Off.Perform();
+                });
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => program.ViewModel.CameraWindowVM.SetupTab.CanEditDevices()), Timeout);
+
                 // The mock guide camera of the hidden settings as the guide camera.
                 program.RunOnMainLoop(() => Item<ISettingsEditorBoolItem>(program.ViewModel.HiddenSettingsVM.Settings, "AllowMockGuideCamera").Value = true);
                 ImagerManagerVM guide = program.ViewModel.CameraWindowVM.SetupTab.GuideCameraImagerManagerVM;
@@ -362,6 +381,7 @@ namespace Dusk.Tests
                     Assert.NotEqual(info.MainCameraInfoName, info.GuideCameraInfoName);
                     Assert.Equal("Status: Standby", info.GuideCameraInfoStatus);
                     Assert.Equal("No Cooler", info.GuideCameraInfoCoolerConnected);
+                    Assert.Equal(new[] { "Connected", info.GuideCameraInfoName, "Status: Standby" }, labels().Skip(5).Take(3));
                 });
             }
             finally

@@ -143,6 +143,32 @@ namespace Dusk.Tests
             }
         }
 
+        [Fact]
+        public void GuideDisplaySettingsWindowReachesTheGuideImageControl()
+        {
+            DuskProgram program = DuskProgram.Start();
+            try
+            {
+                program.RunOnMainLoop(() =>
+                {
+                    ImageControl control = DuskProgram.PageOf(program.Window("Guide")).FindByName<ImageControl>("GuideImageControl");
+                    var switches = DuskProgram.PageOf(program.Window("Guide Display Settings")).LogicalChildrenAndSelf().OfType<Switch>().ToList();
+                    Assert.Same(program.ViewModel.GuideVM.ImageControlSettings, control.Settings);
+                    Assert.False(control.Settings.XFlip.Value);
+                    switches.Single(s => s.BindingContext is ISettingsEditorItemManager item && item.ID == "XFlip").IsToggled = true;
+                    Assert.True(control.Settings.XFlip.Value);
+
+                    Assert.False(control.ShowPixelValue);
+                    switches.Single(s => s.BindingContext == program.ViewModel.GuideDisplayWindowVM).IsToggled = true;
+                    Assert.True(control.ShowPixelValue);
+                });
+            }
+            finally
+            {
+                program.Stop();
+            }
+        }
+
         static SKCanvasView ImageCanvas(DuskProgram program)
         {
             return program.MainPage.FindByName<ImageControl>("MainImageControl").FindByName<SKCanvasView>("MainCanvas");

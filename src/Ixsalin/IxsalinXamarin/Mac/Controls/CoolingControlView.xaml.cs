@@ -5,7 +5,8 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CoolingControlView : ContentView {
 		public CoolingControlView() {
-			// Builds the XAML content; the editor binds to the context's Settings.
+			// Builds the XAML content: the on/off toggle, the settings editor and the sensor
+			// temperature and window heater rows, bound to the context.
 			InitializeComponent();
 		}
 	}
