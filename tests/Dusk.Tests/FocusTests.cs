@@ -53,9 +53,10 @@ namespace Dusk.Tests
                     .First(b => b.Text == "Set Position" && b.BindingContext == focuserVM);
 
                 // One step out, with the up arrow of the target position and the Set Position button.
+                SmartRangeIntControl targetControl = FindAll<SmartRangeIntControl>(DuskProgram.PageOf(program.Window("Camera"))).First(c => c.SmartRangeInt == target);
                 int step = program.RunOnMainLoop(() =>
                 {
-                    target.GoForward.Perform();
+                    Tap(targetControl.FindByName<IxsalinButtonImage>("upButton"));
                     ((IButtonController)setPosition).SendClicked();
                     return target.Value.Value - start;
                 });
@@ -65,7 +66,7 @@ namespace Dusk.Tests
                 // One step in.
                 program.RunOnMainLoop(() =>
                 {
-                    target.GoBack.Perform();
+                    Tap(targetControl.FindByName<IxsalinButtonImage>("downButton"));
                     ((IButtonController)setPosition).SendClicked();
                 });
                 DuskProgram.WaitFor(() => program.RunOnMainLoop(() => focuser.Position.Value) == start, Timeout);
@@ -135,8 +136,15 @@ namespace Dusk.Tests
                 });
                 DuskProgram.WaitFor(() => program.RunOnMainLoop(() => tab.StartStopAutoFocus.Toggle.CanPerform.Value), Timeout);
 
+                // The tab's progress bar, as the run moves it.
+                var bars = new System.Collections.Generic.List<double>();
                 int start = program.RunOnMainLoop(() =>
                 {
+                    ProgressBar bar = FindAll<ProgressBar>(DuskProgram.PageOf(program.Window("Camera"))).Single(b => b.BindingContext == tab);
+                    bar.PropertyChanged += (s, e) =>
+                    {
+                        if (e.PropertyName == nameof(ProgressBar.Progress)) bars.Add(bar.Progress);
+                    };
                     tab.StartStopAutoFocus.Toggle.Perform();
                     Assert.True(tab.ShowProgress);
                     return focuser.Position.Value;
@@ -147,7 +155,10 @@ namespace Dusk.Tests
                     .First(v => v.AutoFocuser == autoFocuser);
                 int best = program.RunOnMainLoop(() =>
                 {
-                    Assert.Equal(100, tab.Progress);
+                    Assert.All(bars, p => Assert.InRange(p, 0, 1));
+                    Assert.Contains(bars, p => p > 0 && p < 1);
+                    Assert.Equal(bars.OrderBy(p => p), bars);
+                    Assert.Equal(1, bars.Last());
                     // One point for each of the five positions the sweep stopped at.
                     int[] positions = autoFocuser.FocusVCurvePoints.Select(p => (int)p.FocusPosition).ToArray();
                     Assert.Equal(50000, start);
@@ -283,6 +294,16 @@ namespace Dusk.Tests
         {
             ISettingsEditorItem item = editor.Items.Single(i => i.ID == id);
             return item.GetType().GetProperty("Value").GetValue(item).ToString();
+        }
+
+        /// <summary>
+        /// A click on an arrow, which the platform passes on only while the arrow is enabled.
+        /// </summary>
+        static void Tap(IxsalinButtonImage arrow)
+        {
+            Assert.True(arrow.IsEnabled);
+            ImageButton image = FindAll<ImageButton>(arrow).Single();
+            image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image);
         }
 
         static System.Collections.Generic.IEnumerable<T> FindAll<T>(Element root) where T : Element

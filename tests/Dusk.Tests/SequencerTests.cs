@@ -3,7 +3,10 @@ using System.IO;
 using System.Linq;
 using Dusk.Core.VM;
 using Ixsalin.Core;
+using Ixsalin.Core.Control;
 using Ixsalin.Image;
+using Ixsalin.IxsalinXamarin.Mac.Controls;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Dusk.Tests
@@ -35,8 +38,21 @@ namespace Dusk.Tests
                     program.ViewModel.CameraWindowVM.GoSequencerTab.Toggle.Perform();
                     ISequence sequence = tab.SequenceRowsVM.Sequence;
                     sequence.ClearRows.Perform();
-                    sequence.ImageSaveLocation.Path.Value = saveDir;
-                    Directory.CreateDirectory(saveDir);
+
+                    // The three settings panels show the sequence's rows; its name and a new
+                    // save folder are set there.
+                    SequenceVM settings = tab.SequenceVM;
+                    foreach (SettingsEditor panel in new[] { settings.Settings1, settings.Settings2, settings.Settings3 })
+                    {
+                        SettingsEditorViewer viewer = DuskProgram.PageOf(program.Window("Camera")).LogicalChildrenAndSelf()
+                            .OfType<SettingsEditorViewer>().Single(v => v.Settings == panel);
+                        Assert.Equal(panel.Items.Count, viewer.FindByName<Grid>("MainGrid").RowDefinitions.Count);
+                    }
+                    Assert.Equal(new[] { "SeqName", "SaveDir", "DefFileName" }, settings.Settings1.Items.OfType<ISettingsEditorItemManager>().Select(i => i.ID));
+                    Assert.Equal(new[] { "NmrRepeats", "SeqType", "ExpMode" }, settings.Settings2.Items.OfType<ISettingsEditorItemManager>().Select(i => i.ID));
+                    Assert.Equal(new[] { "DlyBeforeStart", "DlyBetweenExp" }, settings.Settings3.Items.OfType<ISettingsEditorItemManager>().Select(i => i.ID));
+                    CaptureTests.Item<ISettingsEditorDirectoryItem>(settings.Settings1, "SaveDir").Value = saveDir;
+                    CaptureTests.Item<ISettingsEditorTextItem>(settings.Settings1, "SeqName").Value = "Night";
 
                     // Add three rows, delete the middle one, edit the two left.
                     tab.AddRow.Perform();
@@ -57,7 +73,7 @@ namespace Dusk.Tests
                     second.Binning.Value.Value = 1;
                     second.FilterWheel.Value.Value = 2;
 
-                    sequence.Name.Value = "Night";
+                    Assert.Equal("Night", sequence.Name.Value);
                     sequence.Save.Perform();
                     return Path.Combine(program.SettingsFolder, "Equipment", "MainImager", "Sequences", "Night_" + sequence.ID.Value + ".xml");
                 });
@@ -131,6 +147,38 @@ namespace Dusk.Tests
             finally
             {
                 again.Stop();
+            }
+        }
+
+        [Fact]
+        public void NewSequenceFirstRunOnAFreshStartMakesItsImageFolder()
+        {
+            DuskProgram program = DuskProgram.Start();
+            try
+            {
+                SequencerTabVM tab = program.ViewModel.CameraWindowVM.SequencerTabVM;
+                CaptureTests.Connect(program);
+                string folder = program.RunOnMainLoop(() =>
+                {
+                    ISequence sequence = tab.SequenceRowsVM.Sequence;
+                    sequence.ClearRows.Perform();
+                    tab.AddRow.Perform();
+                    tab.SequenceRowsVM.Rows[0].ExposureTime.Value.Value = TimeSpan.FromMilliseconds(50);
+                    return sequence.ImageSaveLocation.Path.Value;
+                });
+                // The default folder, as on a first start.
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
+
+                program.RunOnMainLoop(() => tab.SequencerVM.ToggleSequencer.Toggle.Perform());
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => !tab.SequencerIsRunning), Timeout);
+                Assert.Single(Directory.GetFiles(folder, "*.fit"));
+            }
+            finally
+            {
+                program.Stop();
             }
         }
 

@@ -18,9 +18,9 @@ namespace Ixsalin.Image
 			Settings2Class sc2 = new Settings2Class(sequence);
 			Settings3Class sc3 = new Settings3Class(sequence);
 
-			Settings1 = new SettingsEditor(sc1);	
-			Settings2 = new SettingsEditor(sc2);
-			Settings3 = new SettingsEditor(sc3);
+			Settings1 = new SettingsEditor(sc1, true);	
+			Settings2 = new SettingsEditor(sc2, true);
+			Settings3 = new SettingsEditor(sc3, true);
 
 			// Local to this view model; the listener below keeps it alive and in step with the
 			// running state.

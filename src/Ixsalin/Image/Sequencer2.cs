@@ -267,8 +267,8 @@ namespace Ixsalin.Image
 					// Got captured Image
 					rawImage = null;
 					image.SaveFITS (
-						Path.Combine (sequence.ImageSaveLocation.Path.Value,
-							String.Format ("{0}_{1}_{2}_of_{3}.fit", current.Filename, current.RowNumber, current.I + 1, current.N)),
+						Tools.CreateDirectoryForFile (Path.Combine (sequence.ImageSaveLocation.Path.Value,
+							String.Format ("{0}_{1}_{2}_of_{3}.fit", current.Filename, current.RowNumber, current.I + 1, current.N))),
 						false
 					);
 

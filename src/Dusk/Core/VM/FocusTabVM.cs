@@ -124,13 +124,11 @@ namespace Dusk.Core.VM
         }
 
         /// <summary>
-        /// Gets the current focus progress as a percentage
+        /// Gets the current focus progress as a fraction of the run, 0 to 1
         /// </summary>
-        public int Progress
+        public double Progress
         {
-            // The raw percentage is a fractional value; rounding it to the closest whole number
-            // lets 49.6 show as 50.
-            get { return Equation.ClosestInt(AutoFocuser.AutoFocusProgress.ProgressPercent.Value); }
+            get { return AutoFocuser.AutoFocusProgress.ProgressPercent.Value / 100.0; }
         }
 
         /// <summary>

@@ -93,6 +93,9 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 			// Any change to the holder's value, whether from the arrows or typing, rewrites the
 			// entry text.
 			rangeHolder.Value.Updated += Assert;
+			// The arrows follow whether the bound range can step.
+			rangeHolder.GoForward.CanPerform.Updated += AssertIsEnabled;
+			rangeHolder.GoBack.CanPerform.Updated += AssertIsEnabled;
 			Assert();
 			AssertIsEnabled();
 		}
@@ -117,6 +120,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 
 			rangeHolder.SetFrom(SmartRangeInt);
 			Assert();
+			AssertIsEnabled();
 		}
 		void SetLeftArrowButtonStyle(Style style)
 		{
