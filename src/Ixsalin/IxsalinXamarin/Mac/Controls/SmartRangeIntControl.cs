@@ -93,7 +93,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 			// Any change to the holder's value, whether from the arrows or typing, rewrites the
 			// entry text.
 			rangeHolder.Value.Updated += Assert;
-			// The arrows follow whether the bound range can step.
+			// The arrows follow whether the bound range can step; setting a range raises these too.
 			rangeHolder.GoForward.CanPerform.Updated += AssertIsEnabled;
 			rangeHolder.GoBack.CanPerform.Updated += AssertIsEnabled;
 			Assert();
@@ -120,7 +120,6 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 
 			rangeHolder.SetFrom(SmartRangeInt);
 			Assert();
-			AssertIsEnabled();
 		}
 		void SetLeftArrowButtonStyle(Style style)
 		{
