@@ -162,6 +162,23 @@ namespace Ixsalin.Image.Tests
         }
 
         [Fact]
+        public void GuideSettingsHoldingAGuideImagesStarsAreReadByTheNextAutoGuider()
+        {
+            ICamera2 camera = ConnectStandIn();
+            camera.ExposureTime.Value.Value = TimeSpan.FromMilliseconds(100);
+            string settings = Path.Combine(dir, "GuideImager");
+            var guider = new AutoGuider(timing, settings, camera, imager.Guider);
+            guider.ManualPulseMS.Value.Value = 700;
+            guider.TakeFullImageStartStop.Toggle.Perform();
+            Assert.True(timing.CycleUntil(() => guider.ImageStars.Count > 0));
+            guider.Shutdown();
+
+            var next = new AutoGuider(timing, settings, camera, imager.Guider);
+            Assert.Equal(700, next.ManualPulseMS.Value.Value);
+            next.Shutdown();
+        }
+
+        [Fact]
         public void ConnectWithNoneSelectedDoesNothing()
         {
             timing.Cycle();

@@ -105,7 +105,11 @@ namespace Ixsalin.Core
                 case KnownType.ISmartRangeInt:
                     return new PropertyHolderSmartRangeInt(property);
                 case KnownType.Array:
-                    return type.IsGenericType ? new PropertyHolderArray(property) : null;
+                    // Items are read back through a public parameterless constructor; collections of
+                    // interfaces or of classes without one are left out.
+                    Type item = type.IsGenericType ? type.GetGenericArguments()[0] : null;
+                    return item != null && (item.IsValueType || (!item.IsAbstract && item.GetConstructor(Type.EmptyTypes) != null))
+                        ? new PropertyHolderArray(property) : null;
                 case KnownType.Struct:
                     return canSet && type == typeof(Guid) ? new PropertyHolderGUID(property) : null;
                 case KnownType.SubClass:
