@@ -183,6 +183,36 @@ namespace Dusk.Tests
         }
 
         [Fact]
+        public void SequenceWithAMissingScriptIsRefusedAndHandsTheToggleBack()
+        {
+            DuskProgram program = DuskProgram.Start();
+            try
+            {
+                SequencerTabVM tab = program.ViewModel.CameraWindowVM.SequencerTabVM;
+                CaptureTests.Connect(program);
+                string folder = program.RunOnMainLoop(() =>
+                {
+                    CaptureTests.Item<ISettingsEditorBoolItem>(program.ViewModel.AdvancedWindowVM.AdvancedSettings, "ShowScripting").Value = true;
+                    ISequence sequence = tab.SequenceRowsVM.Sequence;
+                    sequence.ClearRows.Perform();
+                    tab.AddRow.Perform();
+                    tab.SequenceRowsVM.Rows[0].ExposureTime.Value.Value = TimeSpan.FromMilliseconds(50);
+                    tab.SequenceRowsVM.Rows[0].Script = Path.Combine(program.DataFolder, "missing.vbs");
+                    tab.SequencerVM.ToggleSequencer.Toggle.Perform();
+                    return sequence.ImageSaveLocation.Path.Value;
+                });
+
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => !tab.SequencerVM.ToggleSequencer.IsOn.Value), TimeSpan.FromSeconds(1));
+                program.RunOnMainLoop(() => Assert.False(tab.SequencerIsRunning));
+                Assert.False(Directory.Exists(folder) && Directory.GetFiles(folder, "*.fit").Any());
+            }
+            finally
+            {
+                program.Stop();
+            }
+        }
+
+        [Fact]
         public void SequenceWithNoRowsCannotStart()
         {
             DuskProgram program = DuskProgram.Start();

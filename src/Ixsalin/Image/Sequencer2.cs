@@ -62,13 +62,25 @@ namespace Ixsalin.Image
 			AddListen (sequence.Rows, AssertCanRunSequence);
 			AssertCanRunSequence ();
 
-			// A finished run hands the toggles back to Start without acting again.
-			AddCallback (Sequencer2State.Finished, () =>
+			// A finished run hands the toggles back to Start without acting again. A run refused at
+			// its start is Finished before the toggle turns on, and Start fires no callback for it:
+			// it is stopped and its progress cancelled here.
+			Action finished = () =>
 			{
 				canPauseSequence.Value = false;
 				paused = false;
 				((SmartToggle)StartStopToggle).SetIsOn (false);
 				((SmartToggle)PauseToggle).SetIsOn (false);
+			};
+			AddCallback (Sequencer2State.Finished, finished);
+			AddListen (StartStopToggle, () =>
+			{
+				if (StartStopToggle.IsOn.Value && CurrentState.Value == Sequencer2State.Finished)
+				{
+					progress.Cancel ();
+					Stop ();
+					finished ();
+				}
 			});
 		}
 
