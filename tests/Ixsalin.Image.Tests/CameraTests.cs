@@ -73,8 +73,13 @@ namespace Ixsalin.Image.Tests
             IPreFilteredImage shown = null;
             int shownCount = 0;
             camera.ImageGenerated.Updated += image => raw = image;
+            // A filter pass from the imager's own set-up, with no image, may still be on its way.
             imager.ImageHistogram.Image.Updated += image =>
             {
+                if (image.Image == null)
+                {
+                    return;
+                }
                 shown = image;
                 shownCount++;
             };
