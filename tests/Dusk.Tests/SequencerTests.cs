@@ -198,13 +198,18 @@ namespace Dusk.Tests
                     tab.AddRow.Perform();
                     tab.SequenceRowsVM.Rows[0].ExposureTime.Value.Value = TimeSpan.FromMilliseconds(50);
                     tab.SequenceRowsVM.Rows[0].Script = Path.Combine(program.DataFolder, "missing.vbs");
-                    tab.SequencerVM.ToggleSequencer.Toggle.Perform();
                     return sequence.ImageSaveLocation.Path.Value;
                 });
+                // The default folder is shared with the other tests' programs.
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
 
+                program.RunOnMainLoop(() => tab.SequencerVM.ToggleSequencer.Toggle.Perform());
                 DuskProgram.WaitFor(() => program.RunOnMainLoop(() => !tab.SequencerVM.ToggleSequencer.IsOn.Value), TimeSpan.FromSeconds(1));
                 program.RunOnMainLoop(() => Assert.False(tab.SequencerIsRunning));
-                Assert.False(Directory.Exists(folder) && Directory.GetFiles(folder, "*.fit").Any());
+                Assert.False(Directory.Exists(folder));
             }
             finally
             {
