@@ -156,24 +156,8 @@ namespace Dusk.Tests
             DuskProgram program = DuskProgram.Start();
             try
             {
-                SequencerTabVM tab = program.ViewModel.CameraWindowVM.SequencerTabVM;
-                CaptureTests.Connect(program);
-                string folder = program.RunOnMainLoop(() =>
-                {
-                    ISequence sequence = tab.SequenceRowsVM.Sequence;
-                    sequence.ClearRows.Perform();
-                    tab.AddRow.Perform();
-                    tab.SequenceRowsVM.Rows[0].ExposureTime.Value.Value = TimeSpan.FromMilliseconds(50);
-                    return sequence.ImageSaveLocation.Path.Value;
-                });
-                // The default folder, as on a first start.
-                if (Directory.Exists(folder))
-                {
-                    Directory.Delete(folder, true);
-                }
-
-                program.RunOnMainLoop(() => tab.SequencerVM.ToggleSequencer.Toggle.Perform());
-                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => !tab.SequencerIsRunning), Timeout);
+                string folder = StartOneRowSequence(program, null);
+                DuskProgram.WaitFor(() => program.RunOnMainLoop(() => !program.ViewModel.CameraWindowVM.SequencerTabVM.SequencerIsRunning), Timeout);
                 Assert.Single(Directory.GetFiles(folder, "*.fit"));
             }
             finally
@@ -189,24 +173,7 @@ namespace Dusk.Tests
             try
             {
                 SequencerTabVM tab = program.ViewModel.CameraWindowVM.SequencerTabVM;
-                CaptureTests.Connect(program);
-                string folder = program.RunOnMainLoop(() =>
-                {
-                    CaptureTests.Item<ISettingsEditorBoolItem>(program.ViewModel.AdvancedWindowVM.AdvancedSettings, "ShowScripting").Value = true;
-                    ISequence sequence = tab.SequenceRowsVM.Sequence;
-                    sequence.ClearRows.Perform();
-                    tab.AddRow.Perform();
-                    tab.SequenceRowsVM.Rows[0].ExposureTime.Value.Value = TimeSpan.FromMilliseconds(50);
-                    tab.SequenceRowsVM.Rows[0].Script = Path.Combine(program.DataFolder, "missing.vbs");
-                    return sequence.ImageSaveLocation.Path.Value;
-                });
-                // The default folder is shared with the other tests' programs.
-                if (Directory.Exists(folder))
-                {
-                    Directory.Delete(folder, true);
-                }
-
-                program.RunOnMainLoop(() => tab.SequencerVM.ToggleSequencer.Toggle.Perform());
+                string folder = StartOneRowSequence(program, Path.Combine(program.DataFolder, "missing.vbs"));
                 DuskProgram.WaitFor(() => program.RunOnMainLoop(() => !tab.SequencerVM.ToggleSequencer.IsOn.Value), TimeSpan.FromSeconds(1));
                 program.RunOnMainLoop(() => Assert.False(tab.SequencerIsRunning));
                 Assert.False(Directory.Exists(folder));
@@ -215,6 +182,37 @@ namespace Dusk.Tests
             {
                 program.Stop();
             }
+        }
+
+        /// <summary>
+        /// Connects the main camera and starts a sequence of one short row, with scripting on and
+        /// the row's script when one is given, into the default image folder, which is emptied
+        /// first as on a first start (the tests' programs share it). Returns that folder.
+        /// </summary>
+        static string StartOneRowSequence(DuskProgram program, string script)
+        {
+            SequencerTabVM tab = program.ViewModel.CameraWindowVM.SequencerTabVM;
+            CaptureTests.Connect(program);
+            string folder = program.RunOnMainLoop(() =>
+            {
+                ISequence sequence = tab.SequenceRowsVM.Sequence;
+                sequence.ClearRows.Perform();
+                tab.AddRow.Perform();
+                tab.SequenceRowsVM.Rows[0].ExposureTime.Value.Value = TimeSpan.FromMilliseconds(50);
+                if (script != null)
+                {
+                    CaptureTests.Item<ISettingsEditorBoolItem>(program.ViewModel.AdvancedWindowVM.AdvancedSettings, "ShowScripting").Value = true;
+                    tab.SequenceRowsVM.Rows[0].Script = script;
+                }
+                return sequence.ImageSaveLocation.Path.Value;
+            });
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+
+            program.RunOnMainLoop(() => tab.SequencerVM.ToggleSequencer.Toggle.Perform());
+            return folder;
         }
 
         [Fact]
