@@ -202,6 +202,10 @@ namespace Dusk.Tests
                     Assert.Equal("Failed to Connect", status.Text);
                     Assert.Equal(Color.Red, status.TextColor);
                     Assert.Equal("Connect", connect.Text);
+                    // An empty port box fails the same way.
+                    page.FindByName<Entry>("INDIPort").Text = "";
+                    ((IButtonController)connect).SendClicked();
+                    Assert.Equal("Failed to Connect", status.Text);
                     // Only the empty focuser is offered.
                     Assert.DoesNotContain(program.ViewModel.CameraWindowVM.SetupTab.MainCameraImagerManagerVM.Focusers, f => f.ToString() == FocuserName);
                 });

@@ -43,9 +43,9 @@ namespace Dusk.DuskXamarin.Mac
 	    {
 		    if (!client.Connected)
 		    {
-			    // The server is always on this machine; int.Parse throws if the port box is empty
-			    // or not a number.
-			    if (client.Connect("127.0.0.1", int.Parse(INDIPort.Text)))
+			    // The server is always on this machine; an empty or non-numeric port box
+			    // counts as a failed connection.
+			    if (int.TryParse(INDIPort.Text, out int port) && client.Connect("127.0.0.1", port))
 				{
 					(sender as Button).Text = "Disconnect";
 					INDIClientError.TextColor = Xamarin.Forms.Color.Green;
