@@ -331,10 +331,12 @@ namespace Dusk.Model.Sequencing
         }
 
         /// <summary>
-        /// The path argument is not used here; only the current sequence's XML is written again.
+        /// The path is written to the default-image-location settings file, then the current
+        /// sequence's XML is written again.
         /// </summary>
         public void SetDefaultImageSaveLocation(string path)
         {
+            SetDefaultImageSaveLocationXML(path);
             SaveSequenceXML();
         }
 
