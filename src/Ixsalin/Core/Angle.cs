@@ -54,7 +54,7 @@ namespace Ixsalin.Core{
 			if(two2<0)
 				two2+=2.0*Math.PI;
 
-			if(Equation.Compare(one>two2?one-two2:two2-one,0.0,tolRadians)==InEquality.Equal)
+			if(Equation.Compare(Math.Min(Math.Abs(one-two2),2.0*Math.PI-Math.Abs(one-two2)),0.0,tolRadians)==InEquality.Equal)
 				return true;
 
 			return false;
