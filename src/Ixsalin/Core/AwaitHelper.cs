@@ -22,13 +22,13 @@ namespace Ixsalin.Core
 					}
 					catch (Exception exc)
 					{
-						exception = exc;
+						CrashReporter.WriteException("AwaitHelper", exc);
 						return default(T);
 					}
 				});
 
-				// The task usually has not finished yet, so this check rarely sees an exception
-				// thrown by the function.
+				// Exceptions thrown by the function are logged inside the task, so this check
+				// does not see them.
 				if (exception != null)
 				{ 
 					CrashReporter.WriteException("AwaitHelper", exception);
