@@ -72,13 +72,13 @@ namespace Ixsalin.Core
 			if (value > max)
 				value = max;
 
+			canGoBack = value > min;
+			canGoForward = value < max;
+
 			if (!ignoreCurrent && this.value == value)
 				return;
 
 			this.value = value;
-
-			canGoBack = this.value > min;
-			canGoForward = this.value < max;
 
 			// The setter, the subclass hook and Updated all receive the clamped value.
 			valueSetter.SetValue(value);
