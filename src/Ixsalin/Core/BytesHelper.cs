@@ -378,7 +378,7 @@ namespace Ixsalin.Core
                     {
                         // The pointer is cut to 32 bits, so on a 64-bit process larger values lose
                         // their high bits.
-                        AddInt((int)(IntPtr)(object)value, bytes);
+                        AddInt(unchecked((int)((IntPtr)(object)value).ToInt64()), bytes);
                     }
                     break;
                 case KnownType.Float:
@@ -549,9 +549,10 @@ namespace Ixsalin.Core
                     }
                 case KnownType.Array:
                     {
-                        // The helper is looked up from T itself, so T is expected to be the
-                        // element type rather than an array type.
-                        return (T)(object)ReadArray<T>(data, ref index);
+                        // The helper is looked up from T's element type, and its list is returned
+                        // as T directly.
+                        IItemHelper helper = ObtainItemHelper(typeof(T));
+                        return helper == null ? default(T) : (T)(object)helper.Read(data, ref index);
                     }
                 default:
                     {
