@@ -57,6 +57,8 @@ namespace Ixsalin.Core
                 // closed and nulled, so the next cycle returns early.
                 if (IsConnected.Value != socket.Connected)
                 {
+                    if (socket.Connected)
+                        stream = socket.GetStream();
                     SetIsConnected(socket.Connected);
                     if (!IsConnected.Value)
                         Close();
@@ -155,6 +157,7 @@ namespace Ixsalin.Core
 
             System.Console.WriteLine("Not Connected");
             Close();
+            stream = null;
             return false;
         }
 
