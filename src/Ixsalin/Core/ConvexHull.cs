@@ -62,13 +62,22 @@ namespace Ixsalin.Core
     public class ConvexHullCalculator
     {
         /// <summary>
-        /// Fewer than four input points are added in input order without sorting.
+        /// Fewer than four input points are added without sorting; three points in clockwise order
+        /// are added with the last two swapped.
         /// </summary>
         public static IConvexHull Calculate(IArray<Point2D> points)
         {
             var hull = new ConvexHull();
             if (points.Count < 4)
             {
+                if (points.Count == 3 &&
+                    ((points[1].X - points[0].X) * (points[2].Y - points[0].Y) - (points[1].Y - points[0].Y) * (points[2].X - points[0].X)) < 0)
+                {
+                    hull.AddPoint(points[0]);
+                    hull.AddPoint(points[2]);
+                    hull.AddPoint(points[1]);
+                    return hull;
+                }
                 foreach (var point in points)
                     hull.AddPoint(point);
                 return hull;
