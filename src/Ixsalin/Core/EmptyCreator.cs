@@ -435,21 +435,22 @@ namespace Ixsalin.Core
 			}
 			else
 			{
-				// Matching is by property name against the host type, not the selector's result
-				// type.
+				// Matching is by property name against the type of the object each detail reads
+				// from: the host, or the selector's result when a selector is set.
 				PropertyInfo[] properties = host.GetType().GetProperties();
 
 				foreach (IDetail detail in details)
 				{
                     object detailHost = detail.GetSub(host);
 
-					// Finds the first host property with the detail's name; with no match the
+					PropertyInfo[] subProperties = ReferenceEquals(detailHost, host) ? properties : detailHost.GetType().GetProperties();
+
+					// Finds the first property with the detail's name; with no match the
 					// detail keeps its current binding.
-					PropertyInfo info = System.Linq.Enumerable.FirstOrDefault<PropertyInfo>(properties, p => p.Name == detail.Name);
+					PropertyInfo info = System.Linq.Enumerable.FirstOrDefault<PropertyInfo>(subProperties, p => p.Name == detail.Name);
 					if (info != null)
 					{
-						// The value is read from the selector's result, so when a selector is set
-						// that object must still have a property declared with the host's type.
+						// The value is read from the selector's result when a selector is set.
 						object value = info.GetValue(detailHost, null);
 						detail.SetFrom(value);
 					}
