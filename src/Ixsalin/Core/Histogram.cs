@@ -72,9 +72,13 @@ namespace Ixsalin.Core
             // For example the default 65535 with bucket size 16 gives 4096 + 1 = 4097 buckets; the
             // extra bucket holds the top value.
             int size = ((nMaxValue == -1 ? ushort.MaxValue : nMaxValue) / bucketSize) + 1;
-            // Changing the size allocates zeroed buckets without clearing isValid or the cached
+            // Changing the size allocates zeroed buckets and clears isValid and the cached
             // start, end and max.
             this.buckets = new int[size];
+            this.isValid = false;
+            startOfData = null;
+            endOfData = null;
+            iMaxBucket = null;
         }
         /// <summary>
         /// Combine histograms.
