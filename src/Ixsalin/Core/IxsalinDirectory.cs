@@ -42,8 +42,12 @@ namespace Ixsalin.Core
 		{
 			var path = this.Path.Value;
 
-			// An empty path leaves isValid unchanged rather than setting it false.
-			if (!string.IsNullOrEmpty(path))
+			// An empty path sets isValid to false.
+			if (string.IsNullOrEmpty(path))
+			{
+				this.isValid.Value = false;
+			}
+			else
 			{
 				if (Directory.Exists(path))
 				{
