@@ -93,16 +93,19 @@ namespace Ixsalin.Core
 			public void SetValue(object result, IIxsalinRawObject rawObject)
 			{
 				string value = rawObject.GetString(property.Name);
-				// Parsing is case-insensitive; a missing key yields an empty string, which
-				// Enum.Parse rejects with an exception.
-				var parsed = Enum.Parse(property.PropertyType, value, true);
+				// Parsing is case-insensitive; a missing key falls back to null for nullable
+				// properties and to the zero value otherwise.
+				Type enumType = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+				object parsed = null;
+				if (!string.IsNullOrEmpty(value))
+					parsed = Enum.Parse(enumType, value, true);
 
 				if (parsed != null)
 					property.SetValue(result, parsed, null);
-				// For nullable enums this runs after the parsed value is set, so the property
-				// always ends up null.
-				if(isNullable)
+				else if(isNullable)
 					property.SetValue(result, null, null);
+				else
+					property.SetValue(result, Enum.ToObject(enumType, 0), null);
 			}
 		}
 
@@ -216,7 +219,7 @@ namespace Ixsalin.Core
 				base(property)
 			{
 				// Obtaining the nested constructor here recurses through the cache; a type that
-				// contains itself is not yet cached at this point and recurses without end.
+				// contains itself is already cached at this point and gets that same instance.
 				constructor = IxsalinObjectConstructor.ObtainConstructor(property.PropertyType);
 			}
 
@@ -325,6 +328,8 @@ namespace Ixsalin.Core
 		private IxsalinObjectConstructor(Type type)
 		{
 			this.type = type;
+			// Cached before the setters are built so a type that refers to itself finds this instance.
+			constructors[type] = this;
 
 			propertySetters = new SimpleArray<IPropertySetter>();
 
@@ -428,8 +433,8 @@ namespace Ixsalin.Core
 		}
 
 		/// <summary>
-		/// Lazily creates and caches the constructor; the type is added only after its constructor
-		/// finishes.
+		/// Lazily creates and caches the constructor; the type is added as its constructor starts
+		/// and removed again if building it fails.
 		/// </summary>
 		private static IxsalinObjectConstructor ObtainConstructor(Type type)
 		{
@@ -437,8 +442,16 @@ namespace Ixsalin.Core
 			if (constructors.TryGetValue(type, out constructor))
 				return constructor;
 
-			constructor = new IxsalinObjectConstructor(type);
-			constructors.Add(type, constructor);
+			try
+			{
+				constructor = new IxsalinObjectConstructor(type);
+			}
+			catch
+			{
+				constructors.Remove(type);
+				throw;
+			}
+			constructors[type] = constructor;
 			return constructor;
 		}
 
