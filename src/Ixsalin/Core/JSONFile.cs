@@ -107,9 +107,9 @@ namespace Ixsalin.Core
                     }
                     return;
             }
-            // Drops one leading and one trailing character, meant for the space after the colon
-            // and a trailing comma: ` "abc",` becomes "abc", then abc.
-            value = value.Substring(1, value.Length - 2);
+            // Drops one leading character, meant for the space after the colon, and a trailing
+            // comma when present: ` "abc",` becomes "abc", then abc.
+            value = value.Substring(1, value.EndsWith(",") ? value.Length - 2 : value.Length - 1);
             if (value.Length > 1 && value[0] == '"')
             {
                 value = value.Substring(1, value.Length - 2);
