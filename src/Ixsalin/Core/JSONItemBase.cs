@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 
 namespace Ixsalin.Core
@@ -68,8 +69,8 @@ namespace Ixsalin.Core
 
         public bool TryGetDouble(out double value)
         {
-            // Parses with the current culture, so the decimal separator expected depends on it.
-            return double.TryParse(this.value, out value);
+            // Parses with the invariant culture, so the decimal separator is always a dot.
+            return double.TryParse(this.value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
         }
 
         public bool TryGetDateTime(out DateTime dt)
