@@ -65,7 +65,8 @@ namespace Ixsalin.Core
 			if (e.Data == null)
 				return;
 			
-			builder.AppendLine(e.Data);
+			lock (builder)
+				builder.AppendLine(e.Data);
 		}
 
 		public string Results { get { return builder.ToString(); } }
