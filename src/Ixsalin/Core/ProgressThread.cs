@@ -83,8 +83,8 @@ namespace Ixsalin.Core
 				return;
 			}
 			
-			// A command that throws never calls SetFinished, so it stays "running" forever and
-			// Complete is never called.
+			// A command that throws still calls SetFinished, so it stops "running" and Complete
+			// is called.
 			SetIsRunning(!tempInfo.IsFinished);
 
 			try
@@ -93,10 +93,10 @@ namespace Ixsalin.Core
 					SetProgress(tempInfo.Progress);
 				else
 				{
-					// Complete runs on the polling thread, then the store is dropped so it runs
+					// The store is dropped before Complete runs on the polling thread, so it runs
 					// only once.
+					Interlocked.CompareExchange(ref store, null, tempStore);
 					tempStore.Complete();
-					store = null;
 				}
 			}
 			catch (Exception ex)
@@ -163,6 +163,7 @@ namespace Ixsalin.Core
 				catch (Exception ex)
 				{
 					CrashReporter.WriteException("ProgressThread", ex);
+					info.SetFinished();
 				}
 			}
 
@@ -197,6 +198,7 @@ namespace Ixsalin.Core
 				catch (Exception ex)
 				{
 					CrashReporter.WriteException("ProgressThread", ex);
+					info.SetFinished();
 				}
 			}
 
