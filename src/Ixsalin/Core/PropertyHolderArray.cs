@@ -37,8 +37,8 @@ namespace Ixsalin.Core
 				return;
 			}
 
-			// A null collection makes the foreach throw, because there is no null check.
-			var array = propertyInfo.GetValue(host, null) as IEnumerable;
+			// A null collection is written as an empty one.
+			var array = propertyInfo.GetValue(host, null) as IEnumerable ?? new object[0];
 			WriteXmlStart(writer);
 			foreach (var ostate in array)
 			{
@@ -99,7 +99,7 @@ namespace Ixsalin.Core
 				return;
 			}
 
-			var array = propertyInfo.GetValue(host, null) as IEnumerable;
+			var array = propertyInfo.GetValue(host, null) as IEnumerable ?? new object[0];
 			// The collection is counted first so the count can be written before the items. This
 			// enumerates it twice, so it must give the same items both times.
 			int count = 0;
