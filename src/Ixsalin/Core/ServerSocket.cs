@@ -62,8 +62,8 @@ namespace Ixsalin.Core
 			{
 				listener = new TcpListener(IPAddress.Any, port);
 				listener.Start();
-				listener.BeginAcceptTcpClient(OnTcpClientFound, null);
 				SetIsConnected(true);
+				listener.BeginAcceptTcpClient(OnTcpClientFound, null);
 				Console.WriteLine("ServerSocketOpen Success");
 				return true;
 			}
@@ -71,6 +71,7 @@ namespace Ixsalin.Core
 			{
 				// Start can fail after the listener is built, for example when the port is taken,
 				// so it is stopped before the reference is dropped.
+				SetIsConnected(false);
 				if (listener != null)
 				{
 					listener.Stop();
@@ -130,18 +131,40 @@ namespace Ixsalin.Core
 
 			lock (padlock)
 			{
-				Console.WriteLine("ServerSocket: FoundClient");
-				var client = listener.EndAcceptTcpClient(ar);
-				if (client != null)
+				var currentListener = listener;
+				if (currentListener == null)
 				{
-					var holder = clients.Add(new ServerClient(Timing, client, appFactory));
-					holder.BytesReceived += OnClientBytesReceived;
-					Console.WriteLine("ServerSocket: Client Added:");
+					return;
+				}
+				try
+				{
+					Console.WriteLine("ServerSocket: FoundClient");
+					var client = currentListener.EndAcceptTcpClient(ar);
+					if (client != null)
+					{
+						var holder = clients.Add(new ServerClient(Timing, client, appFactory));
+						holder.BytesReceived += OnClientBytesReceived;
+						Console.WriteLine("ServerSocket: Client Added:");
+					}
+				}
+				catch (Exception ex)
+				{
+					CrashReporter.WriteException("ServerSocket-OnTcpClientFound", ex);
 				}
 
 				// Each accept queues the next one, keeping the listener accepting for as long as
 				// it is open.
-				listener.BeginAcceptTcpClient(OnTcpClientFound, null);
+				try
+				{
+					if (IsConnected.Value)
+					{
+						currentListener.BeginAcceptTcpClient(OnTcpClientFound, null);
+					}
+				}
+				catch (Exception ex)
+				{
+					CrashReporter.WriteException("ServerSocket-OnTcpClientFound", ex);
+				}
 			}
 		}
 
@@ -229,8 +252,11 @@ namespace Ixsalin.Core
 					// disconnection.
 					if (IsConnected.Value != client.Connected)
 					{
-						SetIsConnected(client.Connected);
-						if (IsConnected.Value == false)
+						if (client.Connected)
+						{
+							SetIsConnected(true);
+						}
+						else
 						{
 							Close();
 						}
