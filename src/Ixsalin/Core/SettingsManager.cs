@@ -43,6 +43,7 @@ namespace Ixsalin.Core
 
 		private void Load()
 		{
+			XMLHelper.ReadFromXML(typeof(ISettingsManagerDetails), configFile, XnSettingsManager, this);
 			LoadConfig();
 		}
 
