@@ -21,10 +21,10 @@ namespace Ixsalin.Core
 
         public void WriteToXML(XmlWriter writer, object host)
         {
-            // Property values that are not an ISetableSmartHandler of T are skipped, so no element
-            // is written for them.
+            // Property values that are not an ISetableSmartHandler of T, or whose handler Value is
+            // null, are skipped, so no element is written for them.
             var handler = propertyInfo.GetValue(host, null) as ISetableSmartHandler<T>;
-            if (handler != null)
+            if (handler != null && handler.Value != null)
             {
                 writer.WriteElementString(propertyInfo.Name, handler.Value.ToString());
             }
