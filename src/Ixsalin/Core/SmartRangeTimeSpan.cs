@@ -28,12 +28,12 @@ namespace Ixsalin.Core
     public class SmartRangeTimeSpan: SmartRangeBase<TimeSpan>, ISmartRangeTimeSpan
     {
         /// <summary>
-        /// Empty is typed as an int range, not a TimeSpan range, so it cannot stand in where an
+        /// Empty is typed as a TimeSpan range, so it can stand in where an
         /// ISmartRangeTimeSpan is required.
         /// </summary>
-        static ISmartRangeInt empty = new SmartRangeIntEmpty();
+        static ISmartRangeTimeSpan empty = new SmartRangeTimeSpanEmpty();
 
-        static public ISmartRangeInt Empty
+        static public ISmartRangeTimeSpan Empty
         {
             get { return empty; }
         }
