@@ -92,8 +92,9 @@ namespace Ixsalin.Core
             text = new SmartHandler<string>(onText);
 
             this.showOn = showOn;
-            // showOn only takes effect when it changes; the first state is still the off state.
+            // showOn sets the first state and takes effect again whenever it changes.
             AddListen(showOn, OnShowOnChanged);
+            OnShowOnChanged();
         }
 
         /// <summary>
