@@ -116,6 +116,11 @@ namespace Ixsalin.Core
                     foreach (Calculation calc in calcs)
                     {
                         calc.Calculate(null);
+
+                        if (calc.HasException)
+                        {
+                            CrashReporter.WriteException($"ThreadPoolHelper",calc.Exception);
+                        }
                     }
 
                     return;
