@@ -105,10 +105,12 @@ namespace Ixsalin.Image
                 num2 = 250.0;
             this.fwhmMonitor.Update(image.Details.ExposureTime, num2);
             // The count is raised before the stack limit is applied, so with a limit of 20 the
-            // count never goes past 20 and the combine weight stays fixed from then on.
+            // combine weight never goes past 20 and stays fixed from then on.
+            int stackedCount = this.iImage;
             ++this.iImage;
             if (!this.InfiniteStacking.Value && this.iImage > this.StackLimit.Value.Value)
                 this.iImage = this.StackLimit.Value.Value;
+            int combineWeight = this.iImage;
             bool reject = this.IsImageRejected(imageQuality, num2);
             // A frame that cannot join the stack (stacking off, stack empty or saturated, or a
             // different type or geometry) becomes the new base, even when it is rejected, so the
@@ -130,6 +132,7 @@ namespace Ixsalin.Image
                 }
                 return (IImage)this.stackedImage.Value;
             }
+            this.iImage = stackedCount;
             if (reject)
             {
                 this.stats.AddRejection();
@@ -142,9 +145,9 @@ namespace Ixsalin.Image
             bool flag = (this.UseImageAligner.Value ? this.alignCalculator : ImageAlignCalculator.NoMovement).Calculate(this.stackedImage.Value, image, out parameters, out intermediate1, null, star);
             if (flag)
             {
-                // The frame count is passed to the combiner as iImage, so it weights the new frame
-                // against the frames already in the stack.
-                App.TimeAction((Enum)IxsalinImagePerformanceSections.ImageCombine, (Action)(() => this.AddImage(image, parameters, new ImageCombinerParameters(this.iImage, image.Details.Width, image.Details.Height, this.PixelCombineType.Value, this.ImageCombineFailType.Value))));
+                // The frame count is passed to the combiner as combineWeight, so it weights the new
+                // frame against the frames already in the stack.
+                App.TimeAction((Enum)IxsalinImagePerformanceSections.ImageCombine, (Action)(() => this.AddImage(image, parameters, new ImageCombinerParameters(combineWeight, image.Details.Width, image.Details.Height, this.PixelCombineType.Value, this.ImageCombineFailType.Value))));
             }
             else
             {
