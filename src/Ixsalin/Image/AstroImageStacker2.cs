@@ -436,7 +436,8 @@ namespace Ixsalin.Image
             private void Thread_RemoveImage()
             {
                 this.t_StackedImage = this.t_PrevImage;
-                this.outStackedImage.Set(this.t_StackedImage);
+                lock (this.outPadlock)
+                    this.outStackedImage.Set(this.t_StackedImage);
                 this.canRemoveImage.Value = false;
                 --this.t_iImage;
                 this.t_Stats.Remove(this.t_PrevImage.Details.ExposureTime);
