@@ -57,9 +57,11 @@ namespace Ixsalin.Image
             var rr = hr.BucketSize * hr.MaxBucket();
             Reset();
             // Ratio of green peak to channel peak. Example: green 120, red 100 gives stretch 1.2.
-            // A peak in bucket 0 makes the divisor zero and yields infinity or NaN.
-            RedStretch = ((double)refBrightness) / rr;
-            BlueStretch = ((double)refBrightness) / br;
+            // A peak in bucket 0 leaves that channel's stretch at its reset default.
+            if (rr != 0)
+                RedStretch = ((double)refBrightness) / rr;
+            if (br != 0)
+                BlueStretch = ((double)refBrightness) / br;
         }
     }
 }
