@@ -32,6 +32,7 @@ namespace Ixsalin.Image
             autoFocusStateMachine.AddCallback(AutoFocusStateMachine.AutoFocusStateMachineState.Finished, () =>
             {
                 autoFocusStartStop.SetIsOn(false);
+                mode.Value = Mode.Idle;
             });
 
             AutoFocusType = new SmartHandler<AutoFocusType>(Image.AutoFocusType.None);
