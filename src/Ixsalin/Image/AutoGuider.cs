@@ -150,10 +150,10 @@ namespace Ixsalin.Image
 		public void SetLatestImage(IImage finalImage)
 		{
 			image.Value = finalImage;
-			// Any new image makes calibration available again unless guiding is running;
+			// Any new image re-evaluates whether calibration is available unless guiding is running;
 			// AssertMode may override this on its next change.
 			if(mode.Value != Mode.AutoGuiding) {
-				canCalibrate.Value = true;
+				AssertMode();
 			}
 
 			if(mode.Value == Mode.TakingFullImage) {
