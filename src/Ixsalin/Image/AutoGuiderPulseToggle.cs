@@ -37,7 +37,7 @@ namespace Ixsalin.Image
             isOn   = new SmartHandler<bool>( false );
             On     = new SmartAction( () => DoOn(), guider.HasGuiderControl );
             Off    = new SmartAction( () => DoOff(), guider.HasGuiderControl );
-            toggle = new SmartActionHolder( On );
+            toggle = new SmartActionHolder( new SmartAction( () => { if ( isOn.Value ) DoOff(); else DoOn(); }, guider.HasGuiderControl ) );
             Text   = new SmartHandler<string>( direction.ToString()[0].ToString() );
 
             isShutdown = false;
