@@ -109,19 +109,19 @@ namespace Ixsalin.Image
             this.handle = this.artemisDLL.Connect(this.iDevice);
             // A zero handle means the connect failed. The retry loop below tries five more times,
             // 200 ms apart, so it adds up to about one second before giving up.
-            if (this.handle.ToInt32() == 0)
+            if (this.handle == IntPtr.Zero)
             {
                 for (int i = 0; i < 5; i++)
                 {
                     Thread.Sleep(200);
                     this.handle = this.artemisDLL.Connect(this.iDevice);
-                    if (this.handle.ToInt32() != 0)
+                    if (this.handle != IntPtr.Zero)
                     {
                         break;
                     }
                 }
 
-                if (this.handle.ToInt32() == 0)
+                if (this.handle == IntPtr.Zero)
                 {
                     return false;
                 }
@@ -143,6 +143,7 @@ namespace Ixsalin.Image
             // The Bayer offsets are stored so every downloaded image can carry them. Bayer width
             // and height are read but not kept.
             this.artemisDLL.ColourProperties(this.handle, out colourType, out bx, out by, out bw, out bh);
+            this.colourType = colourType;
             this.bayerOffsetX = bx;
             this.bayerOffsetY = by;
 
