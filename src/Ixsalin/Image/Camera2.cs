@@ -603,6 +603,7 @@ namespace Ixsalin.Image
         private void DoStartImage()
         {
             Performance.App.Start(IxsalinImagePerformanceSections.DoStartImage);
+            currentImageParams.SetFrom(this);
             // In colour binning on a colour sensor, the bin set below overrides this one to 1x1,
             // so binning is done later from the raw Bayer data.
             artemisDLL.Bin(handle, XBin.Value.Value, YBin.Value.Value);
