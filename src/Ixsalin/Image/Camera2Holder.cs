@@ -137,9 +137,11 @@ namespace Ixsalin.Image
             this.camera = camera;
             if (camera == null)
             {
-                // Gain and Offset are never cleared or rebound here, so they keep their handlers
+                // Gain and Offset are cleared here too, so they do not keep their handlers
                 // across camera swaps.
                 this.deviceConnection.Clear();
+                this.gain.Clear();
+                this.offset.Clear();
                 this.status.Clear();
                 this.exposureStartTime.Clear();
                 this.exposureEndTime.Clear();
@@ -217,6 +219,8 @@ namespace Ixsalin.Image
                 this.yBin.SetFrom(camera.YBin);
                 this.subframe.Set(camera.Subframe);
                 this.colourMode.SetHandler(camera.ColourMode);
+                this.gain.SetHandler(camera.Gain);
+                this.offset.SetHandler(camera.Offset);
 				this.startStopImage.Set(camera.StartStopImage);
 				this.imageGenerated.Set(camera.ImageGenerated);
 
