@@ -80,12 +80,12 @@ namespace Ixsalin.Image
 					int vid, pid;
 					if (artemisDLL.DeviceGetVIDPID(id, out vid, out pid))
 					{
-						// A disallowed camera ends the scan, so devices at higher ids are not
+						// A disallowed camera is skipped, so devices at higher ids are still
 						// examined in this cycle.
 						if (!cameraFilter.AllowCamera(IxsalinCameraTypeHelper.GetType(vid, pid)))
 						{
 							DebugReporter.WriteMessage(string.Format("{0}\tNot Allowed {1}", id, vid, pid));
-							break;
+							continue;
 						}
 					}
 					else
