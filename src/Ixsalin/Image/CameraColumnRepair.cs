@@ -41,7 +41,7 @@ namespace Ixsalin.Image
 			columns = new SmartHandler<Ixsalin.Core.IArray<int>>(SimpleArray<int>.Empty);
 
 			canClearColumns = new SmartHandler<bool>(false);
-			// canClearColumns is never set true here, so the action stays disabled as built.
+			// SetHandle enables the action while the camera supports column repair.
 			ClearColumns = new SmartAction(OnClearColumns, canClearColumns);
 
 			AddListen(fixColumns, OnUseColumnRepair, false);
@@ -63,12 +63,14 @@ namespace Ixsalin.Image
 				columns.Value = dll.GetColumnRepairColumns(handle);
 				// The handle is restored only after loading, so later user edits reach the device.
 				this.handle = handle;
+				canClearColumns.Value = true;
 			}
 			else
 			{
 				// Unsupported cameras keep a zero handle, leaving every later edit local.
 				this.handle = IntPtr.Zero;
 				hasColumnRepair.Value = false;
+				canClearColumns.Value = false;
 				fixColumns.Value = false;
 				columns.Value = SimpleArray<int>.Empty;
 			}
