@@ -19,9 +19,8 @@ namespace Ixsalin.Image
 			this.hasShutterSpeed = new SmartHandler<Boolean> ();
 			this.shutterSpeed = new SmartHandler<Int32?> ();
 
-			// Enabled by hasShutterControl rather than hasShutterSpeed. Performing it while
-			// ShutterSpeed is null throws.
-			this.SetShutterSpeed = new SmartAction (OnSetShutterSpeed, this.hasShutterControl);
+			// Enabled by hasShutterSpeed. Performing it while ShutterSpeed is null does nothing.
+			this.SetShutterSpeed = new SmartAction (OnSetShutterSpeed, this.hasShutterSpeed);
 		}
 
 		/// <summary>
@@ -57,6 +56,8 @@ namespace Ixsalin.Image
 
 		private void OnSetShutterSpeed()
 		{
+			if (!ShutterSpeed.Value.HasValue)
+				return;
 			dll.SetShutterSpeed (handle, ShutterSpeed.Value.Value);
 		}
 
