@@ -254,8 +254,9 @@ namespace Ixsalin.Image
 
             // Each preset's gain and offset, and the mode, are watched so that editing a preset or
             // switching mode recomputes the effective Gain and Offset. CustomGain and CustomOffset
-            // are not listened to here, so in Custom mode a change to them is not pushed into Gain
-            // or Offset until one of these watched values changes.
+            // are watched too, so in Custom mode a change to them is pushed into Gain and Offset.
+            AddListen(CustomGain.Value.Value, AssertGainAndOffset);
+            AddListen(CustomOffset.Value.Value, AssertGainAndOffset);
             AddListen(GOPresetLow.Gain, AssertGainAndOffset);
             AddListen(GOPresetLow.Offset, AssertGainAndOffset);
             AddListen(GOPresetMed.Gain, AssertGainAndOffset);
