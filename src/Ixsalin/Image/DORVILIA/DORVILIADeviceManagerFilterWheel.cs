@@ -183,9 +183,11 @@ namespace Ixsalin.Image.DORVILIA
                 }
                 else
                 {
-                    // The handle of a non-matching camera is disconnected here but not released
+                    // The handle of a non-matching camera is disconnected and released here
                     // before the next iteration replaces it.
                     this.dll.Disconnect(this.handle);
+                    this.dll.ReleaseHandle(this.handle);
+                    this.handle=default(uint);
 
                     this.filterWheel.Set(FilterWheelEmpty.Empty);
                 }
