@@ -203,6 +203,9 @@ namespace Ixsalin.Image
                 DebugReporter.WriteMessage("*** DORVILIA Can Get Cooling ***");
             }
 
+            // grab can get cooler power
+            this.dll.GetCanGetCoolerPower(this.handle, out this.canGetCoolerPower);
+
             this.Cycle();
         }
 
