@@ -92,6 +92,7 @@ namespace Ixsalin.Image
         /// </summary>
         private void OnConnect()
         {
+            this.deviceConnection.SetConnected();
             this.Cycle();
         }
 
