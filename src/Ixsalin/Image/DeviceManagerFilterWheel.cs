@@ -283,7 +283,7 @@ namespace Ixsalin.Image
                         break;
                     }
 
-                    // Wheels opened here that fail to give details or do not match stay connected;
+                    // Wheels opened here that fail to give details or do not match are disconnected;
                     // a matching instance is handed to ExternalFilterWheel.
                     IntPtr deviceInstance = dll.EFWConnect(i);
 
@@ -291,6 +291,7 @@ namespace Ixsalin.Image
                     string name;
                     if (!dll.EFWGetDetails(deviceInstance, out type, out name))
                     {
+                        dll.EFWDisconnect(deviceInstance);
                         continue;
                     }
 
@@ -298,6 +299,7 @@ namespace Ixsalin.Image
                     // If we ever get here, selected device cannot be EmptyDevice anymore
                     if (!SelectedDevice.Value.IsTheSameAs(name, moniker))
                     {
+                        dll.EFWDisconnect(deviceInstance);
                         continue;
                     }
 
