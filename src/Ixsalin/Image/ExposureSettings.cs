@@ -295,6 +295,10 @@ namespace Ixsalin.Image
 		/// </summary>
 		public void SetFrom(IExposureSettingsDetails details)
 		{
+			// The long-exposure flags come before ExposureSecs, so the value is written once the
+			// preset's list applies.
+			AllowLongExposure.Value = details.AllowLongExposure.Value;
+			UseExtraLongExposure.Value = details.UseExtraLongExposure.Value;
 			ExposureSecs.Value.Value = details.ExposureSecs.Value.Value;
 			Binning.Value.Value = details.Binning.Value.Value;
 			Preset.Value = details.Preset.Value;
@@ -304,10 +308,8 @@ namespace Ixsalin.Image
 			DarkMode.Value = details.DarkMode.Value;
 			CDC.Value = details.CDC.Value;
 			PadData.Value = details.PadData.Value;
-			// The long-exposure flags come after ExposureSecs, so the value is written while the
-			// current list still applies.
-			AllowLongExposure.Value = details.AllowLongExposure.Value;
-			UseExtraLongExposure.Value = details.UseExtraLongExposure.Value;
+			EvenIllumination.Value = details.EvenIllumination.Value;
+			ADCSelect.Value = details.ADCSelect.Value;
 		}
 
 
