@@ -24,12 +24,12 @@ namespace Ixsalin.Image
             SettingsClass sc = new SettingsClass(camera);
 
             IsEnabled = new SmartHandler<bool>(true);
-            ShowPowerSaveDuringLongExposure = new SmartHandler<bool>(false);
+            ShowPowerSaveDuringLongExposure = new SmartHandler<bool>(allowPowerSaveDuringLongExp);
             ShowSonyIMXA3V3Settings = new SmartHandler<bool>(false);
 
-            // Power save during long exposure is shown only when the caller sets
-            // ShowPowerSaveDuringLongExposure and the camera has the option; callers that
-            // construct this never turn that flag on themselves.
+            // Power save during long exposure is shown only when
+            // ShowPowerSaveDuringLongExposure is set and the camera has the option; that
+            // flag starts from allowPowerSaveDuringLongExp.
             powerSaveDuringLongExposureIsVisible = new SmartBoolHandlerAND(ShowPowerSaveDuringLongExposure, camera.CameraSpecificOptions.PowerSaveDuringLongExposure.HasOption);
 
             Settings = new SettingsEditor(sc, true);
