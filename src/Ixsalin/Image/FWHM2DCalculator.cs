@@ -21,7 +21,7 @@ namespace Ixsalin.Image
 			var lineAfterLineAtX = lineAtX + width;
 			var column = x;
 			// Index of column x in the last row, used as the end of the downward scan.
-			var columLength = height * (width - 1) + x;
+			var columLength = width * (height - 1) + x;
 			var centerOfStar = y * width + x;
 			double atCenter = pixels.RawArray[centerOfStar];
 
