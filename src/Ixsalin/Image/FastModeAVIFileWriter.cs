@@ -139,6 +139,8 @@ namespace Ixsalin.Image
             if (!isWriting)
                 return;
 
+            lock (padlock)
+            {
             using (var p1 = new SafeUShortPointerIntPtr(pointer, 0))
             {
                 using (IUShortPointer p2 = new SafeUShortPointer(tempResult, 0))
@@ -147,7 +149,8 @@ namespace Ixsalin.Image
                 }    
             }
 
-            numAdded++;
+                numAdded++;
+            }
         }
 
         public void StartStreaming(int nMaxImage, int nPixel, ICamera2 camera, string filepath, string filename)
