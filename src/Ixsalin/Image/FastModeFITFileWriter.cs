@@ -144,6 +144,8 @@ namespace Ixsalin.Image
             if (!isWriting)
                 return;
 
+            lock (padlock)
+            {
             using (var p1 = new SafeUShortPointerIntPtr(pointer, 0))
             {
                 using (IUShortPointer p2 = new SafeUShortPointer(tempResult, 0))
@@ -153,13 +155,13 @@ namespace Ixsalin.Image
             }
 
             numAdded++;
+            }
         }
 
         public void StartStreaming(int nMaxImage, int nPixel, ICamera2 camera, string filepath, string filename)
         {
-            // The flag goes up before the buffer and details exist, so an early frame would find
-            // nulls.
-            isWriting = true;
+            // The flag goes up only after the buffer and details exist, so an early frame is
+            // ignored.
 
             maxFrames = nMaxImage;
 
@@ -179,6 +181,8 @@ namespace Ixsalin.Image
                null, null, null, null, null);
 
             tempResult = new ushort[nPixel];
+
+            isWriting = true;
 
             state.Value = FastModeTempFileWriterState.Streaming;
 
