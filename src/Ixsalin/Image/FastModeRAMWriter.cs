@@ -107,6 +107,12 @@ namespace Ixsalin.Image
             lock(padlock)
             {
                 SetupArrays(nPixel);
+                for (int i = 0; i < tempBuffer.Count; ++i)
+                    if (tempBuffer[i].Length < nPixel * 2)
+                    {
+                        tempBuffer.Clear();
+                        break;
+                    }
 
                 // initialize values
                 nTempImages = 0;
@@ -117,8 +123,9 @@ namespace Ixsalin.Image
                 state.Value = FastModeTempFileWriterState.Streaming;
             }
 
-            // The buffer only ever grows. Arrays left from an earlier larger run are reused, and
-            // each array keeps the size it was created with.
+            // The buffer is cleared above if any array is too small, then grows as needed. Arrays
+            // left from an earlier larger run are reused, and each array keeps the size it was
+            // created with.
             if (maxImages > tempBuffer.Count)
             {
                 var newImages = maxImages - tempBuffer.Count;
@@ -134,7 +141,10 @@ namespace Ixsalin.Image
             // StartStreaming restarts it.
             offsetSW.Reset();
             if (decode)
-                Decode();
+            {
+                if (state.Value == FastModeTempFileWriterState.Streaming)
+                    Decode();
+            }
             else
                 state.Value = FastModeTempFileWriterState.Idle;
         }
@@ -154,7 +164,7 @@ namespace Ixsalin.Image
                     MemoryHelper.Copy(source, dest, nTempByte);
 
                 // add to the temporary buffer
-                Array.Copy(tempBytes, tempBuffer[nTempImages], tempBytes.Length);
+                Array.Copy(tempBytes, tempBuffer[nTempImages], nTempByte);
                 // Offsets are taken from a stopwatch restarted in StartStreaming, so each frame's
                 // time is relative to the start of streaming. During decode they are added to the
                 // decode start time to give each FITS file its DateObs.
@@ -253,9 +263,9 @@ namespace Ixsalin.Image
                     }
                     catch(Exception x)
                     {
-                        // Rethrowing this way keeps only the message. Because this runs on the
-                        // decode thread, the exception ends that thread.
-                        throw new Exception(x.Message);
+                        // The error is traced rather than rethrown, so the decode thread keeps
+                        // running and the finally block returns the writer to Idle.
+                        Trace.TraceError(x.Message);
                     }
                     finally
                     {
@@ -270,13 +280,14 @@ namespace Ixsalin.Image
         }
 
         /// <summary>
-        /// The scratch arrays are only replaced when a larger frame is needed. nTempByte keeps the
-        /// larger value, so a smaller frame after a larger one still copies nTempByte bytes.
+        /// The scratch arrays are only replaced when a larger frame is needed. nTempByte always
+        /// holds the byte count of the current frame.
         /// </summary>
         private void SetupArrays(int nPixel)
         {
             int nByte = 2 * nPixel;
-            if (tempBytes != null && nTempByte >= nByte)
+            nTempByte = nByte;
+            if (tempBytes != null && tempBytes.Length >= nByte)
                 return;
 
             nTempByte = nByte;
@@ -380,6 +391,12 @@ namespace Ixsalin.Image
             lock(padlock)
             {
                 SetupArrays(nPixel);
+                for (int i = 0; i < tempBuffer.Count; ++i)
+                    if (tempBuffer[i].Length < nPixel * 2)
+                    {
+                        tempBuffer.Clear();
+                        break;
+                    }
 
                 // initialize values
                 nTempImages = 0;
@@ -488,7 +505,7 @@ namespace Ixsalin.Image
                     }
                     catch(Exception x)
                     {
-                        throw new Exception(x.Message);
+                        Trace.TraceError(x.Message);
                     }
                     finally
                     {
