@@ -110,6 +110,7 @@ namespace Ixsalin.Image
                     {
                         creator.Close(numWritten);
                         numWritten = 0;
+                        intermediate = null;
                         innerLoop = true;
                     }
                 }
@@ -126,15 +127,18 @@ namespace Ixsalin.Image
             if (!isWriting)
                 return;
 
-            using (var p1 = new SafeUShortPointerIntPtr(pointer, 0))
+            lock (padlock)
             {
-                using (IUShortPointer p2 = new SafeUShortPointer(tempResult, 0))
+                using (var p1 = new SafeUShortPointerIntPtr(pointer, 0))
                 {
-                    MemoryHelper.Copy(p1, p2, width * height); //could memcpy but this should be safe
-                }    
-            }
+                    using (IUShortPointer p2 = new SafeUShortPointer(tempResult, 0))
+                    {
+                        MemoryHelper.Copy(p1, p2, width * height); //could memcpy but this should be safe
+                    }    
+                }
 
-            numAdded++;
+                numAdded++;
+            }
         }
 
         public void StartStreaming(int nMaxImage, int nPixel, ICamera2 camera, string filepath, string filename)
@@ -144,12 +148,16 @@ namespace Ixsalin.Image
             this.width = camera.Subframe.Width.Value.Value;
             this.height = camera.Subframe.Height.Value.Value;
             this.camera = camera;
-            isWriting = true;
             maxFrames = nMaxImage;
             // Open is given the planned frame count. Close later passes the actual count.
             creator.Open(full, width, height, camera, nMaxImage);
 
-            tempResult = new ushort[nPixel];
+            lock (padlock)
+            {
+                tempResult = new ushort[nPixel];
+                numAdded = 0;
+            }
+            isWriting = true;
 
             state.Value = FastModeTempFileWriterState.Streaming;
 
