@@ -132,6 +132,10 @@ namespace Ixsalin.Image
 			}
 			lock (padlock)
 			{
+				if ((writer == null) || (state.Value != FastModeTempFileWriterState.Streaming))
+				{
+					return;
+				}
 				using (var pSrc = new SafeBytePointerIntPtr(imagePointer, 0))
 				{
 					using (var pDest = new SafeBytePointer(tempBytes, 0))
@@ -224,7 +228,7 @@ namespace Ixsalin.Image
 							}
 							catch (Exception e)
 							{
-								throw new Exception(e.Message);
+								System.Diagnostics.Trace.TraceError(e.ToString());
 							}
 							finally
 							{
@@ -243,9 +247,9 @@ namespace Ixsalin.Image
 			// Frames are 16-bit, so the byte buffer is twice the pixel count; for example 1000
 			// pixels gives 2000 bytes.
 			int n = 2 * nPixel;
-			// The buffers are only replaced when they are too small, so a smaller frame size
-			// reuses the larger ones.
-			if ((tempBytes != null) && (nTempByte >= n))
+			// The buffers are only replaced when the frame size changes, so the same frame size
+			// reuses them.
+			if ((tempBytes != null) && (nTempByte == n))
 			{
 				return;
 			}
