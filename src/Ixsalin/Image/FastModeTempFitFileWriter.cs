@@ -82,6 +82,7 @@ namespace Ixsalin.Image
 			this.filename = filename;
 			StopStreaming(false);
 			offsetSW.Restart();
+			start = DateTime.Now;
 
 			lock (padlock)
 			{
@@ -126,6 +127,10 @@ namespace Ixsalin.Image
 			}
 			lock (padlock)
 			{
+				if (writer == null)
+				{
+					return;
+				}
 				using (var pSrc = new SafeBytePointerIntPtr(imagePointer, 0))
 				{
 					using (var pDest = new SafeBytePointer(tempBytes, 0))
@@ -185,7 +190,6 @@ namespace Ixsalin.Image
 						writer.Close();
 						writer = null;
 					}
-					start = DateTime.Now;
 					// Subframe, binning, pixel size, exposure and Bayer offsets are read from the
 					// camera at decode time, not at capture time.
 					var imageDetails = new ImageDetails(camera.Subframe.X.Value.Value, camera.Subframe.Y.Value.Value, camera.Subframe.Width.Value.Value, camera.Subframe.Height.Value.Value, camera.XBin.Value.Value, camera.YBin.Value.Value, camera.PixelMicronsX.Value, camera.PixelMicronsY.Value, camera.ExposureTime.Value.Value, DateTime.Now, camera.BayerOffsetX.Value, camera.BayerOffsetY.Value, null, null, null, null, null);
@@ -211,7 +215,7 @@ namespace Ixsalin.Image
 											MemoryHelper.Copy(pSrc, pDest, nTempByte);
 										}
 									}
-									// The observation time is the decode start time plus the
+									// The observation time is the stream start time plus the
 									// frame's recorded offset, so the times between frames are
 									// kept.
 									fitsHeader.DateObs = start.AddMilliseconds(nTicks);
@@ -233,7 +237,7 @@ namespace Ixsalin.Image
 		private void SetupArrays(int nPixel)
 		{
 			int n = 2 * nPixel;
-			if ((tempBytes != null) && (nTempByte >= n))
+			if ((tempBytes != null) && (nTempByte == n))
 			{
 				return;
 			}
