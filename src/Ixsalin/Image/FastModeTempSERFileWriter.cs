@@ -231,7 +231,7 @@ namespace Ixsalin.Image
                         }
                         catch(Exception x)
                         {
-                            throw new Exception(x.Message);
+                            System.Diagnostics.Trace.TraceError(x.ToString());
                         }
                         finally
                         {
@@ -248,7 +248,7 @@ namespace Ixsalin.Image
         private void SetupArrays(int nPixel)
         {
             int nByte = 2 * nPixel;
-            if (tempBytes != null && nTempByte >= nByte)
+            if (tempBytes != null && nTempByte == nByte)
                 return;
 
             nTempByte = nByte;
