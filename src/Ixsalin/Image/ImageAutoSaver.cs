@@ -102,6 +102,7 @@ namespace Ixsalin.Image
             AddListen(showFastMode, UpdateShowMode);
             AddListen(showDecodeProgress, UpdateShowMode);
             AddListen(showStreamProgress, UpdateShowMode);
+            UpdateShowMode();
 
             AddListen(fmsw.DrawingMode, () =>
                 {
