@@ -25,6 +25,7 @@ namespace Ixsalin.Image
         {
             this.prevImage = null;
             this.prevStars = null;
+            this.guideStar = null;
         }
 
         public Vector Update(IImage image)
