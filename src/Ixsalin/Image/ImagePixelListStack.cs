@@ -32,6 +32,8 @@ namespace Ixsalin.Image
             this.stack1.Reset();
             this.stack2.Reset();
             this.stack3.Reset();
+            this.currentDetails = (IImageDetails)null;
+            this.prevDetails = (IImageDetails)null;
         }
 
         /// <summary>
