@@ -36,6 +36,7 @@ namespace Dusk.Tests
                     new { Name = "Image.tif", Type = ImageSaveType.TIFF },
                     new { Name = "Image.tiff", Type = ImageSaveType.TIFF },
                     new { Name = "Image.FIT", Type = ImageSaveType.FIT },
+                    new { Name = "Image.JPG", Type = ImageSaveType.JPEG },
                 };
                 foreach (var format in formats)
                 {
@@ -45,7 +46,8 @@ namespace Dusk.Tests
                     AssertFormat(file, format.Type);
                 }
 
-                // 8 bit samples where asked for.
+                // 8 bit samples of the image data where asked for.
+                program.RunOnMainLoop(() => Item<ISettingsEditorSimpleEnumItem>(save, "Mode").Value = ImageSaverMode.Standard);
                 program.RunOnMainLoop(() => Item<ISettingsEditorBoolItem>(save, "Is8Bit").Value = true);
                 string png8 = Path.Combine(folder, "Image8.png");
                 SaveAs(program, png8);
@@ -65,7 +67,7 @@ namespace Dusk.Tests
 
                 // The image as shown, stretched, where the format allows it.
                 Assert.True(program.RunOnMainLoop(() => Item<ISettingsEditorSimpleEnumItem>(save, "Mode").IsVisible));
-                program.RunOnMainLoop(() => Item<ISettingsEditorSimpleEnumItem>(save, "Mode").Value = ImageSaverMode.Standard);
+                program.RunOnMainLoop(() => Item<ISettingsEditorSimpleEnumItem>(save, "Mode").Value = ImageSaverMode.AsOnScreen);
                 string shown = Path.Combine(folder, "Shown.jpg");
                 SaveAs(program, shown);
                 AssertFormat(shown, ImageSaveType.JPEG);

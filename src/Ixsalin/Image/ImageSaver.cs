@@ -239,7 +239,7 @@ namespace Ixsalin.Image
                 IImage image = preFilterImage.Image;
 
                 //Save the image out.
-                if(this.Mode.Value == ImageSaverMode.Standard && saveType != ImageSaveType.FIT)
+                if(this.Mode.Value == ImageSaverMode.AsOnScreen && saveType != ImageSaveType.FIT)
                 {
                     var imageInfo = new FilterInfo(
                         image,
@@ -266,11 +266,11 @@ namespace Ixsalin.Image
         }
 
         /// <summary>
-        /// Matching is case sensitive. An unknown or upper case extension saves as FIT.
+        /// Matching ignores case. An unknown extension saves as FIT.
         /// </summary>
         private static ImageSaveType GetTypeFromExtension(string extension)
         {
-            switch (extension)
+            switch (extension == null ? null : extension.ToLowerInvariant())
             {
                 case ".fit":
                     return ImageSaveType.FIT;
