@@ -355,10 +355,9 @@ namespace Ixsalin.Image
 
 			dx /= len;
 			dy /= len;
-			// The backlash sums are divided by the count of pulses without backlash, not by
-			// backLen.
-			backDX /= len;
-			backDY /= len;
+			// The backlash sums are divided by the count of pulses with backlash.
+			backDX /= backLen;
+			backDY /= backLen;
 
 			// Converts pixels per pulse into pixels per second, e.g. a 800 ms pulse gives a factor
 			// of 1.25.
@@ -366,7 +365,7 @@ namespace Ixsalin.Image
 			Vector diff = new Vector(new double[2] {secondsInMS * dx, secondsInMS * dy});
 			double magDiff = diff.Magnitude;
 
-			double backlashSeconds = backLen * (0.001 * pulseMS);
+			double backlashSeconds = 0.001 * pulseMS;
 			Vector backDiff = new Vector(new double[2] {backDX / backlashSeconds, backDY / backlashSeconds });
 
 			double lastX = diff[0] - backDiff[0];
