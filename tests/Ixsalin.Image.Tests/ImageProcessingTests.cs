@@ -56,8 +56,12 @@ namespace Ixsalin.Image.Tests
             int updates = 0;
             stretcher.ValuesUpdated.Updated += info => updates++;
 
-            stretcher.AutoRangeType.Value = AutoRangeCalculatorType.FullRange;
+            // The default type leaves 1% of the pixels black and 5% white.
             stretcher.AutoRange.Value = true;
+            stretcher.SetAutoRangeValues(image);
+            Assert.InRange(stretcher.White.Value.Value, 2880, 2920);
+
+            stretcher.AutoRangeType.Value = AutoRangeCalculatorType.FullRange;
             stretcher.SetAutoRangeValues(image);
             Assert.Equal(1000, stretcher.Black.Value.Value);
             Assert.Equal(3000, stretcher.White.Value.Value);
@@ -74,7 +78,7 @@ namespace Ixsalin.Image.Tests
             Assert.Equal(255, bytes[2000]);
             Assert.True(bytes[500] < bytes[1000] && bytes[1000] < bytes[1500]);
 
-            // The default type leaves 1% of the pixels black and 5% white.
+            // Back to the default type.
             stretcher.AutoRangeType.Value = AutoRangeCalculatorType.Medium;
             Assert.True(stretcher.AutoRange.Value);
             Assert.InRange(stretcher.Black.Value.Value, 1000, 1040);

@@ -71,6 +71,9 @@ namespace Ixsalin.Image
             this.arMedium = new AutoRangeCalculatorPixelPercent(50, 1);
             this.arHigh = new AutoRangeCalculatorPixelPercent(100, 10);
 
+            // Select the cached calculator that matches the initial auto-range type.
+            AssertAutoRangeType();
+
             // Listeners are added last so the setup above does not trigger change handling.
             AddListen(black.Value, OnBlackChanged);
             AddListen(white.Value, OnWhiteChanged);
