@@ -120,6 +120,13 @@ namespace Ixsalin.Image.Tests
                 Assert.Equal(frames[1][1234], BitConverter.ToUInt16(bytes, 178 + frameBytes + 2 * 1234));
                 var first = DateTime.FromBinary(BitConverter.ToInt64(bytes, 178 + 2 * frameBytes));
                 Assert.InRange((DateTime.UtcNow - first).TotalMinutes, 0, 1);
+
+                // A shorter recording under the same name replaces the file whole.
+                writer.StartStreaming(1, width * height, camera, dir, "frames");
+                var again = GCHandle.Alloc(frames[1], GCHandleType.Pinned);
+                writer.AddImage(again.AddrOfPinnedObject());
+                again.Free();
+                Assert.True(timing.CycleUntil(() => new FileInfo(file).Length == 178 + frameBytes + 8, 10000));
             }
             finally
             {

@@ -52,7 +52,7 @@ namespace Ixsalin.Image
 
         public void Open(string fileName, int width, int height, ICamera2 camera, int maxNumImages)
         {
-            writer = new BinaryWriter(new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Write));
+            writer = new BinaryWriter(new FileStream(fileName, FileMode.Create, FileAccess.Write));
             this.maxNumImages = maxNumImages;
             this.offsets = new List<long>();
 
