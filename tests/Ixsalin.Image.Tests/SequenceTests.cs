@@ -35,6 +35,8 @@ namespace Ixsalin.Image.Tests
             sequence.MoveSelectedRowDown.Perform();
             Assert.Equal("M42_3", sequence.Rows[2].Filename.Value);
             sequence.SelectedRow.Value = sequence.Rows[0];
+            sequence.MoveSelectedRowUp.Perform();
+            Assert.Equal(new[] { "M42_1", "M42_2", "M42_3" }, sequence.Rows.Select(r => r.Filename.Value).ToArray());
             sequence.DeleteSelectedRow.Perform();
             Assert.Null(sequence.SelectedRow.Value);
             Assert.Equal(new[] { "M42_2", "M42_3" }, sequence.Rows.Select(r => r.Filename.Value).ToArray());

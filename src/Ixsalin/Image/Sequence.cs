@@ -81,8 +81,9 @@ namespace Ixsalin.Image
             if (row == null)
                 return;
 
-            // At the first row index-1 is -1, and at the last row index+1 is past the end; what
-            // Insert does then depends on ArrayBase.
+            // The first row has no row above it, so moving it up does nothing.
+            if (index <= 0)
+                return;
             RemoveAt(index, false);
             Insert(index - 1, row);
         }
