@@ -78,7 +78,7 @@ namespace Ixsalin.Image
 
 		private void OnDeleteSelectedSequence()
 		{
-			if (SelectedSequence==null)
+			if (SelectedSequence.Value==null)
 				return;
 
 			// delete the file live and within the list, remove and reset the sequence
