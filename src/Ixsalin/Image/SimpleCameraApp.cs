@@ -231,8 +231,7 @@ namespace Ixsalin.Image
 			if (this.dorviliaCameraManager.Count == 0 ||
 				string.IsNullOrEmpty(this.dorviliaCameraManager.SelectedDevice.Value.Serial))
 			{
-				this.camera.Clear();
-				this.activeCameraDetails.ClearValue();
+				this.OnCameraManagerUpdated();
 				return;
 			}
 
