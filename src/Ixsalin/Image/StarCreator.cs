@@ -148,7 +148,7 @@ namespace Ixsalin.Image
 
         /// <summary>
         /// Merges boxes that one region touched into one bounding box; returns null for an empty
-        /// list. Valid and high-value flags come from the first box only.
+        /// list. The result is valid only if every box is valid, and high-valued if any box is.
         /// </summary>
         public static StarBox Combine(IArray<StarBox> boxes)
         {
@@ -181,6 +181,16 @@ namespace Ixsalin.Image
                 if (box.xMax > result.xMax)
                 {
                     result.xMax = box.xMax;
+                }
+
+                if (!box.isValid)
+                {
+                    result.isValid = false;
+                }
+
+                if (box.hasHighValues)
+                {
+                    result.hasHighValues = true;
                 }
             }
 
