@@ -19,7 +19,11 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
 		}
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			return parameter;
+			if (parameter == null)
+			{
+				return (bool)value;
+			}
+			return (value is bool isSet && isSet) ? parameter : Binding.DoNothing;
 		}
 	}
 }
