@@ -152,14 +152,15 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Histogram
 
 			public void SetValues(double minValue, double maxValue)
 			{
-				// The minimum is raised to 1 so its logarithm is never negative or infinite;
-				// Log(1) is 0.
-				if (minValue < 1.0)
+				// The minimum used for the logarithm is raised to 1 so its logarithm is never
+				// negative or infinite; Log(1) is 0.
+				var logMinValue = minValue;
+				if (logMinValue < 1.0)
 				{
-					minValue = 1.0;
+					logMinValue = 1.0;
 				}
 				actualMinValue = minValue;
-				logActualMinValue = Math.Log(actualMinValue);
+				logActualMinValue = Math.Log(logMinValue);
 
 				actualMaxValue = maxValue;
 				logActualMaxValue = Math.Log(maxValue);
@@ -182,7 +183,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Histogram
 				actualRange = actualMaxValue - actualMinValue;
 				// Recomputed from the stored values rather than the cached logs, so the two always
 				// agree.
-				logActualRange = Math.Log(actualMaxValue) - Math.Log(actualMinValue);
+				logActualRange = Math.Log(actualMaxValue) - Math.Log(Math.Max(actualMinValue, 1.0));
 
 				switch (axisType)
 				{
@@ -197,15 +198,19 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Histogram
 
 			public double GetScreenValue(double value)
 			{
-				// On a log axis only values above 1 are logged; values of 1 or less are scaled as
-				// they are. For a range of 1 to 100 on a 200-pixel axis, 10 maps to
+				// On a log axis values of 1 or less are treated as 1 before being logged.
+				// For a range of 1 to 100 on a 200-pixel axis, 10 maps to
 				// Log(10)/Log(100)*200 = 100.
-				if (axisType == HistogramAxisType.Log && value > 1.0)
+				if (axisType == HistogramAxisType.Log)
 				{
-					value = Math.Log(value) - logActualMinValue;
+					value = Math.Log(Math.Max(value, 1.0)) - logActualMinValue;
 				}
-				// A linear axis scales the raw value without subtracting the minimum, so with a
-				// minimum of 5 the value 5 maps to 5/range*screenSize rather than 0.
+				else
+				{
+					value = value - actualMinValue;
+				}
+				// A linear axis scales the value after subtracting the minimum, so with a
+				// minimum of 5 the value 5 maps to 0.
 				var value2 = value * invRange;
 				return screenSize * value2;
 			}
