@@ -112,9 +112,16 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Histogram
 
 				var yValue = buckets[i];
 				var point = axisHelper.GetScreenPoint(xValue, yValue);
-				// LineTo on an empty path starts at the origin, so the curve's first segment
-				// begins at the top-left corner.
-				geometry.LineTo(new SKPoint((float)point.X, (float)point.Y));
+				// LineTo on an empty path starts at the origin, so the curve's first point
+				// is added with MoveTo.
+				if (geometry.PointCount == 0)
+				{
+					geometry.MoveTo(new SKPoint((float)point.X, (float)point.Y));
+				}
+				else
+				{
+					geometry.LineTo(new SKPoint((float)point.X, (float)point.Y));
+				}
 			}
 			return geometry;
 		}
