@@ -148,8 +148,8 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Histogram
             axisHelper.SetWidthAndHeight(MainGrid.Width, MainGrid.Height);
             gradientLineAxisHelper.SetWidthAndHeight(MainGrid.Width, MainGrid.Height);
 
-            // Any change to a stretcher level triggers a full Redraw with no image, which clears
-            // the curves.
+            // Any change to a stretcher level rebuilds the gradient line and invalidates the
+            // surfaces, leaving the curves in place.
             pixelStretcher.Black.Value.Updated += Value_Updated;
             pixelStretcher.White.Value.Updated += Value_Updated;
             pixelStretcher.Gray.Value.Updated += Value_Updated;
@@ -166,7 +166,8 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Histogram
 
         void Value_Updated()
         {
-            Redraw(null);
+            UpdateGradientLine();
+            InvalidateSurfaces();
         }
 
         /// <summary>
@@ -593,6 +594,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Histogram
             double x = axisHelper.GetScreenX(value);
             // The label anchor sits 20 units left of the tick X and at the top of the canvas.
             Tuple<string, SKPoint, SKPaint> tick = new Tuple<string, SKPoint, SKPaint>(text, new SKPoint((float)(x - 20), 0), new SKPaint());
+            tickText.Add(tick);
 
 
             if (includeTickLine)
@@ -647,6 +649,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Histogram
             }
             else
             {
+                prevImageID = -1;
                 imageFF.PerformOnLatest(i => Redraw(i));
             }
             DrawTicks();
