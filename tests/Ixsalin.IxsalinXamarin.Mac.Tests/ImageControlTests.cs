@@ -143,24 +143,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
         [Fact]
         public void RightDragSelectsTheCamerasSubframe()
         {
-            FormsHost.Start();
-            camera = new GuideCameraMock(new TimingHelperMac(10), string.Empty);
-
-            // As the main page lays it out: the image over the histogram strip.
-            control = new ImageControl();
-            var histGrid = new Grid { HeightRequest = 50 };
-            var page = new Grid { RowSpacing = 0 };
-            page.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
-            page.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            page.Children.Add(control, 0, 0);
-            page.Children.Add(histGrid, 0, 1);
-            FormsHost.Show(page, 646, 530);
-            control.histGrid = histGrid;
-            control.buttonFrame = new Frame();
-            control.Camera = camera;
-            camera.Connect();
-
-            var touch = control.FindByName<Grid>("BackgroundGrid").Children[1].Effects.OfType<TouchEffect>().Single();
+            var touch = ShowOnMainPage(530);
             touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightPressed, new Point(100, 130)));
             touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightMoved, new Point(300, 230)));
             touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightReleased, new Point(300, 230)));
@@ -176,6 +159,51 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightMoved, new Point(800, 700)));
             touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightReleased, new Point(800, 700)));
             Assert.True(camera.Subframe.IsFullFrame.Value);
+        }
+
+        [Fact]
+        public void RightDragAfterMovingTheImageSelectsTheCamerasSubframe()
+        {
+            // A taller page than the sensor: the 640x480 image sits 100 points down a 640x680
+            // canvas.
+            var touch = ShowOnMainPage(730);
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.LeftPressed, new Point(300, 300)));
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.LeftMoved, new Point(300, 320)));
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.LeftReleased, new Point(300, 320)));
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightPressed, new Point(100, 350)));
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightMoved, new Point(300, 250)));
+            touch.OnTouchAction(control, new TouchActionEventArgs(TouchActionType.RightReleased, new Point(300, 250)));
+
+            Assert.False(camera.Subframe.IsFullFrame.Value);
+            Assert.Equal(100, camera.Subframe.X.Value.Value);
+            Assert.Equal(80, camera.Subframe.Y.Value.Value);
+            Assert.Equal(200, camera.Subframe.Width.Value.Value);
+            Assert.Equal(100, camera.Subframe.Height.Value.Value);
+        }
+
+        /// <summary>
+        /// The control as the main page lays it out, the image over the histogram strip, on a
+        /// 646 point wide page, showing a connected camera; returns its canvas's touch effect.
+        /// </summary>
+        TouchEffect ShowOnMainPage(double pageHeight)
+        {
+            FormsHost.Start();
+            camera = new GuideCameraMock(new TimingHelperMac(10), string.Empty);
+
+            control = new ImageControl();
+            var histGrid = new Grid { HeightRequest = 50 };
+            var page = new Grid { RowSpacing = 0 };
+            page.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            page.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            page.Children.Add(control, 0, 0);
+            page.Children.Add(histGrid, 0, 1);
+            FormsHost.Show(page, 646, pageHeight);
+            control.histGrid = histGrid;
+            control.buttonFrame = new Frame();
+            control.Camera = camera;
+            camera.Connect();
+
+            return control.FindByName<Grid>("BackgroundGrid").Children[1].Effects.OfType<TouchEffect>().Single();
         }
     }
 }

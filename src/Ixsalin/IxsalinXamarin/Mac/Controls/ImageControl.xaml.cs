@@ -223,7 +223,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls{
 					// Y is negated because the painter translates by -dDrag.Y; both places must
 					// keep the same sign convention.
 					imageLocation.Location = new SKPoint(x:(float)(defaultImageLocation.X + dDrag.X),
-														y:(float)(defaultImageLocation.Y + dDrag.Y) * -1);
+														y:(float)(defaultImageLocation.Y - dDrag.Y));
                     buttonFrame.IsVisible = true;
 					break;
 				case TouchActionType.LeftReleased:
@@ -286,8 +286,8 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls{
 						}
 
 						if (subImageFrameRect.Top < mainFrame.Top){
-							subImageFrameRect.Size = new SKSize(subImageFrameRect.Width, subImageFrameRect.Height + subImageFrameRect.Top);
-                            subImageFrameRect.Location = new SKPoint(subImageFrameRect.Left, 0);
+							subImageFrameRect.Size = new SKSize(subImageFrameRect.Width, subImageFrameRect.Height - (mainFrame.Top - subImageFrameRect.Top));
+                            subImageFrameRect.Location = new SKPoint(subImageFrameRect.Left, mainFrame.Top);
 						}
 
 						if (subImageFrameRect.Right > mainFrame.Right){
@@ -345,10 +345,14 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls{
 
 						if (currentImageIsSub){
                             // The decoded image is encoded data read through a stream, not raw
-                            // pixels; the previous bitmap is replaced, not disposed.
+                            // pixels; the previous bitmap is disposed once replaced.
+                            SKBitmap oldSubBitmap = subBitmap;
                             subBitmap = SKBitmap.Decode(new System.IO.MemoryStream(bitmapCreator.Bytes));
+                            oldSubBitmap?.Dispose();
                         } else {
+							SKBitmap oldFullBitmap = fullBitmap;
 							fullBitmap = SKBitmap.Decode(new System.IO.MemoryStream(bitmapCreator.Bytes));
+							oldFullBitmap?.Dispose();
 						}
 						
 						MainCanvas.InvalidateSurface();
@@ -428,6 +432,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls{
 
                 // Flips mirror only the full frame, around its centre; subframes are drawn after
                 // and are never flipped.
+                canvas.Save();
                 if (flipX == true){
                     canvas.Scale(-1, 1, (float)imageCentre.X, (float)imageCentre.Y);
                 }
@@ -437,6 +442,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls{
                 }
 
                 canvas.DrawBitmap(fullBitmap, mainImageDrawRect);
+                canvas.Restore();
             }
 
             // Red outline marks the full-frame bounds and is drawn even when showing a subframe.
