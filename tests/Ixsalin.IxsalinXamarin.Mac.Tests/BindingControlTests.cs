@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Ixsalin.Core;
 using Ixsalin.Core.Control;
@@ -112,6 +113,20 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             Assert.Equal(1, starts);
             Assert.Equal(1, stops);
             Assert.Equal("Start", button.Text);
+        }
+
+        [Fact]
+        public void TimeSpanBoxTakesANumberTooLargeForATimeSpanAsZero()
+        {
+            // A sequence's delay, typed into its box in seconds.
+            FormsHost.Start();
+            var delay = SmartRangeTimeSpan.CreateList(CameraExposureDefaults.ExposureValuesWithZero);
+            delay.Value.Value = delay.Max.Value;
+            var control = FormsHost.Show(new SmartTimeSpanRangeControl(), 200, 50);
+            control.SmartRangeTimeSpan = delay;
+
+            control.FindByName<Editor>("textBox").Text = "99999999999999";
+            Assert.Equal(TimeSpan.Zero, delay.Value.Value);
         }
     }
 }

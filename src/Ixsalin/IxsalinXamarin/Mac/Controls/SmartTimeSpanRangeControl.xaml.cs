@@ -126,7 +126,20 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls
             }
             // The box holds seconds, so "1.5" becomes 1.5 seconds and "90" becomes 1 minute 30
             // seconds.
-            rangeHolder.Value.Value = TimeSpan.FromSeconds(dt);
+            TimeSpan value;
+            try
+            {
+                value = TimeSpan.FromSeconds(dt);
+            }
+            catch (OverflowException)
+            {
+                value = TimeSpan.Zero;
+            }
+            catch (ArgumentException)
+            {
+                value = TimeSpan.Zero;
+            }
+            rangeHolder.Value.Value = value;
         }
 
         private void SetValue(TimeSpan value)
