@@ -237,9 +237,10 @@ namespace Ixsalin.IxsalinXamarin.Mac.IxsalinINDI
                                 number.max = Double.Parse(numberElem.Attribute("max").Value, CultureInfo.InvariantCulture);
                                 number.step = Double.Parse(numberElem.Attribute("step").Value, CultureInfo.InvariantCulture);
                                 number.value = Double.Parse(numberElem.Value, CultureInfo.InvariantCulture);
-                                // Clamps the value into [min, max]; for example min 0, max 50000
-                                // and text 60000 gives 50000.
-                                number.value = Math.Min(number.max, Math.Max(number.min, number.value));
+                                // Clamps the value into [min, max] unless min equals max (no range in INDI); for
+                                // example min 0, max 50000 and text 60000 gives 50000.
+                                if (number.min != number.max)
+                                    number.value = Math.Min(number.max, Math.Max(number.min, number.value));
                                 numbers.Add(number);
                             }
                             else if (numberElem.Name.ToString().ToLower() == "onenumber")
