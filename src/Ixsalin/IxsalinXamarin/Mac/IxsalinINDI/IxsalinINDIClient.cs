@@ -214,8 +214,9 @@ namespace Ixsalin.IxsalinXamarin.Mac.IxsalinINDI
                                 newNumber.step = double.Parse(optionChild.Attribute("step").Value, CultureInfo.InvariantCulture);
                                 newNumber.value = double.Parse(optionChild.Value, CultureInfo.InvariantCulture);
 
-                                // clamp!
-                                newNumber.value = Math.Min(newNumber.max, Math.Max(newNumber.min, newNumber.value));
+                                // clamp, unless min equals max (no range in INDI)
+                                if (newNumber.min != newNumber.max)
+                                    newNumber.value = Math.Min(newNumber.max, Math.Max(newNumber.min, newNumber.value));
 
                                 numbers.Add(newNumber);
                             }
