@@ -77,6 +77,34 @@ namespace Ixsalin.Image.Tests
             }
         }
 
+        [Fact]
+        public void StackerWeightsEachFrameEqually()
+        {
+            var timing = new TestTimingHelper();
+            var mmfFactory = new IxsalinMemoryMappedFileFactory("ImageTests");
+            var stacker = new AstroImageStacker2(timing, mmfFactory);
+            try
+            {
+                stacker.StackImage.Value = true;
+                stacker.UseImageAligner.Value = false;
+                stacker.PixelCombineType.Value = PixelCombineType.Value;
+                var centres = new[] { 14.0, 12.0, 48.0, 15.0, 30.0, 28.0, 20.0, 44.0, 46.0, 47.0, 36.0, 16.0 };
+
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, centres));
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, centres));
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 1100, 1.2, 20000, centres));
+
+                // The mean of 500, 500 and 1100.
+                Assert.Equal(3, stacker.Stats.NmrImages);
+                Assert.InRange(((IMonoImage)stacker.StackedImage.Value).Pixels[5, 30], 690, 710);
+            }
+            finally
+            {
+                stacker.Shutdown();
+                mmfFactory.Shutdown();
+            }
+        }
+
         private static void Stack(AstroImageStacker2 stacker, TestTimingHelper timing, ushort[] pixels)
         {
             var before = stacker.StackedImage.Value;

@@ -301,6 +301,7 @@ namespace Ixsalin.Image
                 long num6 = stopwatch.ElapsedMilliseconds;
                 stopwatch.Restart();
                 this.t_FWHMMonitor.Update(this.t_Image.Details.ExposureTime, num5);
+                int stackedCount = this.t_iImage;
                 ++this.t_iImage;
                 if (!this.t_Settings.InfiniteStacking.Value)
                 {
@@ -308,6 +309,7 @@ namespace Ixsalin.Image
                     if (this.t_iImage > nmrPixel)
                         this.t_iImage = nmrPixel;
                 }
+                int combineWeight = this.t_iImage;
                 bool reject = this.Thread_IsImageRejected(imageQuality, num5);
                 long num7 = stopwatch.ElapsedMilliseconds;
                 stopwatch.Restart();
@@ -335,6 +337,7 @@ namespace Ixsalin.Image
                 }
                 long num8 = stopwatch.ElapsedMilliseconds;
                 stopwatch.Restart();
+                this.t_iImage = stackedCount;
                 if (reject)
                 {
                     this.t_Stats.AddRejection();
@@ -344,7 +347,7 @@ namespace Ixsalin.Image
                 IImageAlignCalculatorItermediateResults intermediate1;
                 if ((this.t_Settings.UseImageAligner.Value ? this.t_AlignCalculator : ImageAlignCalculator.NoMovement).Calculate(this.t_StackedImage, this.t_Image, out parameters, out intermediate1, null, star))
                 {
-                    Ixsalin.Core.Performance.App.TimeAction((Enum) Ixsalin.Core.IxsalinImagePerformanceSections.ImageCombine, (Action) (() => this.Thread_AddImage(this.t_Image, parameters, (IImageCombinerParameters) new ImageCombinerParameters(this.t_iImage, this.t_Image.Details.Width, this.t_Image.Details.Height, this.t_Settings.PixelCombineType.Value, this.t_Settings.ImageCombineFailType.Value))));
+                    Ixsalin.Core.Performance.App.TimeAction((Enum) Ixsalin.Core.IxsalinImagePerformanceSections.ImageCombine, (Action) (() => this.Thread_AddImage(this.t_Image, parameters, (IImageCombinerParameters) new ImageCombinerParameters(combineWeight, this.t_Image.Details.Width, this.t_Image.Details.Height, this.t_Settings.PixelCombineType.Value, this.t_Settings.ImageCombineFailType.Value))));
                 }
                 else
                 {
