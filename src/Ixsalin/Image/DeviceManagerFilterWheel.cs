@@ -112,15 +112,16 @@ namespace Ixsalin.Image
                 }
 
                 // Each external wheel is opened briefly to read its type and name, then
-                // disconnected; one whose details cannot be read stays connected.
+                // disconnected.
                 IntPtr deviceInstance = dll.EFWConnect(i);
 
                 ArtemisExternalFilterWheelType type;
                 string name;
-                if (dll.EFWGetDetails(deviceInstance, out type, out name))
+                bool hasDetails = dll.EFWGetDetails(deviceInstance, out type, out name);
+                dll.EFWDisconnect(deviceInstance);
+                if (hasDetails)
                 {
                     string moniker = GetFilterWheelName(type);
-                    dll.EFWDisconnect(deviceInstance);
 
                     // External wheels are stored with the wheel name in the serial slot and the
                     // type name, such as "EFW2/3", in the name slot.
