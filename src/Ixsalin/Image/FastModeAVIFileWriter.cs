@@ -120,6 +120,7 @@ namespace Ixsalin.Image
                     if (!isWriting)
                     {
                         numWritten = 0;
+                        intermediate = null;
                         creator.Close();
 
                         innerLoop = true;
@@ -155,9 +156,7 @@ namespace Ixsalin.Image
 
         public void StartStreaming(int nMaxImage, int nPixel, ICamera2 camera, string filepath, string filename)
         {
-            // isWriting is set before the buffer exists. A frame arriving in between would hit a
-            // null buffer.
-            isWriting = true;
+            // isWriting is set once the buffer exists, so an early frame is ignored.
 
             maxFrames = nMaxImage;
 
@@ -171,7 +170,12 @@ namespace Ixsalin.Image
             // The last argument is passed as 1 for every session.
             creator.Open(full, width, height, 1);
 
-            tempResult = new ushort[nPixel];
+            lock (padlock)
+            {
+                tempResult = new ushort[nPixel];
+                numAdded = 0;
+            }
+            isWriting = true;
 
             state.Value = FastModeTempFileWriterState.Streaming;
 

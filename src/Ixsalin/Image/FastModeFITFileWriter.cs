@@ -126,6 +126,7 @@ namespace Ixsalin.Image
                     if (!isWriting)
                     {
                         numWritten = 0;
+                        intermediate = null;
                         innerLoop = true;
                         fitNum = 0;
                     }
@@ -180,7 +181,11 @@ namespace Ixsalin.Image
                camera.BayerOffsetY.Value,
                null, null, null, null, null);
 
-            tempResult = new ushort[nPixel];
+            lock (padlock)
+            {
+                tempResult = new ushort[nPixel];
+                numAdded = 0;
+            }
 
             isWriting = true;
 
