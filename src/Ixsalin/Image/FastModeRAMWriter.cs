@@ -104,6 +104,7 @@ namespace Ixsalin.Image
             // again.
             StopStreaming(false);
             offsetSW.Restart();
+            start = DateTime.Now;
             lock(padlock)
             {
                 SetupArrays(nPixel);
@@ -167,7 +168,7 @@ namespace Ixsalin.Image
                 Array.Copy(tempBytes, tempBuffer[nTempImages], nTempByte);
                 // Offsets are taken from a stopwatch restarted in StartStreaming, so each frame's
                 // time is relative to the start of streaming. During decode they are added to the
-                // decode start time to give each FITS file its DateObs.
+                // stream start time to give each FITS file its DateObs.
                 timeOffsets.Add(offsetSW.ElapsedMilliseconds);
 
                 // handle the next image or complete the streaming
@@ -207,10 +208,8 @@ namespace Ixsalin.Image
                     if (state.Value != FastModeTempFileWriterState.Decoding)
                         continue;
 
-                    // DateObs is measured from this decode start time, not from the capture start.
-                    // For example, with a decode start of 12:00:00.000 and an offset of 250 ms,
-                    // the frame gets 12:00:00.250.
-                    start = DateTime.Now;
+                    // DateObs is measured from the stream start time. For example, with a stream
+                    // start of 12:00:00.000 and an offset of 250 ms, the frame gets 12:00:00.250.
                     var img = new ImageDetails(
                         camera.Subframe.X.Value.Value, 
                         camera.Subframe.Y.Value.Value,
@@ -441,7 +440,7 @@ namespace Ixsalin.Image
                     MemoryHelper.Copy(source, dest, nTempByte);
 
                 // add to the temporary buffer
-                Array.Copy(tempBytes, tempBuffer[nTempImages], tempBytes.Length);
+                Array.Copy(tempBytes, tempBuffer[nTempImages], nTempByte);
 
                 // handle the next image or complete the streaming
                 if (++nTempImages >= nTempImagesMax)
@@ -522,7 +521,8 @@ namespace Ixsalin.Image
         private void SetupArrays(int nPixel)
         {
             int nByte = 2 * nPixel;
-            if (tempBytes != null && nTempByte >= nByte)
+            nTempByte = nByte;
+            if (tempBytes != null && tempBytes.Length >= nByte)
                 return;
 
             nTempByte = nByte;
