@@ -517,7 +517,7 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Histogram
 
             gradientLine.Reset();
             Point p = gradientLineAxisHelper.GetScreenPoint(black, 0);
-            gradientLine.LineTo((float)p.X, (float)p.Y);
+            gradientLine.MoveTo((float)p.X, (float)p.Y);
 
             // Draws 30 segments: the black end, 29 inner points, then the white end. At i = 15,
             // divFactor is 0.5 and valY is 32767.5.
