@@ -239,7 +239,6 @@ namespace Ixsalin.Image
             /// </summary>
             private IImage Thread_DoUpdate()
             {
-                Stopwatch stopwatch = Stopwatch.StartNew();
                 this.t_AlignCalculator.Reset();
                 switch (this.t_RawImage.Type)
                 {
@@ -266,13 +265,9 @@ namespace Ixsalin.Image
                         this.t_Stats.AddRejection();
                     return this.t_StackedImage;
                 }
-                long elapsedMilliseconds = stopwatch.ElapsedMilliseconds;
-                stopwatch.Restart();
                 IImageQualityEvaluatorIntermediateResults intermediate;
                 IArray<IImageStar> star = this.starExtractor.ExtractStars(this.t_Image);
                 ImageQuality imageQuality = this.t_QualityEvaluator.Evaluate(star, out intermediate);
-                long num1 = stopwatch.ElapsedMilliseconds;
-                stopwatch.Restart();
                 double fwhmIrregularRatio = 0.0;
                 if (this.t_Settings.AddQToFWHM.Value)
                 {
@@ -291,15 +286,11 @@ namespace Ixsalin.Image
                         }
                     }
                 }
-                long num4 = stopwatch.ElapsedMilliseconds;
-                stopwatch.Restart();
                 double num5 = this.t_FWHMCalculator.Calculate(this.t_Image, star, fwhmIrregularRatio);
                 // The cap keeps one very blurred frame from pushing the monitor to an extreme
                 // value.
                 if (num5 > 250.0)
                     num5 = 250.0;
-                long num6 = stopwatch.ElapsedMilliseconds;
-                stopwatch.Restart();
                 this.t_FWHMMonitor.Update(this.t_Image.Details.ExposureTime, num5);
                 int stackedCount = this.t_iImage;
                 ++this.t_iImage;
@@ -311,20 +302,12 @@ namespace Ixsalin.Image
                 }
                 int combineWeight = this.t_iImage;
                 bool reject = this.Thread_IsImageRejected(imageQuality, num5);
-                long num7 = stopwatch.ElapsedMilliseconds;
-                stopwatch.Restart();
                 // Becomes the new base even when rejected, so the display always has a usable
                 // image; the stats record the rejection.
                 if (this.Thread_IsFirst(this.t_Image))
                 {
-                    long num2 = stopwatch.ElapsedMilliseconds;
-                    stopwatch.Restart();
                     this.t_HotPixelRemover.RemoveHotPixels(this.t_Image.GetMainPixelList());
-                    long num3 = stopwatch.ElapsedMilliseconds;
-                    stopwatch.Restart();
                     this.Thread_AddFirstImage(this.t_Image);
-                    long num10 = stopwatch.ElapsedMilliseconds;
-                    stopwatch.Restart();
                     if (reject)
                         this.t_Stats.AddRejection();
                     else
@@ -332,11 +315,8 @@ namespace Ixsalin.Image
                         this.t_iImage = 1;
                         this.t_Stats.Update(this.t_Image.Details.ExposureTime);
                     }
-                    long num11 = stopwatch.ElapsedMilliseconds;
                     return this.t_StackedImage;
                 }
-                long num8 = stopwatch.ElapsedMilliseconds;
-                stopwatch.Restart();
                 this.t_iImage = stackedCount;
                 if (reject)
                 {
@@ -361,8 +341,6 @@ namespace Ixsalin.Image
                     this.Thread_AddFirstImage(this.t_Image);
                 }
                 this.t_Stats.Update(this.t_Image.Details.ExposureTime);
-                long num9 = stopwatch.ElapsedMilliseconds;
-                stopwatch.Restart();
                 return this.t_StackedImage;
             }
 

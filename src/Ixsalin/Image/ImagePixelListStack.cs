@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using Ixsalin.Core;
 
 
@@ -72,20 +71,11 @@ namespace Ixsalin.Image
           IImageAlignParameters alignParameters,
           IImageCombinerParameters combineParameters)
         {
-            Stopwatch stopwatch = Stopwatch.StartNew();
             this.prevDetails = this.currentDetails;
             this.currentDetails = image.Details;
-            long elapsedMilliseconds = stopwatch.ElapsedMilliseconds;
-            stopwatch.Restart();
             IPixelList pixels1 = this.stack1.Update(image.RedPixels, alignParameters, combineParameters);
-            long num1 = stopwatch.ElapsedMilliseconds;
-            stopwatch.Restart();
             IPixelList pixels2 = this.stack2.Update(image.GreenPixels, alignParameters, combineParameters);
-            long num2 = stopwatch.ElapsedMilliseconds;
-            stopwatch.Restart();
             IPixelList pixels3 = this.stack3.Update(image.BluePixels, alignParameters, combineParameters);
-            long num3 = stopwatch.ElapsedMilliseconds;
-            stopwatch.Restart();
             return (IColourImage)new ColourImage(image.Details, pixels1, pixels2, pixels3);
         }
 

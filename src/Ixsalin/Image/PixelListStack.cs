@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using Ixsalin.Core;
 
 
@@ -70,60 +69,39 @@ namespace Ixsalin.Image
           IImageAlignParameters alignParameters,
           IImageCombinerParameters combineParameters)
         {
-            Stopwatch stopwatch = Stopwatch.StartNew();
             int nmrPixel = pixels.NmrPixel;
             // Resizing on every call lets a new frame size start a stack. The float buffer takes 4
             // bytes per pixel, for example 1920x1080 needs 8,294,400 bytes.
             this.SetSize(pixels.Width, pixels.Height);
-            long elapsedMilliseconds = stopwatch.ElapsedMilliseconds;
-            stopwatch.Restart();
             // output is saved before it is overwritten, and this saved copy is what RemoveImage
             // restores.
             this.prevOutput.CopyFrom(this.output);
-            long num1 = stopwatch.ElapsedMilliseconds;
-            stopwatch.Restart();
             using (IFloatPointer pointer = this.stack.CreateFloatPointer())
             {
                 using (IUShortPointer pixelPointer = this.output.CreatePixelPointer())
                 {
-                    long num2 = stopwatch.ElapsedMilliseconds;
-                    stopwatch.Restart();
                     float* pixels1 = pointer.Pointer;
                     ushort* numPtr = pixelPointer.Pointer;
-                    long num3 = stopwatch.ElapsedMilliseconds;
-                    stopwatch.Restart();
                     if (this.isFirst)
                     {
                         using (IUShortPointer pixelPointer1 = pixels.CreatePixelPointer())
                         {
-                            long num4 = stopwatch.ElapsedMilliseconds;
-                            stopwatch.Restart();
                             ushort* pixels2 = pixelPointer1.Pointer;
                             // The first frame is copied as-is into both output and the
                             // accumulator, with no combining.
                             IxsalinFastFuncWrapper.IxsalinFastPixelCopy(pixels2, numPtr, nmrPixel);
-                            long num5 = stopwatch.ElapsedMilliseconds;
-                            stopwatch.Restart();
                             IxsalinFastFuncWrapper.IxsalinFastPixelToFloat(pixels2, pixels1, nmrPixel);
                             this.isFirst = false;
-                            long num6 = stopwatch.ElapsedMilliseconds;
-                            stopwatch.Restart();
                         }
                     }
                     else
                     {
                         using (IUShortPointer pixelPointer2 = pixels.CreatePixelPointer())
                         {
-                            long num7 = stopwatch.ElapsedMilliseconds;
-                            stopwatch.Restart();
                             // The combiner merges the frame into the float accumulator in place,
                             // using the stats of the current output and the align parameters.
                             this.imageCombiner.Combine(pointer, pixelPointer2, this.output.Stats, alignParameters, combineParameters);
-                            long num8 = stopwatch.ElapsedMilliseconds;
-                            stopwatch.Restart();
                             IxsalinFastFuncWrapper.IxsalinFastFloatToPixel(pixels1, numPtr, nmrPixel, false);
-                            long num9 = stopwatch.ElapsedMilliseconds;
-                            stopwatch.Restart();
                         }
                     }
                 }
