@@ -83,27 +83,27 @@ namespace Ixsalin.Image
             if (this.AddQToFWHM.Value)
             {
                 int count = intermediate.RegularStars.Count;
-                int num = intermediate.IrregularStars.Count;
-                double d = (double)(count + num);
-                if (d > 0.0)
+                int irregularCount = intermediate.IrregularStars.Count;
+                double total = (double)(count + irregularCount);
+                if (total > 0.0)
                 {
-                    double num1 = (double)num / d;
+                    double ratio = (double)irregularCount / total;
                     // Only the share above 10% counts, scaled so that each extra 10% adds 1.0.
                     // Example: 3 irregular of 10 stars gives 0.3, so the ratio passed on is 10 *
                     // (0.3 - 0.1) = 2.0.
-                    if (num1 > 0.1)
+                    if (ratio > 0.1)
                     {
-                        double val = num1 - 0.1;
+                        double val = ratio - 0.1;
                         fwhmIrregularRatio = 10.0 * val;
                     }
                 }
             }
-            double num2 = this.fwhmCalculator.Calculate(image, star, fwhmIrregularRatio);
+            double fwhm = this.fwhmCalculator.Calculate(image, star, fwhmIrregularRatio);
             // FWHM is capped at 250 so one very blurred frame cannot push the monitor to an
             // extreme value.
-            if (num2 > 250.0)
-                num2 = 250.0;
-            this.fwhmMonitor.Update(image.Details.ExposureTime, num2);
+            if (fwhm > 250.0)
+                fwhm = 250.0;
+            this.fwhmMonitor.Update(image.Details.ExposureTime, fwhm);
             // The count is raised before the stack limit is applied, so with a limit of 20 the
             // combine weight never goes past 20 and stays fixed from then on.
             int stackedCount = this.iImage;
@@ -111,7 +111,7 @@ namespace Ixsalin.Image
             if (!this.InfiniteStacking.Value && this.iImage > this.StackLimit.Value.Value)
                 this.iImage = this.StackLimit.Value.Value;
             int combineWeight = this.iImage;
-            bool reject = this.IsImageRejected(imageQuality, num2);
+            bool reject = this.IsImageRejected(imageQuality, fwhm);
             // A frame that cannot join the stack (stacking off, stack empty or saturated, or a
             // different type or geometry) becomes the new base, even when it is rejected, so the
             // display always shows a usable image.
@@ -139,11 +139,11 @@ namespace Ixsalin.Image
                 return (IImage)this.stackedImage.Value;
             }
             IImageAlignParameters parameters;
-            IImageAlignCalculatorItermediateResults intermediate1;
+            IImageAlignCalculatorItermediateResults alignIntermediate;
             // With the aligner off, the NoMovement calculator is used, so frames are combined
             // without any shift.
-            bool flag = (this.UseImageAligner.Value ? this.alignCalculator : ImageAlignCalculator.NoMovement).Calculate(this.stackedImage.Value, image, out parameters, out intermediate1, null, star);
-            if (flag)
+            bool isAligned = (this.UseImageAligner.Value ? this.alignCalculator : ImageAlignCalculator.NoMovement).Calculate(this.stackedImage.Value, image, out parameters, out alignIntermediate, null, star);
+            if (isAligned)
             {
                 // The frame count is passed to the combiner as combineWeight, so it weights the new
                 // frame against the frames already in the stack.

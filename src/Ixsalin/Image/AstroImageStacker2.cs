@@ -286,22 +286,22 @@ namespace Ixsalin.Image
                         }
                     }
                 }
-                double num5 = this.t_FWHMCalculator.Calculate(this.t_Image, star, fwhmIrregularRatio);
+                double fwhm = this.t_FWHMCalculator.Calculate(this.t_Image, star, fwhmIrregularRatio);
                 // The cap keeps one very blurred frame from pushing the monitor to an extreme
                 // value.
-                if (num5 > 250.0)
-                    num5 = 250.0;
-                this.t_FWHMMonitor.Update(this.t_Image.Details.ExposureTime, num5);
+                if (fwhm > 250.0)
+                    fwhm = 250.0;
+                this.t_FWHMMonitor.Update(this.t_Image.Details.ExposureTime, fwhm);
                 int stackedCount = this.t_iImage;
                 ++this.t_iImage;
                 if (!this.t_Settings.InfiniteStacking.Value)
                 {
-                    int nmrPixel = this.t_Settings.StackLimit.Value.Value;
-                    if (this.t_iImage > nmrPixel)
-                        this.t_iImage = nmrPixel;
+                    int stackLimit = this.t_Settings.StackLimit.Value.Value;
+                    if (this.t_iImage > stackLimit)
+                        this.t_iImage = stackLimit;
                 }
                 int combineWeight = this.t_iImage;
-                bool reject = this.Thread_IsImageRejected(imageQuality, num5);
+                bool reject = this.Thread_IsImageRejected(imageQuality, fwhm);
                 // Becomes the new base even when rejected, so the display always has a usable
                 // image; the stats record the rejection.
                 if (this.Thread_IsFirst(this.t_Image))
@@ -324,8 +324,8 @@ namespace Ixsalin.Image
                     return this.t_StackedImage;
                 }
                 IImageAlignParameters parameters;
-                IImageAlignCalculatorItermediateResults intermediate1;
-                if ((this.t_Settings.UseImageAligner.Value ? this.t_AlignCalculator : ImageAlignCalculator.NoMovement).Calculate(this.t_StackedImage, this.t_Image, out parameters, out intermediate1, null, star))
+                IImageAlignCalculatorItermediateResults alignIntermediate;
+                if ((this.t_Settings.UseImageAligner.Value ? this.t_AlignCalculator : ImageAlignCalculator.NoMovement).Calculate(this.t_StackedImage, this.t_Image, out parameters, out alignIntermediate, null, star))
                 {
                     Ixsalin.Core.Performance.App.TimeAction((Enum) Ixsalin.Core.IxsalinImagePerformanceSections.ImageCombine, (Action) (() => this.Thread_AddImage(this.t_Image, parameters, (IImageCombinerParameters) new ImageCombinerParameters(combineWeight, this.t_Image.Details.Width, this.t_Image.Details.Height, this.t_Settings.PixelCombineType.Value, this.t_Settings.ImageCombineFailType.Value))));
                 }

@@ -43,10 +43,10 @@ namespace Ixsalin.Image
         {
             if (this.prevDetails == null)
                 return;
-            int num = this.prevDetails.NmrPixel();
-            this.stack1.RemoveImage(num);
-            this.stack2.RemoveImage(num);
-            this.stack3.RemoveImage(num);
+            int nmrPixel = this.prevDetails.NmrPixel();
+            this.stack1.RemoveImage(nmrPixel);
+            this.stack2.RemoveImage(nmrPixel);
+            this.stack3.RemoveImage(nmrPixel);
         }
 
         public IMonoImage UpdateMono(
@@ -73,10 +73,10 @@ namespace Ixsalin.Image
         {
             this.prevDetails = this.currentDetails;
             this.currentDetails = image.Details;
-            IPixelList pixels1 = this.stack1.Update(image.RedPixels, alignParameters, combineParameters);
-            IPixelList pixels2 = this.stack2.Update(image.GreenPixels, alignParameters, combineParameters);
-            IPixelList pixels3 = this.stack3.Update(image.BluePixels, alignParameters, combineParameters);
-            return (IColourImage)new ColourImage(image.Details, pixels1, pixels2, pixels3);
+            IPixelList redPixels = this.stack1.Update(image.RedPixels, alignParameters, combineParameters);
+            IPixelList greenPixels = this.stack2.Update(image.GreenPixels, alignParameters, combineParameters);
+            IPixelList bluePixels = this.stack3.Update(image.BluePixels, alignParameters, combineParameters);
+            return (IColourImage)new ColourImage(image.Details, redPixels, greenPixels, bluePixels);
         }
 
         public IColourImage CreatePrevColour()

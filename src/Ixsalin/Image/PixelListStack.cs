@@ -54,10 +54,10 @@ namespace Ixsalin.Image
                 {
                     unsafe
                     {
-                        float* pixels1 = pointer.Pointer;
-                        ushort* pixels2 = pixelPointer.Pointer;
+                        float* stackPixels = pointer.Pointer;
+                        ushort* prevPixels = pixelPointer.Pointer;
                         for (int index = 0; index < nPixel; ++index)
-                            pixels1[index] = (float)pixels2[index];
+                            stackPixels[index] = (float)prevPixels[index];
                     }
                 }
             }
@@ -80,28 +80,28 @@ namespace Ixsalin.Image
             {
                 using (IUShortPointer pixelPointer = this.output.CreatePixelPointer())
                 {
-                    float* pixels1 = pointer.Pointer;
-                    ushort* numPtr = pixelPointer.Pointer;
+                    float* stackPixels = pointer.Pointer;
+                    ushort* outputPixels = pixelPointer.Pointer;
                     if (this.isFirst)
                     {
-                        using (IUShortPointer pixelPointer1 = pixels.CreatePixelPointer())
+                        using (IUShortPointer framePointer = pixels.CreatePixelPointer())
                         {
-                            ushort* pixels2 = pixelPointer1.Pointer;
+                            ushort* framePixels = framePointer.Pointer;
                             // The first frame is copied as-is into both output and the
                             // accumulator, with no combining.
-                            IxsalinFastFuncWrapper.IxsalinFastPixelCopy(pixels2, numPtr, nmrPixel);
-                            IxsalinFastFuncWrapper.IxsalinFastPixelToFloat(pixels2, pixels1, nmrPixel);
+                            IxsalinFastFuncWrapper.IxsalinFastPixelCopy(framePixels, outputPixels, nmrPixel);
+                            IxsalinFastFuncWrapper.IxsalinFastPixelToFloat(framePixels, stackPixels, nmrPixel);
                             this.isFirst = false;
                         }
                     }
                     else
                     {
-                        using (IUShortPointer pixelPointer2 = pixels.CreatePixelPointer())
+                        using (IUShortPointer framePointer = pixels.CreatePixelPointer())
                         {
                             // The combiner merges the frame into the float accumulator in place,
                             // using the stats of the current output and the align parameters.
-                            this.imageCombiner.Combine(pointer, pixelPointer2, this.output.Stats, alignParameters, combineParameters);
-                            IxsalinFastFuncWrapper.IxsalinFastFloatToPixel(pixels1, numPtr, nmrPixel, false);
+                            this.imageCombiner.Combine(pointer, framePointer, this.output.Stats, alignParameters, combineParameters);
+                            IxsalinFastFuncWrapper.IxsalinFastFloatToPixel(stackPixels, outputPixels, nmrPixel, false);
                         }
                     }
                 }
@@ -111,8 +111,8 @@ namespace Ixsalin.Image
 
         private void SetSize(int width, int height)
         {
-            int num = width * height;
-            this.stack.SetSize(num * 4);
+            int nmrPixel = width * height;
+            this.stack.SetSize(nmrPixel * 4);
             this.output.SetPixels(width, height);
             this.prevOutput.SetPixels(width, height);
         }
