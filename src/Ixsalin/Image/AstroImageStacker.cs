@@ -50,7 +50,7 @@ namespace Ixsalin.Image
 
         public IImage Update(IImage image)
         {
-            return App.TimeFunction<IImage, IImage>((Enum)IxsalinImagePerformanceSections.ImageStacker, new Func<IImage, IImage>(this.DoUpdate), image);
+            return App.TimeFunction<IImage, IImage>(IxsalinImagePerformanceSections.ImageStacker, new Func<IImage, IImage>(this.DoUpdate), image);
         }
 
         private IImage DoUpdate(IImage image)
@@ -72,7 +72,7 @@ namespace Ixsalin.Image
                 }
                 else
                     this.stats.AddRejection();
-                return (IImage)this.stackedImage.Value;
+                return this.stackedImage.Value;
             }
             IImageQualityEvaluatorIntermediateResults intermediate;
             IArray<IImageStar> star = this.starExtractor.ExtractStars(image);
@@ -130,13 +130,13 @@ namespace Ixsalin.Image
                     this.iImage = 1;
                     this.stats.Update(image.Details.ExposureTime);
                 }
-                return (IImage)this.stackedImage.Value;
+                return this.stackedImage.Value;
             }
             this.iImage = stackedCount;
             if (reject)
             {
                 this.stats.AddRejection();
-                return (IImage)this.stackedImage.Value;
+                return this.stackedImage.Value;
             }
             IImageAlignParameters parameters;
             IImageAlignCalculatorItermediateResults alignIntermediate;
@@ -147,7 +147,7 @@ namespace Ixsalin.Image
             {
                 // The frame count is passed to the combiner as combineWeight, so it weights the new
                 // frame against the frames already in the stack.
-                App.TimeAction((Enum)IxsalinImagePerformanceSections.ImageCombine, (Action)(() => this.AddImage(image, parameters, new ImageCombinerParameters(combineWeight, image.Details.Width, image.Details.Height, this.PixelCombineType.Value, this.ImageCombineFailType.Value))));
+                App.TimeAction(IxsalinImagePerformanceSections.ImageCombine, () => this.AddImage(image, parameters, new ImageCombinerParameters(combineWeight, image.Details.Width, image.Details.Height, this.PixelCombineType.Value, this.ImageCombineFailType.Value)));
             }
             else
             {
@@ -156,12 +156,12 @@ namespace Ixsalin.Image
                 if (!this.AutoResetStack.Value)
                 {
                     this.stats.AddNotStacked();
-                    return (IImage)this.stackedImage.Value;
+                    return this.stackedImage.Value;
                 }
                 this.AddFirstImage(image);
             }
             this.stats.Update(image.Details.ExposureTime);
-            return (IImage)this.stackedImage.Value;
+            return this.stackedImage.Value;
         }
 
         /// <summary>
@@ -181,8 +181,8 @@ namespace Ixsalin.Image
                 case ImageType.Mono:
                     if (image is IMonoImage monoImage)
                     {
-                        this.stackedImage.Value = (IImage)this.imageStack.UpdateMono(monoImage, alignParameters, combineParameters);
-                        this.prevImage = (IImage)this.imageStack.CreatePrevMono();
+                        this.stackedImage.Value = this.imageStack.UpdateMono(monoImage, alignParameters, combineParameters);
+                        this.prevImage = this.imageStack.CreatePrevMono();
                         // The count rises only when the image matches its declared type; a
                         // mismatch leaves both the stack and the count unchanged.
                         ++this.iImage;
@@ -192,8 +192,8 @@ namespace Ixsalin.Image
                 case ImageType.Colour:
                     if (image is IColourImage colourImage)
                     {
-                        this.stackedImage.Value = (IImage)this.imageStack.UpdateColour(colourImage, alignParameters, combineParameters);
-                        this.prevImage = (IImage)this.imageStack.CreatePrevColour();
+                        this.stackedImage.Value = this.imageStack.UpdateColour(colourImage, alignParameters, combineParameters);
+                        this.prevImage = this.imageStack.CreatePrevColour();
                         ++this.iImage;
                         break;
                     }
@@ -203,7 +203,7 @@ namespace Ixsalin.Image
             // frame has been added.
             this.canRemoveImage.Value = this.iImage > 1;
             this.canResetStacking.Value = this.iImage > 0;
-            return (IImage)this.stackedImage.Value;
+            return this.stackedImage.Value;
         }
 
         private bool IsFirst(IImage image)
@@ -212,7 +212,7 @@ namespace Ixsalin.Image
             // frame instead of being combined with it.
             if (!this.StackImage.Value || this.iImage == 1)
                 return true;
-            IImage image1 = (IImage)this.stackedImage.Value;
+            IImage image1 = this.stackedImage.Value;
             return image1 == null || image1.IsSaturated || image1.Type != image.Type || !image1.Details.IsTheSameAs(image.Details);
         }
 
@@ -249,11 +249,11 @@ namespace Ixsalin.Image
             this.canResetStacking.Value = false;
         }
 
-        public ISmartHandler<IImage> StackedImage => (ISmartHandler<IImage>)this.stackedImage;
+        public ISmartHandler<IImage> StackedImage => this.stackedImage;
 
-        public IImageStackingStats Stats => (IImageStackingStats)this.stats;
+        public IImageStackingStats Stats => this.stats;
 
-        public IFWHMMonitor FWHMMonitor => (IFWHMMonitor)this.fwhmMonitor;
+        public IFWHMMonitor FWHMMonitor => this.fwhmMonitor;
 
         /// <summary>
         /// Processing is synchronous in this variant, so these flags are reported as constantly

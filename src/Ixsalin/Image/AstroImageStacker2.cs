@@ -44,11 +44,11 @@ namespace Ixsalin.Image
 
         public ISmartAction ResetStacking => this.astroImageThread.ResetStacking;
 
-        public ISmartHandler<IImage> StackedImage => (ISmartHandler<IImage>)this.stackedImage;
+        public ISmartHandler<IImage> StackedImage => this.stackedImage;
 
-        public IImageStackingStats Stats => (IImageStackingStats)this.stats;
+        public IImageStackingStats Stats => this.stats;
 
-        public IFWHMMonitor FWHMMonitor => (IFWHMMonitor)this.fwhmMonitor;
+        public IFWHMMonitor FWHMMonitor => this.fwhmMonitor;
 
         public ISmartHandler<bool> CanAddImage => this.astroImageThread.CanAddImage;
 
@@ -105,7 +105,7 @@ namespace Ixsalin.Image
                 // rather than taking them from the caller.
                 this.t_AlignCalculator = (IImageAlignCalculator)new ImageAlignCalculatorConvexHull((IStarExtractor)new StarExtractorBasic());
                 this.t_Combiner = (IPixelListCombiner)new PixelListCombinerShiftAndRotate();
-                this.t_Image = (IImage)null;
+                this.t_Image = null;
                 // The worker keeps a separate copy of the settings, so a change made during
                 // processing only affects the next frame.
                 this.t_Settings = new AstroImageStackerSettingsDetails((ITimingHelper)null);
@@ -216,7 +216,7 @@ namespace Ixsalin.Image
                                 this.isProcessing.SetTrue();
                                 // Results are published only after a frame has been processed; a
                                 // Reset on its own publishes nothing new.
-                                this.SetStackedImage(App.TimeFunction<IImage>((Enum)IxsalinImagePerformanceSections.ImageStacker, new Func<IImage>(this.Thread_DoUpdate)));
+                                this.SetStackedImage(App.TimeFunction<IImage>(IxsalinImagePerformanceSections.ImageStacker, new Func<IImage>(this.Thread_DoUpdate)));
                                 this.isProcessing.SetFalse();
                                 continue;
                             case AstroImageStackerCommands.Reset:
@@ -243,7 +243,7 @@ namespace Ixsalin.Image
                 switch (this.t_RawImage.Type)
                 {
                     case ImageType.Mono:
-                        this.t_Image = (IImage)new MonoImage(this.t_RawImage.Details, this.t_RawImage.Pixels, (IHotPixelRemoverMono)this.t_MonoHotPixelRemover);
+                        this.t_Image = new MonoImage(this.t_RawImage.Details, this.t_RawImage.Pixels, (IHotPixelRemoverMono)this.t_MonoHotPixelRemover);
                         break;
                     case ImageType.Colour:
                         this.t_Image = this.t_Debayer.CreateImage(this.t_RawImage.Details, this.t_RawImage.BinningInfo, this.t_RawImage.Pixels, this.t_P1, this.t_P2, this.t_P3);
@@ -251,7 +251,7 @@ namespace Ixsalin.Image
                     default:
                         // For an unknown image type, null is returned and then published as the
                         // stacked image.
-                        return (IImage)null;
+                        return null;
                 }
                 if (this.t_Image.IsSaturated)
                 {
@@ -327,7 +327,7 @@ namespace Ixsalin.Image
                 IImageAlignCalculatorItermediateResults alignIntermediate;
                 if ((this.t_Settings.UseImageAligner.Value ? this.t_AlignCalculator : ImageAlignCalculator.NoMovement).Calculate(this.t_StackedImage, this.t_Image, out parameters, out alignIntermediate, null, star))
                 {
-                    Ixsalin.Core.Performance.App.TimeAction((Enum) Ixsalin.Core.IxsalinImagePerformanceSections.ImageCombine, (Action) (() => this.Thread_AddImage(this.t_Image, parameters, (IImageCombinerParameters) new ImageCombinerParameters(combineWeight, this.t_Image.Details.Width, this.t_Image.Details.Height, this.t_Settings.PixelCombineType.Value, this.t_Settings.ImageCombineFailType.Value))));
+                    Ixsalin.Core.Performance.App.TimeAction(Ixsalin.Core.IxsalinImagePerformanceSections.ImageCombine, () => this.Thread_AddImage(this.t_Image, parameters, new ImageCombinerParameters(combineWeight, this.t_Image.Details.Width, this.t_Image.Details.Height, this.t_Settings.PixelCombineType.Value, this.t_Settings.ImageCombineFailType.Value)));
                 }
                 else
                 {
@@ -372,8 +372,8 @@ namespace Ixsalin.Image
                     case ImageType.Mono:
                         if (image is IMonoImage monoImage)
                         {
-                            this.t_StackedImage = (IImage)this.t_ImageStack.UpdateMono(monoImage, alignParameters, combineParameters);
-                            this.t_PrevImage = (IImage)this.t_ImageStack.CreatePrevMono();
+                            this.t_StackedImage = this.t_ImageStack.UpdateMono(monoImage, alignParameters, combineParameters);
+                            this.t_PrevImage = this.t_ImageStack.CreatePrevMono();
                             ++this.t_iImage;
                             break;
                         }
@@ -381,8 +381,8 @@ namespace Ixsalin.Image
                     case ImageType.Colour:
                         if (image is IColourImage colourImage)
                         {
-                            this.t_StackedImage = (IImage)this.t_ImageStack.UpdateColour(colourImage, alignParameters, combineParameters);
-                            this.t_PrevImage = (IImage)this.t_ImageStack.CreatePrevColour();
+                            this.t_StackedImage = this.t_ImageStack.UpdateColour(colourImage, alignParameters, combineParameters);
+                            this.t_PrevImage = this.t_ImageStack.CreatePrevColour();
                             ++this.t_iImage;
                             break;
                         }
@@ -467,13 +467,13 @@ namespace Ixsalin.Image
 
             public ISmartAction ResetStacking { get; private set; }
 
-            public IImageStackingStats Stats => (IImageStackingStats)this.t_Stats;
+            public IImageStackingStats Stats => this.t_Stats;
 
-            public IFWHMMonitor FWHMMonitor => (IFWHMMonitor)this.t_FWHMMonitor;
+            public IFWHMMonitor FWHMMonitor => this.t_FWHMMonitor;
 
-            public ISmartHandler<bool> CanAddImage => (ISmartHandler<bool>)this.canAddImage;
+            public ISmartHandler<bool> CanAddImage => this.canAddImage;
 
-            public ISmartHandler<bool> IsProcessing => (ISmartHandler<bool>)this.isProcessing;
+            public ISmartHandler<bool> IsProcessing => this.isProcessing;
 
             private enum AstroImageStackerCommands
             {

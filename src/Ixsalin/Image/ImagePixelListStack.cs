@@ -58,12 +58,12 @@ namespace Ixsalin.Image
             // after the first frame.
             this.prevDetails = this.currentDetails;
             this.currentDetails = image.Details;
-            return (IMonoImage)new MonoImage(image.Details, this.stack1.Update(image.Pixels, alignParameters, combineParameters), (IHotPixelRemoverMono)null);
+            return new MonoImage(image.Details, this.stack1.Update(image.Pixels, alignParameters, combineParameters), (IHotPixelRemoverMono)null);
         }
 
         public IMonoImage CreatePrevMono()
         {
-            return this.prevDetails == null ? (IMonoImage)null : (IMonoImage)new MonoImage(this.prevDetails, this.stack1.CreatePrev(this.prevDetails.Width, this.prevDetails.Height), (IHotPixelRemoverMono)null);
+            return this.prevDetails == null ? null : new MonoImage(this.prevDetails, this.stack1.CreatePrev(this.prevDetails.Width, this.prevDetails.Height), (IHotPixelRemoverMono)null);
         }
 
         public IColourImage UpdateColour(
@@ -76,12 +76,12 @@ namespace Ixsalin.Image
             IPixelList redPixels = this.stack1.Update(image.RedPixels, alignParameters, combineParameters);
             IPixelList greenPixels = this.stack2.Update(image.GreenPixels, alignParameters, combineParameters);
             IPixelList bluePixels = this.stack3.Update(image.BluePixels, alignParameters, combineParameters);
-            return (IColourImage)new ColourImage(image.Details, redPixels, greenPixels, bluePixels);
+            return new ColourImage(image.Details, redPixels, greenPixels, bluePixels);
         }
 
         public IColourImage CreatePrevColour()
         {
-            return this.prevDetails == null ? (IColourImage)null : (IColourImage)new ColourImage(this.prevDetails, this.stack1.CreatePrev(this.prevDetails.Width, this.prevDetails.Height), this.stack2.CreatePrev(this.prevDetails.Width, this.prevDetails.Height), this.stack3.CreatePrev(this.prevDetails.Width, this.prevDetails.Height));
+            return this.prevDetails == null ? null : new ColourImage(this.prevDetails, this.stack1.CreatePrev(this.prevDetails.Width, this.prevDetails.Height), this.stack2.CreatePrev(this.prevDetails.Width, this.prevDetails.Height), this.stack3.CreatePrev(this.prevDetails.Width, this.prevDetails.Height));
         }
     }
 }
