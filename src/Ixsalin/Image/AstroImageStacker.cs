@@ -212,8 +212,8 @@ namespace Ixsalin.Image
             // frame instead of being combined with it.
             if (!this.StackImage.Value || this.iImage == 1)
                 return true;
-            IImage image1 = this.stackedImage.Value;
-            return image1 == null || image1.IsSaturated || image1.Type != image.Type || !image1.Details.IsTheSameAs(image.Details);
+            IImage stacked = this.stackedImage.Value;
+            return stacked == null || stacked.IsSaturated || stacked.Type != image.Type || !stacked.Details.IsTheSameAs(image.Details);
         }
 
         private bool IsImageRejected(ImageQuality quality, double fwhm)
@@ -221,7 +221,7 @@ namespace Ixsalin.Image
             return this.RejectFWHM.Value && fwhm > this.FWHMRejectionLevel.Value.Value;
         }
 
-        public ISmartAction RemoveImage => (ISmartAction)this.removeImage;
+        public ISmartAction RemoveImage => this.removeImage;
 
         /// <summary>
         /// Undo goes back one step only: it clears canRemoveImage, so a second undo in a row stays
@@ -238,7 +238,7 @@ namespace Ixsalin.Image
             this.imageStack.RemoveImage();
         }
 
-        public ISmartAction ResetStacking => (ISmartAction)this.resetStacking;
+        public ISmartAction ResetStacking => this.resetStacking;
 
         private void OnResetStacking()
         {
