@@ -21,7 +21,7 @@ namespace Ixsalin.Image
 			var lineAfterLineAtX = lineAtX + width;
 			var column = x;
 			// Index of column x in the last row, used as the end of the downward scan.
-			var columLength = width * (height - 1) + x;
+			var columnEnd = width * (height - 1) + x;
 			var centerOfStar = y * width + x;
 			double atCenter = pixels.RawArray[centerOfStar];
 
@@ -46,7 +46,7 @@ namespace Ixsalin.Image
 				out lowHalfYEnd, out lowYEnd);
 			
 			int highHalfYEnd, highYEnd;
-			GetValues(rawPixel, y, halfValue, focusCheckValue, true, Iterators.ForwardLoop(centerOfStar, columLength, width),
+			GetValues(rawPixel, y, halfValue, focusCheckValue, true, Iterators.ForwardLoop(centerOfStar, columnEnd, width),
 				out highHalfYEnd, out highYEnd);
 
 			var horizontal = new FWHM(lowXEnd, lowHalfXEnd, x, highHalfXEnd, highXEnd);
