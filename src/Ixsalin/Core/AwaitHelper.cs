@@ -11,7 +11,6 @@ namespace Ixsalin.Core
 		/// </summary>
 		public static Task<T> Perform<T>(Func<T> function)
 		{
-			Exception exception = null;
 			try
 			{
 				var result = Task.Factory.StartNew<T>(() =>
@@ -26,13 +25,6 @@ namespace Ixsalin.Core
 						return default(T);
 					}
 				});
-
-				// Exceptions thrown by the function are logged inside the task, so this check
-				// does not see them.
-				if (exception != null)
-				{ 
-					CrashReporter.WriteException("AwaitHelper", exception);
-				}
 				return result;
 			}
 			catch (Exception exc)
