@@ -451,7 +451,6 @@ namespace Ixsalin.Core
 				constructors.Remove(type);
 				throw;
 			}
-			constructors[type] = constructor;
 			return constructor;
 		}
 
