@@ -289,7 +289,6 @@ namespace Ixsalin.Image
             if (tempBytes != null && tempBytes.Length >= nByte)
                 return;
 
-            nTempByte = nByte;
             tempBytes = new byte[nByte];
             tempResult = new ushort[nPixel];
         }
@@ -525,7 +524,6 @@ namespace Ixsalin.Image
             if (tempBytes != null && tempBytes.Length >= nByte)
                 return;
 
-            nTempByte = nByte;
             tempBytes = new byte[nByte];
             tempResult = new ushort[nPixel];
         }
