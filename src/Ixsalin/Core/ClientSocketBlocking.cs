@@ -67,7 +67,7 @@ namespace Ixsalin.Core
             SmartHandlerRWThread<bool> isConnected;
 
             Thread thread;
-            bool isRunning;
+            volatile bool isRunning;
 
             public SocketThread(string host, int port, Action<IArray<byte>> onBytes)
             {
@@ -86,9 +86,13 @@ namespace Ixsalin.Core
                 while(true)
                 { 
                     // isRunning is checked only between steps, so a blocking read or connect wait
-                    // finishes before the thread exits.
+                    // finishes before the thread exits and closes its connection.
                     if (!isRunning)
+                    {
+                        if (socket != null)
+                            socket.Close();
                         return;
+                    }
 
                     try
                     {
@@ -102,6 +106,9 @@ namespace Ixsalin.Core
                         // Errors are logged and the loop goes on at once, so a lasting failure is
                         // retried and logged repeatedly with no delay.
                         CrashReporter.WriteException("ClientSocketBlocking-SocketThread-Thread_Main", e);
+                        // A read that failed on a broken link sends the loop back to connecting;
+                        // a timeout leaves the socket connected.
+                        isConnected.Value = isConnected.Value && socket.Connected;
                     }
                 }    
             }
@@ -150,8 +157,9 @@ namespace Ixsalin.Core
                     onBytes(arrayCopied);
                 }
 
-                // A dropped socket sends the loop back to connecting.
-                isConnected.Value = socket.Connected;
+                // A dropped socket, or a read of no bytes when the server has closed the link,
+                // sends the loop back to connecting.
+                isConnected.Value = value > 0 && socket.Connected;
             }
 
             public void Stop()
