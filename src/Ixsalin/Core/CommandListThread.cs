@@ -16,6 +16,8 @@ namespace Ixsalin.Core
 
             commands = new SwitchList<ICommandThreadCommand>();
 
+            // Set before the thread starts, so a Shutdown made at once is not undone by the worker.
+            isRunning = true;
             ThreadStart ts = new ThreadStart(CT_Run);
             thread = new Thread(ts);
             thread.Name = name;
@@ -46,7 +48,6 @@ namespace Ixsalin.Core
 
         void CT_Run()
         {
-            isRunning = true;
             while (isRunning)
             {
                 if (are.WaitOne())

@@ -19,6 +19,8 @@ namespace Ixsalin.Core
 
             are = new AutoResetEvent(false);
 
+            // Set before the thread starts, so a Shutdown made at once is not undone by the worker.
+            isRunning = true;
             ThreadStart ts = new ThreadStart(CT_Run);
             thread = new Thread(ts);
             thread.Name = name;
@@ -82,7 +84,6 @@ namespace Ixsalin.Core
 
         void CT_Run()
         {
-            isRunning = true;
             while (isRunning)
             {
                 // The auto-reset event wakes the worker once per signal, and several Sets before

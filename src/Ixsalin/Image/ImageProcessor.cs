@@ -149,6 +149,8 @@ namespace Ixsalin.Image
 
                 this.exposureSpeed = exposureSpeed;
 
+                // Set before the thread starts, so a Shutdown made at once is not undone by the worker.
+                isRunning = true;
                 (new Thread(Thread_Main)).Start();
 
                 sw = new Stopwatch();
@@ -192,7 +194,6 @@ namespace Ixsalin.Image
 
             public void Thread_Main()
             {
-                isRunning = true;
                 while (isRunning)
                 {
                     are.WaitOne();
