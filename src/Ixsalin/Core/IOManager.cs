@@ -37,11 +37,15 @@ namespace Ixsalin.Core
             }
 
             /// <summary>
-            /// True when the last reference is released.
+            /// True when the last reference is released; the socket is then closed and shut down.
             /// </summary>
             public bool Dispose()
             {
-                return --count == 0;
+                if (--count != 0)
+                    return false;
+                socket.Close();
+                socket.Shutdown();
+                return true;
             }
 
             int count;
