@@ -59,6 +59,13 @@ namespace Ixsalin.Core.Tests
             var list = SmartRangeDouble.CreateList(1.0, 2.0, 4.0);
             list.Value.Value = 3.0;
             Assert.Equal(4.0, list.Value.Value);
+
+            // A control given no values has nothing to step to.
+            var noValues = new RangeValueControlSetValues(null, 5);
+            double before = noValues.Value;
+            noValues.GoForward();
+            noValues.GoBack();
+            Assert.Equal(before, noValues.Value);
         }
 
         [Fact]

@@ -165,6 +165,11 @@ namespace Ixsalin.Core
 
 		public void GoForward()
 		{
+			// With no listed values there is nothing to step to.
+			if (values == null || values.Count == 0)
+			{
+				return;
+			}
 			// Stepping past either end holds the index at the last or first entry instead of
 			// wrapping round.
 			if (++index >= values.Count)
@@ -176,6 +181,10 @@ namespace Ixsalin.Core
 
 		public void GoBack()
 		{
+			if (values == null || values.Count == 0)
+			{
+				return;
+			}
 			if (--index < 0)
 			{
 				index = 0;
