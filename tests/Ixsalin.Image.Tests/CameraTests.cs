@@ -210,6 +210,27 @@ namespace Ixsalin.Image.Tests
         }
 
         [Fact]
+        public void ReplayCameraFromTheCameraListGivesTheOnlyFileOfItsFolder()
+        {
+            string replay = Path.Combine(dir, "Replay");
+            Directory.CreateDirectory(replay);
+            var pixels = TestFrames.StarField(TestFrames.Size, TestFrames.Size, 500, 1.2, 20000, 30, 28);
+            FITSParser.SaveFitsFile(Path.Combine(replay, "Light 001.fit"), new FITSHeader(TestFrames.Details(), false), pixels, false);
+
+            var list = new CameraList(timing, false);
+            var camera = (DemoCam)list.CreateFirstOfType(CameraType.Demo);
+            camera.SetImageDirectory(replay);
+            camera.IgnoreExposureTime = true;
+            IRawImage raw = null;
+            camera.ImageGenerated.Updated += image => raw = image;
+            camera.TakeImage(new ExposureParams(TimeSpan.FromSeconds(1), 1));
+
+            Assert.True(timing.CycleUntil(() => raw != null, 2000));
+            Assert.Equal(pixels[28 * TestFrames.Size + 30], raw.Pixels[30, 28]);
+            list.Shutdown();
+        }
+
+        [Fact]
         public void FirmwareAndEEPROMPasswordRefused()
         {
             ICamera2 camera = ConnectStandIn();

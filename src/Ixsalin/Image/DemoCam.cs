@@ -21,12 +21,13 @@ namespace Ixsalin.Image
             private IxsalinDirectory directory;
             private Mode mode;
             private int iCurrent;
+            private bool hasGivenCurrent;
             private string[] values;
 
             public ImagePathManager(IxsalinDirectory directory)
             {
                 this.directory = directory;
-                directory.Updated += Assert;
+                directory.Path.Updated += Assert;
 
                 //Create commands.
                 GoToStart = new SmartAction(DoGoToStart);
@@ -70,6 +71,7 @@ namespace Ixsalin.Image
                     // A new list always starts at the first entry, so an index from an earlier,
                     // longer list can never point past the end.
                     iCurrent = 0;
+                    hasGivenCurrent = false;
                     FireUpdated();
                     return;
                 }
@@ -80,6 +82,7 @@ namespace Ixsalin.Image
                 {
                     mode = Mode.Directory;
                     iCurrent = 0;
+                    hasGivenCurrent = false;
                     FireUpdated();
                     return;
                 }
@@ -95,6 +98,7 @@ namespace Ixsalin.Image
             public void DoGoToStart()
             {
                 iCurrent = 0;
+                hasGivenCurrent = false;
                 FireUpdated();
             }
 
@@ -145,8 +149,9 @@ namespace Ixsalin.Image
             }
 
             /// <summary>
-            /// Advances before reading, so the file that was current is skipped. At the end the
-            /// clamp keeps returning the last file.
+            /// Gives the current file first after a new list or a rewind, then advances before
+            /// reading, so the file that was current is skipped. At the end the clamp keeps
+            /// returning the last file.
             /// </summary>
             public bool TryGetNextFitFile(out string file)
             {
@@ -156,7 +161,9 @@ namespace Ixsalin.Image
                     return false;
                 }
 
-                DoGoForward(false);
+                if (hasGivenCurrent)
+                    DoGoForward(false);
+                hasGivenCurrent = true;
                 return TryGetCurrentFitFile(out file);
             }
 
@@ -210,6 +217,8 @@ namespace Ixsalin.Image
             public event EventHandler ManualFileChange;
             private void FireManualFileChange()
             {
+                // A file stepped to by hand counts as given, so timed playback goes on after it.
+                hasGivenCurrent = true;
                 Tools.FireHandler(ManualFileChange, this);
             }
 
@@ -317,8 +326,9 @@ namespace Ixsalin.Image
                 get
                 {
                     // True once the one based position reaches the count, that is, at the last
-                    // entry. For example, with 5 files this holds from index 4.
-                    return CurrentFile >= values.Length;
+                    // entry once it has been given. For example, with 5 files this holds from
+                    // index 4.
+                    return hasGivenCurrent && CurrentFile >= values.Length;
                 }
             }
 
@@ -372,7 +382,7 @@ namespace Ixsalin.Image
             fitsReader = new FITSReader(HotPixelRemoversMono.WalkingGrid, new Debayer(null));
 
             imageDirectory = new IxsalinDirectory();
-            imageDirectory.Updated += AssertConnected;
+            imageDirectory.Path.Updated += AssertConnected;
 
             pathManager = new ImagePathManager(imageDirectory);
             pathManager.ManualFileChange += OnManualFileChange;

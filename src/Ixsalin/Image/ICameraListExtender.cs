@@ -21,12 +21,12 @@ namespace Ixsalin.Image
 		/// <summary>
 		/// Throws if no camera of the type is present, because camera is then null.
 		/// </summary>
-		public static IControlableCamera CreateFirstOfType(this ICameraList list, CameraType type)
+		public static IControlableCamera CreateFirstOfType(this ICameraListManager list, CameraType type)
 		{
 			var camera = list.AvailableCameras
 				.FirstOrDefault (a => a.Type == type);
 
-			return list.CreateFirstOfType (camera.Type);
+			return list.CreateCamera (camera.SerialNumber);
 		}
 	}
 }
