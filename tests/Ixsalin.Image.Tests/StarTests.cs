@@ -105,6 +105,29 @@ namespace Ixsalin.Image.Tests
             }
         }
 
+        [Fact]
+        public void StackerWithNoFileFactoryStacksInMemory()
+        {
+            var timing = new TestTimingHelper();
+            var stacker = new AstroImageStacker2(timing);
+            try
+            {
+                stacker.StackImage.Value = true;
+                stacker.UseImageAligner.Value = false;
+                var centres = new[] { 14.0, 12.0, 48.0, 15.0, 30.0, 28.0, 20.0, 44.0, 46.0, 47.0, 36.0, 16.0 };
+
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, centres));
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, centres));
+
+                Assert.Equal(2, stacker.Stats.NmrImages);
+                Assert.InRange(((IMonoImage)stacker.StackedImage.Value).Pixels[30, 28], 18000, 21000);
+            }
+            finally
+            {
+                stacker.Shutdown();
+            }
+        }
+
         private static void Stack(AstroImageStacker2 stacker, TestTimingHelper timing, ushort[] pixels)
         {
             var before = stacker.StackedImage.Value;

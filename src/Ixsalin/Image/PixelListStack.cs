@@ -21,16 +21,16 @@ namespace Ixsalin.Image
           IIxsalinMemoryMappedFileFactory memoryMappedFileFactory = null)
         {
             this.imageCombiner = imageCombiner;
-            // A memory-mapped file factory is required; Create is called on it before the null
-            // check below.
-            this.stack = memoryMappedFileFactory.Create("PixelListStack-Stack");
+            // Without a memory-mapped file factory, the accumulator and pixels are kept in memory.
             if (memoryMappedFileFactory == null)
             {
+                this.stack = new IxsalinMemoryMappedFile("PixelListStack-Stack");
                 this.output = (IPixelListEditor)new PixelList();
                 this.prevOutput = (IPixelListEditor)new PixelList();
             }
             else
             {
+                this.stack = memoryMappedFileFactory.Create("PixelListStack-Stack");
                 this.output = (IPixelListEditor)new MemoryMappedPixelList(memoryMappedFileFactory, "PixelListStack-Output");
                 this.prevOutput = (IPixelListEditor)new MemoryMappedPixelList(memoryMappedFileFactory, "PixelListStack-PrevOutput");
             }
