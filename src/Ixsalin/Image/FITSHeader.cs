@@ -122,8 +122,8 @@ namespace Ixsalin.Image
             height = standardHeaders.Add(new FITSHeaderItemInt(FNAxis2));
             up = standardHeaders.Add(new FITSHeaderItemInt(FNAxis3));
             bScale = standardHeaders.Add(new FITSHeaderItemDouble(FBScale, BScaleDefault));
-            // BZERO defaults to 0 for reading. The details constructor sets 32768, the usual FITS
-            // offset for storing unsigned 16-bit data as signed.
+            // BZERO defaults to 0 for reading. The details constructor sets 32768 for 16-bit data,
+            // the usual FITS offset for storing unsigned 16-bit data as signed.
             bZero = standardHeaders.Add(new FITSHeaderItemDouble(FBZero, 0));
             xPixSize = standardHeaders.Add(new FITSHeaderItemDouble(FXPixSize));
             yPixSize = standardHeaders.Add(new FITSHeaderItemDouble(FYPixSize));
@@ -176,8 +176,8 @@ namespace Ixsalin.Image
                 isColour.ActualValue = imageIsColour.Value;
             }
 
-            // Written images always carry BZERO 32768 and BSCALE 1.
-            bZero.ActualValue = 32768;
+            // Written 16-bit images carry BZERO 32768, 8-bit ones 0, and both BSCALE 1.
+            bZero.ActualValue = is8Bit ? 0 : 32768;
             bScale.ActualValue = 1;
         }
         #endregion
