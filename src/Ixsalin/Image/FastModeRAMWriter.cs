@@ -494,8 +494,8 @@ namespace Ixsalin.Image
                                 MemoryHelper.Copy(source, dest, nTempByte);
 
                             // write it to disk
-                            creator.WriteFrame(tempResult);
-                            ++nWritten;
+                            if (creator.WriteFrame(tempResult))
+                                ++nWritten;
                             // Progress is reported as i out of nTempImages, so the last frame
                             // reports (n-1)/n. Complete then brings it to 100%.
                             decodeProgress.UpdatePercent(i, nTempImages);

@@ -94,9 +94,8 @@ namespace Ixsalin.Image
 
                         if (intermediate != null)
                         {
-                            creator.WriteFrame(intermediate);
-
-                            numWritten++;
+                            if (creator.WriteFrame(intermediate))
+                                numWritten++;
 
                             intermediate = null;
 

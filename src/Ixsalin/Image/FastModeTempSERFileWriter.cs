@@ -224,8 +224,8 @@ namespace Ixsalin.Image
                                     using (IBytePointer dest = new SafeBytePointer(tempResult))
                                         MemoryHelper.Copy(source, dest, nTempByte);
 
-                                    creator.WriteFrame(tempResult);
-                                    ++nWritten;
+                                    if (creator.WriteFrame(tempResult))
+                                        ++nWritten;
                                 }
                             }
                         }

@@ -124,11 +124,13 @@ namespace Ixsalin.Image
             tempResult = new ushort[nPixel];
         }
 
-        public void WriteFrame(ushort[] img)
+        /// <summary>
+        /// False when the write fails; the frame then has no time in the trailer and the caller
+        /// does not count it.
+        /// </summary>
+        public bool WriteFrame(ushort[] img)
         {
-            // An offset is recorded for every call, even when the write below fails, so the
-            // trailer still has one time for each call.
-            offsets.Add(sw.ElapsedMilliseconds);
+            long offset = sw.ElapsedMilliseconds;
 
             // use proper memory copy rather than Marshal copy because it is much quicker
             using (IBytePointer source = new SafeBytePointer(img))
@@ -138,6 +140,8 @@ namespace Ixsalin.Image
             try
             {
                 writer.Write(tempBytes, 0, nTempByte);
+                offsets.Add(offset);
+                return true;
             }
             catch (ObjectDisposedException x)
             {
@@ -147,6 +151,7 @@ namespace Ixsalin.Image
             {
                 DebugReporter.WriteMessage("Exception whilst writing to SER file\n" + x);
             }
+            return false;
         }
 
         public void Close(int framesWritten)
