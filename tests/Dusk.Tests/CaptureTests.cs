@@ -62,9 +62,9 @@ namespace Dusk.Tests
                     Assert.False(main.ShowFilterWheelDevices);
 
                     Item<ISettingsEditorSimpleEnumItem>(main.FocuserSettings, "Type").Value = FocuserType.Other;
-                    Assert.False(main.ShowChooseFocuser);
-                    Item<ISettingsEditorSimpleEnumItem>(main.FocuserSettings, "Type").Value = FocuserType.None;
                     Assert.True(main.ShowChooseFocuser);
+                    Item<ISettingsEditorSimpleEnumItem>(main.FocuserSettings, "Type").Value = FocuserType.None;
+                    Assert.False(main.ShowChooseFocuser);
 
                     Item<ISettingsEditorSimpleEnumItem>(guide.GuiderSettings, "Type").Value = GuiderControlSource.Telescope;
                     Assert.True(guide.ShowChooseGuider);

@@ -163,13 +163,13 @@ namespace Dusk.Core.VM
         public Ixsalin.Core.Control.SettingsEditor FocuserSettings { get; }
 
         /// <summary>
-        /// A chooser only shows for focuser types other than ExternalAscom.
+        /// A chooser only shows for the external focuser type.
         /// </summary>
         public bool ShowChooseFocuser
         {
             get
             {
-                return deviceManager.FocuserManager.Type.Value != FocuserType.Other;
+                return deviceManager.FocuserManager.Type.Value == FocuserType.Other;
             }
         }
 
