@@ -231,14 +231,15 @@ namespace Dusk.Model.Sequencing
                     else if (manager.CurrentSequence.Value.SeqType.Value == SequenceType.Grouped)
                     {
                         bool isFirst = true;
-                        // Unlike the sequential loop, this loop does not check for Cancelled.
-                        // After a Stop each remaining ProcessRow returns false at its first wait,
-                        // so the loop finishes quickly without taking frames.
                         for (int row = 0; row < numberOfRows; row++)
                         {
+                            if (State.Value == SequencerState.Cancelled)
+                                break;
                             currentRowNumber.Value = row + 1;
                             for (int repeat = 0; repeat < totalRepeat; repeat++)
                             {
+                                if (State.Value == SequencerState.Cancelled)
+                                    break;
                                 currentRepeat.Value = repeat + 1;
                                 if (ProcessRow(manager.CurrentSequence.Value.Rows[row], isFirst) == true)
                                 {
@@ -365,17 +366,15 @@ namespace Dusk.Model.Sequencing
             int i = 0;
             var image = currentImage.CreateImage();
 
-            // The name is Location\Sequence_Row_SeqN.fits. When that name exists, a counter is
+            // The name is Location\Sequence_Row_SeqN_.fits. When that name exists, a counter is
             // added until a free name is found, e.g. _Seq2_(1).fits.
-            string origName = String.Format("{0}\\{1}_{2}_Seq{3}.fits", manager.CurrentSequence.Value.ImageSaveLocation, manager.CurrentSequence.Value.Name, row.Filename, CurrentRepeat.Value);
+            string origName = String.Format("{0}\\{1}_{2}_Seq{3}_.fits", manager.CurrentSequence.Value.ImageSaveLocation, manager.CurrentSequence.Value.Name, row.Filename, CurrentRepeat.Value);
 
             while (File.Exists(origName))
             {
                 i++;
                 origName = String.Format("{0}\\{1}_{2}_Seq{3}_({4}).fits", manager.CurrentSequence.Value.ImageSaveLocation, manager.CurrentSequence.Value.Name, row.Filename, CurrentRepeat.Value, i);
             }
-            // The saved name always places an underscore after SeqN, so a first save is written as
-            // ..._Seq2_.fits while the existence check tests ..._Seq2.fits.
             image.SaveFITS(String.Format("{0}\\{1}_{2}_Seq{3}_{4}.fits", manager.CurrentSequence.Value.ImageSaveLocation, manager.CurrentSequence.Value.Name, row.Filename, CurrentRepeat.Value, (i == 0) ? string.Empty : string.Format("({0})", i.ToString())));
                 currentImage = null;
 
@@ -405,8 +404,8 @@ namespace Dusk.Model.Sequencing
         }
 
         /// <summary>
-        /// Paused blocks until any signal, then checks the state again, so a Stop during a pause
-        /// returns false and Start continues the sequence.
+        /// Paused blocks until any signal, then checks the state again, so a Stop or a shutdown
+        /// during a pause returns false and Start continues the sequence.
         /// </summary>
         private bool CheckState()
         {
@@ -416,6 +415,8 @@ namespace Dusk.Model.Sequencing
                 case SequencerState.Cancelled:
                     return false;
                 case SequencerState.Paused:
+                    if (!isRunning)
+                        return false;
                     are.WaitOne();
                     return CheckState();
                 default:
