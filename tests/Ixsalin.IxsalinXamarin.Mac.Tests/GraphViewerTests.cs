@@ -50,12 +50,13 @@ namespace Ixsalin.IxsalinXamarin.Mac.Tests
             Assert.Equal(lineColour, painted.GetPixel(painted.Width * 3 / 4, row));
             Assert.Equal(lineColour, painted.GetPixel(painted.Width / 3, row));
 
-            // Nothing of the line lies in the lower half, where it has no data.
+            // Nothing of the line, nor any other stroke, lies in the lower half, where it has no
+            // data.
             for (int y = painted.Height / 2; y < painted.Height; y++)
             {
                 for (int x = 0; x < painted.Width; x++)
                 {
-                    Assert.NotEqual(lineColour, painted.GetPixel(x, y));
+                    Assert.Equal(SKColors.Empty, painted.GetPixel(x, y));
                 }
             }
         }

@@ -436,12 +436,6 @@ namespace Ixsalin.IxsalinXamarin.Mac.Controls.Graph
             canvas.Scale(scale);
 
             canvas.DrawIxsalinPath(path);
-
-            SKPaint line = new SKPaint();
-            line.Color = new SKColor(255, 0, 255);
-            line.StrokeWidth = 2f;
-            line.Style = SKPaintStyle.Stroke;
-            canvas.DrawLine(0, 0, 100, 100, line);
         }
 
         void XAxisBlit(object sender, SKPaintSurfaceEventArgs args)
