@@ -149,7 +149,8 @@ namespace Ixsalin.Image
 
                 this.exposureSpeed = exposureSpeed;
 
-                // Set before the thread starts, so a Shutdown made at once is not undone by the worker.
+                // Set before the thread starts, so a Shutdown made at once is not undone by the
+                // worker.
                 isRunning = true;
                 (new Thread(Thread_Main)).Start();
 
