@@ -9,6 +9,11 @@ namespace Ixsalin.Image.Tests
     {
         private const int Size = TestFrames.Size;
 
+        /// <summary>
+        /// Star centres as (x, y) pairs, enough for the stacker's aligner to match.
+        /// </summary>
+        private static readonly double[] Centres = { 14.0, 12.0, 48.0, 15.0, 30.0, 28.0, 20.0, 44.0, 46.0, 47.0, 36.0, 16.0 };
+
         [Fact]
         public void ExtractorFindsASyntheticStarAndFwhmAndHfrFollowItsWidth()
         {
@@ -51,15 +56,14 @@ namespace Ixsalin.Image.Tests
             try
             {
                 stacker.StackImage.Value = true;
-                var centres = new[] { 14.0, 12.0, 48.0, 15.0, 30.0, 28.0, 20.0, 44.0, 46.0, 47.0, 36.0, 16.0 };
-                var shifted = new double[centres.Length];
-                for (var i = 0; i < centres.Length; i += 2)
+                var shifted = new double[Centres.Length];
+                for (var i = 0; i < Centres.Length; i += 2)
                 {
-                    shifted[i] = centres[i] + 3;
-                    shifted[i + 1] = centres[i + 1] + 2;
+                    shifted[i] = Centres[i] + 3;
+                    shifted[i + 1] = Centres[i + 1] + 2;
                 }
 
-                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, centres));
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, Centres));
                 Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, shifted));
 
                 Assert.Equal(2, stacker.Stats.NmrImages);
@@ -88,11 +92,9 @@ namespace Ixsalin.Image.Tests
                 stacker.StackImage.Value = true;
                 stacker.UseImageAligner.Value = false;
                 stacker.PixelCombineType.Value = PixelCombineType.Value;
-                var centres = new[] { 14.0, 12.0, 48.0, 15.0, 30.0, 28.0, 20.0, 44.0, 46.0, 47.0, 36.0, 16.0 };
-
-                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, centres));
-                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, centres));
-                Stack(stacker, timing, TestFrames.StarField(Size, Size, 1100, 1.2, 20000, centres));
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, Centres));
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, Centres));
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 1100, 1.2, 20000, Centres));
 
                 // The mean of 500, 500 and 1100.
                 Assert.Equal(3, stacker.Stats.NmrImages);
@@ -114,10 +116,8 @@ namespace Ixsalin.Image.Tests
             {
                 stacker.StackImage.Value = true;
                 stacker.UseImageAligner.Value = false;
-                var centres = new[] { 14.0, 12.0, 48.0, 15.0, 30.0, 28.0, 20.0, 44.0, 46.0, 47.0, 36.0, 16.0 };
-
-                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, centres));
-                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, centres));
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, Centres));
+                Stack(stacker, timing, TestFrames.StarField(Size, Size, 500, 1.2, 20000, Centres));
 
                 Assert.Equal(2, stacker.Stats.NmrImages);
                 Assert.InRange(((IMonoImage)stacker.StackedImage.Value).Pixels[30, 28], 18000, 21000);
